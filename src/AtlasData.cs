@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AtlasData {
+    public UIAtlas refAtlas;
+    public DynamicAtlas dynamicAtlasHD;
+    public DynamicAtlas dynamicAtlasSD;
+}

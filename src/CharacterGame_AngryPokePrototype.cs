@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty game component; the behaviour comes from BaseCharacterGame.
+/// </summary>
+public class CharacterGame_AngryPokePrototype : BaseCharacterGame
+{
+	// Use this for initialization
+	void Start()
+	{
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Vendors : MonoBehaviour
+{
+
+    public List<Vendor> vendors = new List<Vendor>();
+
+
+    /// <summary>
+    /// Returns the first vendor of the given type, or null if none matches.
+    /// </summary>
+    public Vendor GetVendor(VendorType type)
+    {
+        foreach (Vendor vendor in vendors)
+        {
+            if (type == vendor.vendorType)
+            {
+                return vendor;
+            }
+        }
+        return null;
+    }
+
+    // Use this for initialization
+    void Awake()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
