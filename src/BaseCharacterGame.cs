@@ -217,6 +217,12 @@ public abstract class BaseCharacterGame : MonoBehaviour {
 		UIScript.miniGameCounter.SetTime(maxTime-currentTime);
 	}
 
+	public void LoseTime() {
+		// A mistake adds time_Mistake to the elapsed count, never past maxTime.
+		currentTime = Mathf.Min(currentTime + time_Mistake, maxTime);
+		UIScript.miniGameCounter.SetTime(maxTime-currentTime);
+	}
+
     public void UpdateGameTime() {
         if (!IsRunning) {
             return;

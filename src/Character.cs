@@ -46,6 +46,7 @@ public abstract class Character : MonoBehaviour
 
     private int energyToProcess;
     private int foodToProcess;
+    private int xpToProcess;
 
     private GameItem lastItemUsed;
 
@@ -131,6 +132,9 @@ public abstract class Character : MonoBehaviour
         ANGRYTOUCH_V2_END,
 
         CONGRATULATE,
+
+        PUSSGUITAR_START,
+        PUSSGUITAR_END,
     };
 
     public abstract string GetCustomStatName();
@@ -1036,6 +1040,11 @@ public abstract class Character : MonoBehaviour
         }
     }
 
+    public bool IsUnlocked
+    {
+        get { return Player.Instance.IsCharacterAvailable(GetCharacterType()); }
+    }
+
     public bool IsSleeping
     {
         get
@@ -1111,6 +1120,17 @@ public abstract class Character : MonoBehaviour
         float NewCustom = Mathf.Clamp01(Custom + custom1 * 0.01f);
 
         CharData.Custom = NewCustom;
+
+        Message msg = new Message(gameObject, MessageID.OnCharacterDataChanged);
+        MessageManager.SendToListeners(msg);
+    }
+
+    /// <summary>
+    /// Sets the custom stat to a 0..1 fraction directly, unlike AddCustom1 which adds points.
+    /// </summary>
+    public void SetCustom1(float custom1)
+    {
+        CharData.Custom = Mathf.Clamp01(custom1);
 
         Message msg = new Message(gameObject, MessageID.OnCharacterDataChanged);
         MessageManager.SendToListeners(msg);
@@ -1249,6 +1269,7 @@ public abstract class Character : MonoBehaviour
     {
         ProcessEnergyFromMiniGame();
         ProcessFoodFromMiniGame();
+        ProcessXpFromMiniGame();
     }
 
     /// <summary>
@@ -1276,6 +1297,20 @@ public abstract class Character : MonoBehaviour
         {
             AddFood(foodToProcess);
             foodToProcess = 0;
+        }
+    }
+
+    public void SetXpToProcessLater(int xp)
+    {
+        xpToProcess = xp;
+    }
+
+    public void ProcessXpFromMiniGame()
+    {
+        if (xpToProcess != 0)
+        {
+            Player.Instance.AddXP(xpToProcess);
+            xpToProcess = 0;
         }
     }
 

@@ -22,7 +22,17 @@ public class CharacterDataManager : Singleton<CharacterDataManager>, SaveGameEnt
         ConfigFile characterDataFile = ConfigFileManager.Instance.GetConfigFile(ConfigFileType.CharacterDataConfig) as ConfigFile;
         // Start runs after Awake, so ConfigFileManager must already hold the character config by
         // then.
-        SetupData(characterDataFile);
+        if (characterDataFile != null)
+            SetupData(characterDataFile);
+        else
+            MessageManager.RegisterListener(new Listener(MessageID.OnConfigFileLoaded, gameObject, "OnConfigFileLoaded"));
+    }
+
+    private void OnConfigFileLoaded(Message message)
+    {
+        ConfigFile file = message.Source.GetComponent<ConfigFile>();
+        if (file != null && file.ConfigType == ConfigFileType.CharacterDataConfig)
+            SetupData(file);
     }
 
     public void SetupData(ConfigFile file)

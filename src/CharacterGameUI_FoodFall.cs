@@ -70,7 +70,7 @@ public class CharacterGameUI_FoodFall : BaseCharacterGameUI
         MessageManager.SendToListeners(m);
 
         AnchorMe();
-        yield return StartCoroutine(base.Start());
+        base.Start();
 
         yield return StartCoroutine(ShowTutorial());
 

@@ -148,19 +148,19 @@ public class CharacterGameUI_PussGrooming : BaseCharacterGameUI {
 		Setup3DObjects();
 		ToggleHatAndSword(false);
 		SetupIdlePosition();
-		GameModule.CurrentCharacter.GetComponent<Puss>().ToggleGroomCollider(true);
+		GameModule.Instance.CurrentCharacter.GetComponent<Puss>().ToggleGroomCollider(true);
 		SetCharacterAnimation(GroomingAnimationId, true);
 
-		GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetTrigger("GroomTrigger");
+		GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetTrigger("GroomTrigger");
 		// Scoring runs on a fixed 0.15 s tick starting after 1 s, separate from the per-frame
 		// movement in Update.
 		InvokeRepeating("EvaluateUse", 1, .15f);
 
-		GameModule.CurrentCharacter.gameObject.BroadcastMessage("ResetBubbles", SendMessageOptions.DontRequireReceiver);
-		_modelEventHandler = GameModule.CurrentCharacter.GetComponent<ModelEventHandler>();
+		GameModule.Instance.CurrentCharacter.gameObject.BroadcastMessage("ResetBubbles", SendMessageOptions.DontRequireReceiver);
+		_modelEventHandler = GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>();
 		_bubbleLayer = LayerMask.NameToLayer("Groom");
 
-		GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetFloat("RandomBreath", 1);
+		GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetFloat("RandomBreath", 1);
 
 		yield break;
 	}
@@ -169,6 +169,21 @@ public class CharacterGameUI_PussGrooming : BaseCharacterGameUI {
 		for (int i = 0; i < actualUI.Length; i++) {
 			actualUI[i].SetActive(toggle);
 		}
+	}
+
+	/// <summary>
+	/// Starting state: clear overlay, no tool held, every tool hidden until its button is pressed.
+	/// </summary>
+	private void SetState() {
+		SetupFadeOverlay();
+		currentSelected = null;
+		current3DObject = null;
+		isHoldingObject = false;
+		isDragging = false;
+		brush.gameObject.SetActive(false);
+		bucket.gameObject.SetActive(false);
+		bellow.gameObject.SetActive(false);
+		sponge.gameObject.SetActive(false);
 	}
 
 	private void SetupFadeOverlay() {
@@ -590,7 +605,7 @@ public class CharacterGameUI_PussGrooming : BaseCharacterGameUI {
 
 
 	private void SetCharacterAnimation(string animationID, bool toggle) {
-		GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetBool(animationID, toggle);
+		GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetBool(animationID, toggle);
 	}
 
 	private void ToggleHatAndSword(bool toggle) {
@@ -610,7 +625,7 @@ public class CharacterGameUI_PussGrooming : BaseCharacterGameUI {
 		// true here ends the game and shows the hat and sword again; false starts it and hides
 		// them.
 		hideHatAndSword = !toggle;
-		GameModule.CurrentCharacter.gameObject.BroadcastMessage(Bubbles.Methods.hide, SendMessageOptions.DontRequireReceiver);
+		GameModule.Instance.CurrentCharacter.gameObject.BroadcastMessage(Bubbles.Methods.hide, SendMessageOptions.DontRequireReceiver);
 		if (hideHatAndSword) {
 			pussHat.transform.localScale = Vector3.zero;
 			pussSword.transform.localScale = Vector3.zero;
@@ -646,7 +661,7 @@ public class CharacterGameUI_PussGrooming : BaseCharacterGameUI {
 		if (!_finishedTutorial) { return; }
 		// The groom collider is turned off on every call, but the finish sequence starts only
 		// once.
-		GameModule.CurrentCharacter.GetComponent<Puss>().ToggleGroomCollider(false);
+		GameModule.Instance.CurrentCharacter.GetComponent<Puss>().ToggleGroomCollider(false);
 		if (hasFinished) { return; }
 		hasFinished = true;
 		StartCoroutine(InternalFinishGame());

@@ -147,7 +147,7 @@ public class CharacterGameUI_PussGuitar : BaseCharacterGameUI
 		MessageManager.SendToListeners(m2);
 		uiAnim = GetComponent<AnimateUI_InOut>();
 		uiAnim.DisableAll();
-		yield return StartCoroutine(base.Start());
+		base.Start();
 
 		game = gameController as CharacterGame_PussGuitar;
 		gameController.UI = this.gameObject;
@@ -169,7 +169,7 @@ public class CharacterGameUI_PussGuitar : BaseCharacterGameUI
 		miniGameCounter.EnableTimeCounter(true);
 		miniGameCounter.SetTime(gameController.maxTime);
 
-		animator = GameModule.CurrentCharacter.GetComponent<Animator>();
+		animator = GameModule.Instance.CurrentCharacter.GetComponent<Animator>();
 
 		yield return new WaitForSeconds(1);
 		animator.SetLayerWeight(2, 1);
@@ -437,7 +437,7 @@ public class CharacterGameUI_PussGuitar : BaseCharacterGameUI
 
 	void SetupTutorialHand()
 	{
-		tutorialHandContainer = GameModule.CurrentCharacter.GetComponent<Puss>().GuitarTutorialHand;
+		tutorialHandContainer = GameModule.Instance.CurrentCharacter.GetComponent<Puss>().GuitarTutorialHand;
 		tutHandObject = tutorialHandContainer.transform.FindChild("Hand").gameObject;
 		Transform pos1 = tutorialHandContainer.transform.FindChild("P1");
 		Transform pos2 = tutorialHandContainer.transform.FindChild("P2");
@@ -768,10 +768,10 @@ public class CharacterGameUI_PussGuitar : BaseCharacterGameUI
 
 	void SyncGuitarAnimWithPuss()
 	{
-		AnimatorStateInfo info = GameModule.CurrentCharacter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+		AnimatorStateInfo info = GameModule.Instance.CurrentCharacter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
 		if (info.IsName("Guitar_Loop"))
 		{
-			GameModule.CurrentCharacter.GetComponent<Puss>().UpdateGuitarLoopNormalizedTime(info.normalizedTime);
+			GameModule.Instance.CurrentCharacter.GetComponent<Puss>().UpdateGuitarLoopNormalizedTime(info.normalizedTime);
 		}
 	}
 

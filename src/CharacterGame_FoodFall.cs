@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class CharacterGame_FoodFall : BaseCharacterGame
 {
-    CharacterGameUI_FoodFallNoTimer UIControl;
+    CharacterGameUI_FoodFall UIControl;
 
     void Start()
     {
         base.Start();
-        UIControl = UIScript as CharacterGameUI_FoodFallNoTimer;
+        UIControl = UIScript as CharacterGameUI_FoodFall;
         UIControl.enabled = true;
     }
 

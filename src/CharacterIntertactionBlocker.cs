@@ -14,7 +14,7 @@ public class CharacterIntertactionBlocker : MonoBehaviour {
 	/// </summary>
 	public void OnTap()
 	{
-		if (GameModule.CurrentCharacter.IsUnlocked)
+		if (GameModule.Instance.CurrentCharacter.IsUnlocked)
 			gameObject.collider.enabled = false;
 		else
 			MessageManager.SendToListeners (new Message (gameObject, MessageID.PopupMessageCharacterLocked, "ShowPopUp"));
@@ -30,7 +30,7 @@ public class CharacterIntertactionBlocker : MonoBehaviour {
     /// </summary>
     void UpdateCollider() 
     {
-        gameObject.collider.enabled = !GameModule.CurrentCharacter.IsUnlocked;
+        gameObject.collider.enabled = !GameModule.Instance.CurrentCharacter.IsUnlocked;
     }
 
     void OnEnable()

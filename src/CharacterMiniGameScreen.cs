@@ -48,12 +48,14 @@ public class CharacterMiniGameScreen : ScreenBase
         FionaFavor_Shrek,
         FlyPotion_Shrek,
         FionaFavor_Puss,
+        Puss_Grooming,
 
         None,
 
         //make sure to always add new game types last. else other code might consider your 
         //new gametype to represent another type of minigame
-        NumTypes
+        NumTypes,
+        MaxCount = NumTypes
     };
 
     /// <summary>

@@ -29,6 +29,7 @@ public class CharacterScreen : ScreenBase
     public GameObject timedQuestMenuParent;
     public GameObject timedQuestPanelPrefab;
     public GameObject timedQuestPanelParent;
+    public GameObject QuestHandTutorial;
     TimedQuestPanel timedQuestPanel;
     GameObject timedQuestMenu;
 
@@ -715,6 +716,20 @@ public class CharacterScreen : ScreenBase
     public bool IsShowingTimedQuestPanel
     {
         get { return NGUITools.GetActive(timedQuestPanel); }
+    }
+
+    /// <summary>
+    /// True while the XP (onion) boost overlay is up, or while boost items wait for
+    /// ConsumeXpBonuses.
+    /// </summary>
+    public bool IsDisplayingOrPendingOnionBoost()
+    {
+        if (XpBoostOverlay.Instance != null)
+        {
+            return true;
+        }
+        GameItemList gameItemList = Player.Instance.gameItems.GetItemList(BaseItem.ItemType.Spells);
+        return gameItemList.gameItemStacks.ContainsKey(81);
     }
 
 }

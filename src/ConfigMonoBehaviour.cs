@@ -6,6 +6,8 @@ abstract public class ConfigMonoBehaviour : MonoBehaviour
 {
     public ConfigFileType configFileType;
 
+    public virtual ConfigFileType GetConfigFileType() { return configFileType; }
+
     //must be implemented by any script inheriting from this class. 
     //This function is the callback for when the config file loads
     abstract protected void SetConfig(ConfigFile.CSVData data);
@@ -28,7 +30,7 @@ abstract public class ConfigMonoBehaviour : MonoBehaviour
         }
 
 
-        var configFile = ConfigFileManager.Instance.GetConfigFile(configFileType);
+        var configFile = ConfigFileManager.Instance.GetConfigFile(GetConfigFileType());
         // SetConfig can be reached both here and from the message, so it may run more than once.
         if (configFile != null)
             SetConfig(configFile.CsvData);
@@ -50,7 +52,7 @@ abstract public class ConfigMonoBehaviour : MonoBehaviour
 
         // Every config file sends the same message, so only files of this configFileType are
         // applied.
-        if (configFile.ConfigType != configFileType)
+        if (configFile.ConfigType != GetConfigFileType())
             return;
 
         SetConfig(configFile.CsvData);

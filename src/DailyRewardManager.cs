@@ -59,6 +59,11 @@ public class DailyRewardManager : Singleton<DailyRewardManager>, SaveGameEntity
     public int Day5GoldReward;
     public int Day5GemsReward;
 
+    /// <summary>
+    /// The chest version: one row of four prizes per day of the streak, filled by DailyRewardConfig.
+    /// </summary>
+    public List<DailyPrizes> dailyPrizes = new List<DailyPrizes>();
+
     public static DailyRewardManager Instance
     {
         get { return mInstance as DailyRewardManager; }
@@ -126,6 +131,51 @@ public class DailyRewardManager : Singleton<DailyRewardManager>, SaveGameEntity
             //increments the daily reward streak
             dailyRewardStreak++;
         }
+    }
+
+    /// <summary>
+    /// Claims one of today's prize chests; like ClaimDailyReward it pays once a day and advances
+    /// the streak.
+    /// </summary>
+    public void ClaimDailyReward(int chestIndex)
+    {
+        if (!HasReceivedTodaysReward())
+        {
+            BaseItem item = null;
+            int count = 0;
+            GetPrize(chestIndex, ref item, ref count);
+            if (item != null)
+            {
+                Player.Instance.AddItems(item, count);
+            }
+            lastReceivedDailyRewardDay = System.DateTime.Today;
+            dailyRewardStreak++;
+        }
+    }
+
+    public bool CanClaimReward()
+    {
+        return !HasReceivedTodaysReward();
+    }
+
+    public TimeSpan TimeLeftToNextPrize
+    {
+        get { return System.DateTime.Today.AddDays(1) - System.DateTime.Now; }
+    }
+
+    /// <summary>
+    /// Today's prize in the given chest; days past the last row repeat the last row. Leaves item and
+    /// count unchanged when there is no prize table.
+    /// </summary>
+    public void GetPrize(int chestIndex, ref BaseItem item, ref int count)
+    {
+        if (dailyPrizes.Count == 0)
+        {
+            return;
+        }
+        Prize prize = dailyPrizes[Mathf.Min(dailyRewardStreak, dailyPrizes.Count - 1)].prizes[chestIndex];
+        item = prize.item;
+        count = prize.num;
     }
 
     /// <summary>

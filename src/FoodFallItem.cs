@@ -3,7 +3,7 @@ using UnityEngine;
 public class FoodFallItem : MonoBehaviour {
     public FoodType type;
 
-    public CharacterGameUI_FoodFallNoTimer foodfalllUI;
+    public CharacterGameUI_FoodFall foodfalllUI;
 	public bool isCake;
 	public bool canInteract = true;
 

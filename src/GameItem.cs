@@ -11,7 +11,8 @@ public class GameItem : MonoBehaviour, IComparable<GameItem>, IEquatable<GameIte
         WrongCharacter,
         ItemNotUsefull,
         ItemNotEquipable,
-        DroppedOutsideMouth
+        DroppedOutsideMouth,
+        NotED
     }
 
     private int baseItemID = -1;

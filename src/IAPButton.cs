@@ -54,6 +54,13 @@ public class IAPButton : MonoBehaviour
 		}
 	}
 
+	public void Set(string productId)
+	{
+		inAppPurchaseID = productId;
+		item = GameItemDatabase.FindItemByInAppPurchaseID(productId);
+		UpdateLabel();
+	}
+
     void OnClick()    
     {    
 		MetricsManager.Instance.TrackEvent(MetricsManager.TrackingEvent.IAPsDidClickPurchase, item.descriptionStrID);

@@ -174,7 +174,7 @@ public class LevelMapScreen : ScreenBase
 		characterPin.transform.localPosition = GetIconPos( level );
 
 		string spriteName = "map_pin_shrek";
-		switch( GameModule.CurrentCharacterType )
+		switch( GameModule.Instance.CurrentCharacter.GetCharacterType() )
 		{
 			case CharacterType.Shrek:	spriteName = "map_pin_shrek"; break;
 			case CharacterType.Puss:	spriteName = "map_pin_puss"; break;

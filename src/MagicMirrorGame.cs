@@ -37,7 +37,7 @@ public class MagicMirrorGame : Singleton<MagicMirrorGame>
 	
 	public ScreenBase miniGameScreen;
 
-	private MagicMirrorDataController dataController;
+	private MagicMirrorLevelData dataController;
 	private Vector3[] ButtonInitPosition = new Vector3[6];
 	
 	public GameObject PictureFrame;
@@ -142,7 +142,7 @@ public class MagicMirrorGame : Singleton<MagicMirrorGame>
 			
 			if(dataController == null)
 			{
-				dataController = GetComponent<MagicMirrorDataController>();
+				dataController = GetComponent<MagicMirrorLevelData>();
 			}
 			
 			// Rounds count from 1 and stage rows from 0.
@@ -302,7 +302,7 @@ public class MagicMirrorGame : Singleton<MagicMirrorGame>
 	void Start()
 	{
 		GetComponent<UIWidget>().SetAnchor(ScreenManager.Instance.gameObject);
-		GetComponent<MagicMirrorDataController>().StartMiniGame(GameModule.Instance.MiniGameDifficulty);
+		GetComponent<MagicMirrorLevelData>().StartMiniGame(GameModule.Instance.MiniGameDifficulty);
 	}
 	
 	public void Restart()

@@ -49,4 +49,12 @@ public class MagicMirrorLevelData : ConfigMonoBehaviour
 		iStage = Mathf.Clamp(iStage, 0, magicMirrorStageDatas.Count-1);
 		return magicMirrorStageDatas[iStage];
 	}
+
+	/// <summary>
+	/// Every difficulty plays the same stage table; this starts the game's intro.
+	/// </summary>
+	public void StartMiniGame(int difficulty)
+	{
+		GetComponent<MagicMirrorGame>().StartMinigame();
+	}
 }

@@ -66,6 +66,7 @@ public	class MetricsManager : Singleton<MetricsManager>
 		UseItem = 31,
 		ChangeScreen = 32,
 		CompleteTimedQuest = 33,
+		OnClickSpecial = 34,
  	}
 
 	void Awake()

@@ -291,6 +291,21 @@ public class ModelEventHandler : MonoBehaviour {
     
     
     
+    public void ForceIdleState(bool setStateImmediatly)
+    {
+        SetStateImmediatly = setStateImmediatly;
+        ForceIdleState();
+    }
+
+    /// <summary>
+    /// Called every frame while grooming: keeps the random idle timer from running out, so no
+    /// random idle clip interrupts the grooming animations.
+    /// </summary>
+    public void UpdateGroomingIdle()
+    {
+        LastRandomIdle = Time.time;
+    }
+
     void OnEnable()
     {
         SetInitialState();

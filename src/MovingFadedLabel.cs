@@ -14,6 +14,7 @@ public class MovingFadedLabel : Poolable
 	public Vector3 moveBy;
 	public UILabel label;
 	public TweenAlpha alphaTween;
+	public float Scaling = 2f;
 	
 	// Use this for initialization
 	void Awake ()
@@ -42,7 +43,7 @@ public class MovingFadedLabel : Poolable
 		iTween.MoveAdd(gameObject, iTween.Hash("amount", moveBy, "time", 10));
 		// Scale doubles from the current scale over 3 s. Reset puts it back to one, so each pooled
 		// use grows 1 to 2 rather than compounding.
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", transform.localScale * 2, "time", 3f));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", transform.localScale * Scaling, "time", 3f));
 		// Rewind before playing so a reused label fades again from its start alpha instead of
 		// staying at the end value.
 		alphaTween.ResetToBeginning();

@@ -264,7 +264,7 @@ public class Player : Singleton<Player>, SaveGameEntity
         // Away from the hub the XP is queued and true is returned, so true here means "accepted",
         // not "levelled up". The cap and tutorial checks above run again when the queued amount is
         // applied.
-        if (ScreenManager.Instance.ActiveScreen._ScreenType != ScreenTypes.Hub)
+        if (ScreenManager.Instance.ActiveScreen._ScreenType != ScreenType.CharacterScreen)
         {
             pendingXP.Add(new PendingXP(xp, timedQuestMultiplier));
 
@@ -367,6 +367,19 @@ public class Player : Singleton<Player>, SaveGameEntity
         _Gems += gems;
 
         _Gems = Mathf.Max(0, _Gems);
+    }
+
+    /// <summary>
+    /// Puss guitar tracks the player can pick from; no track is ever locked.
+    /// </summary>
+    public List<GuitarTrackType> AvailablePussGuitarTracks
+    {
+        get { return new List<GuitarTrackType>((GuitarTrackType[])Enum.GetValues(typeof(GuitarTrackType))); }
+    }
+
+    public int MaxLevel
+    {
+        get { return GameModule.Instance.LevelCap; }
     }
 
     public int Level
@@ -896,7 +909,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             }
         }
 
-        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount(ItemDatabaseType.Local); ++id)
+        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount((int)ItemDatabaseType.Local); ++id)
         {
             if (!itemUsedCount.ContainsKey(id))
             {
@@ -1079,7 +1092,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             bookTutorialCompletedDict[(BookTutorialType)i] = hasCompleted;
         }
 
-        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount(ItemDatabaseType.Local); ++id)
+        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount((int)ItemDatabaseType.Local); ++id)
         {
             int count = 0;
             serialiser.GetInt(itemUsedCountPrefix + id, out count, 0);
@@ -1175,7 +1188,7 @@ public class Player : Singleton<Player>, SaveGameEntity
     {
         // Takes one queued entry per frame and applies it 0.8 seconds later. If the hub has been
         // left by then, AddXP queues that entry again.
-        if (pendingXP.Count > 0 && ScreenManager.Instance.ActiveScreen._ScreenType == ScreenTypes.Hub)
+        if (pendingXP.Count > 0 && ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.CharacterScreen)
         {
             PendingXP xp = pendingXP[0];
             pendingXP.RemoveAt(0);

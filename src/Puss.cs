@@ -60,6 +60,26 @@ public class Puss : Character
 	public GameObject hatObject;
 	
 	#endregion
+
+	#region Guitar and Grooming
+	[Header("Guitar")]
+	public GameObject GuitarTutorialHand;
+	public Animator guitarAnimator;
+
+	[Header("Grooming")]
+	public GameObject groomCollider;
+
+	/// <summary>
+	/// Keeps the guitar's own loop at the same point as Puss's Guitar_Loop state.
+	/// </summary>
+	public void UpdateGuitarLoopNormalizedTime(float normalizedTime) {
+		guitarAnimator.CrossFade("Guitar_Loop", 0f, 0, normalizedTime);
+	}
+
+	public void ToggleGroomCollider(bool toggle) {
+		groomCollider.SetActive(toggle);
+	}
+	#endregion
 	public override void OnAnimationEvent(Message message){
 		// Enum.Parse throws if the message value names no AnimEvent member.
 		AnimEvent animEvent = (AnimEvent)System.Enum.Parse(typeof(AnimEvent), message.MessageValue);

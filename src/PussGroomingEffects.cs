@@ -207,7 +207,7 @@ public class PussGroomingEffects : MonoBehaviour
             ToggleWetParticles(false, false);
             ToggleWaterPuddle(false);
             ToggleWaterRipple(false);
-            GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetFloat("RandomBreath", 2f);
+            GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetFloat("RandomBreath", 2f);
             IsWet = false;
         }
     }

@@ -49,7 +49,7 @@ public class PussGroomingInteraction : MonoBehaviour
     void OnEnable()
     {
         pussGrooming = GetComponent<CharacterGameUI_PussGrooming>();
-        gaugeFill.fillAmount = GameModule.CurrentCharacter.Custom;
+        gaugeFill.fillAmount = GameModule.Instance.CurrentCharacter.Custom;
         // A gauge at 5% or less never subscribes, so tools give no XP and FinishGame is never
         // called from here.
         if (gaugeFill.fillAmount <= 0.05f) return;
@@ -133,7 +133,7 @@ public class PussGroomingInteraction : MonoBehaviour
         }
 
         // The gauge is saved on every use, so leaving early keeps the progress made.
-        GameModule.CurrentCharacter.SetCustom1(gaugeFill.fillAmount);
+        GameModule.Instance.CurrentCharacter.SetCustom1(gaugeFill.fillAmount);
 
         // Below 1% counts as empty and blocks later updates, so rounding never leaves a sliver to
         // clean.
@@ -141,7 +141,7 @@ public class PussGroomingInteraction : MonoBehaviour
         {
             if (_lastUsed == ObjectType.Below)
             {
-                GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetTrigger("GroomCheerTrigger");
+                GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().animator.SetTrigger("GroomCheerTrigger");
             }
             _isGaugeEmpty = true;
         }
@@ -224,6 +224,6 @@ public class PussGroomingInteraction : MonoBehaviour
     {
         // XP goes to the character to be processed later rather than granted here.
         var xpProcess = currentSpongeScore + currentBucketScore + currentBelowScore;
-        GameModule.CurrentCharacter.SetXpToProcessLater(xpProcess);
+        GameModule.Instance.CurrentCharacter.SetXpToProcessLater(xpProcess);
     }
 }

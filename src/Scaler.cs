@@ -74,7 +74,7 @@ public class Scaler : MonoBehaviour
     IEnumerator DestroyLater()
     {
         yield return new WaitForSeconds(1.0f);
-        Match3.Block block = NGUITools.FindInParents<Match3.Block>(this.gameObject);
+        Block block = NGUITools.FindInParents<Block>(this.gameObject);
 		block.Recycle();
     }
 	#endregion

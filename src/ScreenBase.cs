@@ -1,16 +1,5 @@
 using UnityEngine;
 
-public class ScreenState
-{
-	public bool VirtualStateChange;
-	public ScreenType _ScreenType;
-
-	public ScreenState()
-	{
-		
-	}
-}
-
 // All screens should at least derive from this base class. 
 // Screens are enabled/disabled via the ScreenFactory ( Call ScreenmManager.Instance.SetScreen )
 
@@ -129,5 +118,18 @@ public class ScreenBase : MonoBehaviour
 	public virtual ScreenState GetSetupState()
 	{
 		return null;
+	}
+
+	// The Android back button arrives as Escape.
+	protected virtual void Update()
+	{
+		if(Input.GetKeyUp(KeyCode.Escape))
+		{
+			OnBackButtonPressed();
+		}
+	}
+
+	protected virtual void OnBackButtonPressed()
+	{
 	}
 }

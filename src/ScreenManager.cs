@@ -243,10 +243,15 @@ public class ScreenManager : Singleton<ScreenManager>
         SetScreen(ScreenType.LevelUpScreen);
     }
 
-    public void SetScreen(ScreenType screen, int data = 0)
+    public void SetScreen(ScreenType screen, int data = 0, bool addToHistory = true)
     {
         ScreenState screenState = new ScreenState(data);
         ChangeScreenData changeScreenData = new ChangeScreenData(screen, screenState);
+        if (!addToHistory)
+        {
+            SetActiveScreen(changeScreenData);
+            return;
+        }
         SetScreen(changeScreenData);
     }
 
@@ -511,11 +516,11 @@ public class ScreenManager : Singleton<ScreenManager>
         }
     }
 
-    public void HideTutorialInfoOverlay(bool immediatly = false)
+    public void HideTutorialInfoOverlay(bool skipDelay = false)
     {
         if (mInfoOverlay != null)
         {
-            mInfoOverlay.Hide(immediatly);
+            mInfoOverlay.Hide(skipDelay);
         }
     }
 
@@ -531,7 +536,7 @@ public class ScreenManager : Singleton<ScreenManager>
     }
 
     private TutorialGuideOverlay mTutorialGuideOverlay;
-    public void ShowTutorialGuideOverlay(Vector3 worldPostion, UIWidget.Pivot orientation, HandAnimationType animationType, int delay, Vector3 tweenTargetWorldPos)
+    public void ShowTutorialGuideOverlay(Vector3 worldPostion, UIWidget.Pivot orientation, HandAnimationType animationType, int delay = 0, Vector3 tweenTargetWorldPos = default(Vector3))
     {
         if (mTutorialGuideOverlay != null)
         {
@@ -548,11 +553,11 @@ public class ScreenManager : Singleton<ScreenManager>
         }
     }
 
-    public void HideTutorialGuideOverlay(bool immediatly = false)
+    public void HideTutorialGuideOverlay(bool skipDelay = false)
     {
         if (mTutorialGuideOverlay != null)
         {
-            mTutorialGuideOverlay.Hide(immediatly);
+            mTutorialGuideOverlay.Hide(skipDelay);
         }
     }
 

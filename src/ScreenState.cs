@@ -15,7 +15,7 @@ public class ScreenState : IEquatable<ScreenState>
     }
 
 
-    public bool Equals(ScreenState other)
+    public virtual bool Equals(ScreenState other)
     {
         // A null other is never equal.
         if (other == null) return false;

@@ -110,6 +110,18 @@ public class Serialiser
         // parse the text back with long.Parse.
         SetString(varName, dateTime.Ticks.ToString());
     }
+    public bool GetDateTime(string varName, out DateTime dateTime)
+    {
+        string ticks;
+        long value;
+        if (GetString(varName, out ticks) && long.TryParse(ticks, out value))
+        {
+            dateTime = new DateTime(value);
+            return true;
+        }
+        dateTime = DateTime.MinValue;
+        return false;
+    }
     public void SetFloat(string variableName, float value)
     {
         switch (mode)

@@ -33,24 +33,24 @@ public class Shrek : Character
     /// down, so the threshold order must stay descending. Gas equal to a threshold falls through to
     /// the next smaller size. This method reads Gas but never spends it.
     /// </summary>
-    public Character.BelchTypes DoBelch()
+    public BelchTypes DoBelch()
     {
-        Character.BelchTypes result;
+        BelchTypes result;
         if (Gas > BelchVeryLargeMinimumCustomValue)
         {
-            result = Character.BelchTypes.BelchVeryLarge;
+            result = BelchTypes.BelchVeryLarge;
         }
         else if (Gas > BelchLargeMinimumCustomValue)
         {
-            result = Character.BelchTypes.BelchLarge;
+            result = BelchTypes.BelchLarge;
         }
         else if (Gas > BelchMediumMinimumCustomValue)
         {
-            result = Character.BelchTypes.BelchMedium;
+            result = BelchTypes.BelchMedium;
         }
         else if (Gas > BelchSmallMinimumCustomValue)
         {
-            result = Character.BelchTypes.BelchSmall;
+            result = BelchTypes.BelchSmall;
         }
         else
         {
@@ -69,7 +69,7 @@ public class Shrek : Character
                 }
             }
            
-            result = Character.BelchTypes.BelchesRunOut;
+            result = BelchTypes.BelchesRunOut;
         }
 
         return result;
@@ -79,24 +79,24 @@ public class Shrek : Character
     /// Same ladder as DoBelch with the fart thresholds: strictly greater than, largest first,
     /// FartRunOut when nothing matches. It does not consume Gas either.
     /// </summary>
-    public Character.FartTypes DoFart()
+    public FartTypes DoFart()
     {
-        Character.FartTypes result;
+        FartTypes result;
         if (Gas > FartVeryLargeMinimumCustomValue)
         {
-            result = Character.FartTypes.FartVeryLarge;
+            result = FartTypes.FartVeryLarge;
         }
         else if (Gas > FartLargeMinimumCustomValue)
         {
-            result = Character.FartTypes.FartLarge;
+            result = FartTypes.FartLarge;
         }
         else if (Gas > FartMediumMinimumCustomValue)
         {
-            result = Character.FartTypes.FartMedium;
+            result = FartTypes.FartMedium;
         }
         else if (Gas > FartSmallMinimumCustomValue)
         {
-            result = Character.FartTypes.FartSmall;
+            result = FartTypes.FartSmall;
         }
         else
         {
@@ -110,7 +110,7 @@ public class Shrek : Character
                 }
             }
             
-            result = Character.FartTypes.FartRunOut;
+            result = FartTypes.FartRunOut;
         }
         
         return result;

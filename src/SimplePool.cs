@@ -120,7 +120,7 @@ public class SimplePool : MonoBehaviour
         return CreateObject(mousePosition, default(Quaternion), true);
     }
 
-    public GameObject CreateObjectWithOgRot(Vector3 position)
+    public GameObject CreateObjectWithOgRot(Vector3 position = default(Vector3))
     {
         return CreateObject(position, original.transform.rotation);
     }

@@ -7,7 +7,7 @@ using UnityEngine;
 public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
 	private static T _mInstance;
-	protected static Singleton<T> mInstance
+	protected static T mInstance
 	{
 		get
 		{

@@ -65,7 +65,7 @@ public class SoundManager : Singleton<SoundManager>
         }
     }
     
-    public void PlayMusic(AudioClip clip, bool looped)
+    public void PlayMusic(AudioClip clip, bool looped = true)
     {
         musicSoundChannel.Play(clip, looped);
     }

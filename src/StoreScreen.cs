@@ -9,6 +9,12 @@ using WeldaTro.Game;
 
 public class StoreScreen : ScreenBase
 {
+    // Setup data values for StoreScreenState; the matching game opens the wish shop.
+    public static class StoreScreenMode
+    {
+        public const int MatchingGame = (int)VendorType.WishShop;
+    }
+
     public GameObject mainMenu;
     public UIScrollView mainMenuScrollView;
 

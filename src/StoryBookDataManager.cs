@@ -127,6 +127,8 @@ public class StickerData
     private int page = 1;
     private int index;
 
+    public Rarity Rarity;
+
     private StickerData() { }
 
     public StickerData(int page, int index)
@@ -535,6 +537,28 @@ public class StoryBookDataManager : Singleton<StoryBookDataManager>, SaveGameEnt
         // Returns false when the sticker is already pending in the book list or the tile is
         // already unlocked. The index must be 0-5.
         return !ContainsRevealBookSticker(page, index) && !pageData.UnlockedTiles[index];
+    }
+
+    public bool NeedsSticker(StickerData sticker)
+    {
+        return NeedsSticker(sticker.Page, sticker.Index);
+    }
+
+    /// <summary>
+    /// Pages 1 up to the highest page the player's level allows that are in the book data.
+    /// </summary>
+    public UnlockedPages GetCurrentUnlockedPages()
+    {
+        UnlockedPages pages = new UnlockedPages();
+        int maxPage = GameModule.Instance.LevelXPTable.GetMaxStickerPage(Player.Instance.Level);
+        for (int page = 1; page <= maxPage; page++)
+        {
+            if (storyBookData.MapDataDict.ContainsKey(page))
+            {
+                pages.AddLevel(page);
+            }
+        }
+        return pages;
     }
 
     /// <summary>

@@ -399,6 +399,13 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
         }
     }
 
+    /// <summary>
+    /// Counts the recent completions, so it stops at 8.
+    /// </summary>
+    public int NumberOfCompletedQuests() {
+        return this.recentlyCompletedQuestIDs.Count;
+    }
+
     void OnCompleted(TimedQuestBase quest) {
 
         //When quest gets completed, we need to do the following

@@ -399,4 +399,11 @@ public static class TransformExtensions
         temp.y = y;
         transform.localPosition = temp;
     }
+
+    public static void SetLocalRotZ(this Transform transform, float z)
+    {
+        Vector3 temp = transform.localEulerAngles;
+        temp.z = z;
+        transform.localEulerAngles = temp;
+    }
 }

@@ -88,7 +88,7 @@ public class TimedQuestsTutorial : CoolMonoBehaviour {
         }
 
         //Show nothing if pussy is tired or hungry. Wait until the end of the sequence
-        if (! GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().IsPlayingIdleAnimations()||ScreenManager.Instance.HasQueuedUpOverlay())
+        if (! GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().IsPlayingIdleAnimations()||ScreenManager.Instance.HasQueuedUpOverlay())
         {
             StopCoroutine(TryToDisplayWithDelay());
             StartCoroutine(TryToDisplayWithDelay());

@@ -1,0 +1,100 @@
+// The start: does the Unity player's part (loads the "Start" scene, runs frames) and reads the player's typed commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class GameHost
+{
+	/// Starts the game as the player would: a fresh engine, the scene builders, then the "Start" scene.
+	public static void Boot(string dataPath, bool developmentBuild = false)
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = dataPath;
+		Engine.DevelopmentBuild = developmentBuild;
+		Directory.CreateDirectory(dataPath);
+		Scenes.Register();
+		Application.LoadLevel("Start");
+		Engine.Frame();
+	}
+
+	/// Runs one typed command; returns what it prints.
+	public static string Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return "";
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "tap":
+				GameObject go = FindActive(arg);
+				if (go == null) return "no active object " + arg;
+				bool tapped = UICamera.Tap(go);
+				Engine.Frame();
+				return tapped ? "" : "cannot tap " + arg;
+			case "drag":
+				string[] two = arg.Split(' ');
+				GameObject item = FindActive(two[0]), target = two.Length > 1 ? FindActive(two[1]) : null;
+				if (item == null || target == null) return "no active object " + (item == null ? two[0] : arg.Substring(two[0].Length).Trim());
+				bool dropped = UICamera.DragAndDrop(item, target);
+				Engine.Frame();
+				return dropped ? "" : "cannot drag " + two[0];
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				Engine.RunFrames(2);
+				return "";
+			case "wait":
+				Engine.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				return "";
+			case "show":
+				return Show();
+			case "quit":
+				Application.Quit();
+				Engine.RunFrames(3);
+				return "";
+			default:
+				return "commands: tap <object>, drag <object> <target>, key <KeyCode>, wait <seconds>, show, quit";
+		}
+	}
+
+	/// The active object of that name or path (a/b/c), the screen's first.
+	public static GameObject FindActive(string nameOrPath)
+	{
+		string name = nameOrPath.Split('/').Last();
+		return Engine.Objects.Where(g => g != null && g.activeInHierarchy && g.name == name && Path(g).EndsWith(nameOrPath))
+			.OrderBy(g => ScreenManager.Instance != null && ScreenManager.Instance.ActiveScreen != null && g.transform.IsChildOf(ScreenManager.Instance.ActiveScreen.transform) ? 0 : 1)
+			.FirstOrDefault();
+	}
+
+	static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
+
+	/// The stand-in's renderer: the active screen and the text of the visible labels.
+	public static string Show()
+	{
+		var text = new StringBuilder();
+		ScreenBase screen = ScreenManager.Instance != null ? ScreenManager.Instance.ActiveScreen : null;
+		text.AppendLine("screen: " + (screen != null ? screen._ScreenType.ToString() : "none"));
+		if (Player.Instance != null)
+			text.AppendLine(string.Format("player: level {0}, xp {1}, gold {2}, gems {3}", Player.Instance.Level, (int)Player.Instance._XPThisLevel, Player.Instance._Gold, Player.Instance._Gems));
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			if (label.enabled && label.alpha > 0f && !string.IsNullOrEmpty(label.text))
+				text.AppendLine("  " + Path(label.gameObject) + ": " + label.text.Replace("\n", " "));
+		return text.ToString();
+	}
+
+	public static int Main(string[] args)
+	{
+		bool debug = args.Contains("--debug");
+		int data = Array.IndexOf(args, "--data");
+		Boot(data >= 0 ? args[data + 1] : System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "standin-game"), debug);
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string output = Run(line);
+			if (output.Length > 0) Console.Write(output.EndsWith("\n") ? output : output + "\n");
+		}
+		return 0;
+	}
+}

@@ -1,0 +1,65 @@
+// What the Unity editor's Inspector would have set on the scenes' objects: every serialized object reference
+// that the scene builders leave empty gets a blank placeholder (missing art is a blank placeholder).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+static class Inspector
+{
+	static readonly Assembly game = typeof(ScreenManager).Assembly;
+	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	static readonly HashSet<Object> placeholders = new HashSet<Object>();
+
+	/// Fills the empty references of the game's components under root; placeholders of game types are filled in turn.
+	public static void Fill(GameObject root, bool asPrefabs = false, int depth = 0)
+	{
+		foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true))
+			if (c.GetType().Assembly == game) FillComponent(c, root, asPrefabs, depth);
+	}
+
+	static void FillComponent(MonoBehaviour c, GameObject root, bool asPrefabs, int depth)
+	{
+		for (var t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+			foreach (var f in t.GetFields(Fields))
+			{
+				if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+				if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) != null) continue;
+				var o = Placeholder(f.FieldType, f.Name, c.transform, root, asPrefabs, depth);
+				if (o != null) f.SetValue(c, o);
+			}
+	}
+
+	static Object Placeholder(Type type, string name, Transform parent, GameObject root, bool asPrefabs, int depth)
+	{
+		if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
+		{
+			if (type.IsAbstract || IsSingleton(type)) return null;
+			if (type.Assembly == game && type != typeof(Transform))
+				foreach (var existing in root.GetComponentsInChildren(type, true))
+					if (!placeholders.Contains(existing)) return existing;
+			if (depth > 3) return null;
+			GameObject go = asPrefabs || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Engine.CreatePrefab(name) : new GameObject(name);
+			if (go.transform.parent == null && !asPrefabs && go.name == name && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0) go.transform.parent = parent;
+			Object made = type == typeof(GameObject) ? go : type == typeof(Transform) ? (Object)go.transform : go.AddComponent(type);
+			placeholders.Add(made);
+			if (type.Assembly == game) Fill(go, asPrefabs, depth + 1);
+			return made;
+		}
+		if (type.IsAbstract) return null;
+		Object blank;
+		try { blank = (Object)Activator.CreateInstance(type, true); }
+		catch (Exception) { blank = (Object)FormatterServices.GetUninitializedObject(type); }
+		blank.name = name;
+		return blank;
+	}
+
+	static bool IsSingleton(Type t)
+	{
+		for (; t != null; t = t.BaseType)
+			if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(Singleton<>) || t.GetGenericTypeDefinition() == typeof(AutoCreateSingleton<>))) return true;
+		return false;
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Ad format.
+/// </summary>
+public enum AdvertType
+{
+	RewardVideo,
+	StaticInterstitial,
+	VideoInterstitial,
+	Banner,
+	OfferWall
+}

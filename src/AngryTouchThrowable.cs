@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Item thrown in the angry touch prototype; when its flight ends the character reacts to the
+/// button that was tapped.
+/// </summary>
+public class AngryTouchThrowable : MonoBehaviour
+{
+	public GameObject controller;
+
+	// Called by iTween when the throw reaches its target.
+	void FinishObject()
+	{
+		CharacterGameUI_AngryPokePrototype ui = controller.GetComponent<CharacterGameUI_AngryPokePrototype>();
+		ui.HandleReaction(ui.lastatb);
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Timing grade of a guitar track change.
+/// </summary>
+public enum ChangeTrackScore
+{
+	Bad,
+	Good,
+	Perfect
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Item database ids.
+/// </summary>
+public enum ItemDatabaseType
+{
+	Local = 0
+}

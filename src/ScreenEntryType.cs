@@ -1,0 +1,7 @@
+/// <summary>
+/// Why a screen was opened, passed as its setupData.
+/// </summary>
+public enum ScreenEntryType
+{
+	Settings = 5
+}

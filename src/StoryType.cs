@@ -1,0 +1,7 @@
+/// <summary>
+/// Facebook stories, indexing FacebookStorys.
+/// </summary>
+public enum StoryType
+{
+	Example
+}

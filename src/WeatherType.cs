@@ -1,0 +1,11 @@
+/// <summary>
+/// Weather around the character.
+/// </summary>
+public enum WeatherType
+{
+	Clear,
+	Rain,
+	Snow,
+	Frost,
+	Wind
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Source of gained XP.
+/// </summary>
+public enum XpGainType
+{
+	Poke
+}
