@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-static class Inspector
+static partial class Inspector
 {
 	static readonly Assembly game = typeof(ScreenManager).Assembly;
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -27,12 +27,16 @@ static class Inspector
 			{
 				if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 				if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) != null) continue;
-				var o = Placeholder(f.FieldType, f.Name, c.transform, root, asPrefabs, depth);
+				if (skip.Contains(t.Name + "." + f.Name)) continue;
+				var o = Placeholder(f.FieldType, f.Name, t.Name + "." + f.Name, c.transform, root, asPrefabs, depth);
 				if (o != null) f.SetValue(c, o);
 			}
 	}
 
-	static Object Placeholder(Type type, string name, Transform parent, GameObject root, bool asPrefabs, int depth)
+	/// References the code looks for as null (it makes its own when there is none).
+	static readonly HashSet<string> skip = new HashSet<string> { "ScreenBase.fadeIn", "ScreenBase.fadeOut" };
+
+	static Object Placeholder(Type type, string name, string key, Transform parent, GameObject root, bool asPrefabs, int depth)
 	{
 		if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
 		{
@@ -41,11 +45,15 @@ static class Inspector
 				foreach (var existing in root.GetComponentsInChildren(type, true))
 					if (!placeholders.Contains(existing)) return existing;
 			if (depth > 3) return null;
-			GameObject go = asPrefabs || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Engine.CreatePrefab(name) : new GameObject(name);
-			if (go.transform.parent == null && !asPrefabs && go.name == name && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0) go.transform.parent = parent;
+			bool prefab = asPrefabs || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+			GameObject go = prefab ? Engine.CreatePrefab(name) : new GameObject(name);
+			if (!prefab) go.transform.parent = parent;
 			Object made = type == typeof(GameObject) ? go : type == typeof(Transform) ? (Object)go.transform : go.AddComponent(type);
 			placeholders.Add(made);
-			if (type.Assembly == game) Fill(go, asPrefabs, depth + 1);
+			Type[] more;
+			if ((type == typeof(GameObject) ? parts : beside).TryGetValue(key, out more))
+				foreach (var m in more) if (go.GetComponent(m) == null) placeholders.Add(go.AddComponent(m));
+			Fill(go, asPrefabs, depth + 1);
 			return made;
 		}
 		if (type.IsAbstract) return null;

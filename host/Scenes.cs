@@ -16,6 +16,14 @@ public static partial class Scenes
 		Engine.RegisterScene("Donkey", () => CharacterScene<Donkey>("Donkey"));
 		Engine.RegisterScene("Puss", () => CharacterScene<Puss>("Puss"));
 		Engine.RegisterScene("UnloadScene", () => { });
+		foreach (Backgrounds background in new[] { global::Backgrounds.Default, global::Backgrounds.FarFarAway })
+		{
+			GameObject prefab = Prefab(background.ToString(), typeof(Background));
+			Make("Lights", prefab.transform, typeof(LightController), typeof(Light));
+			Inspector.Fill(prefab);
+			Engine.RegisterResource("Backgrounds/" + background, prefab);
+		}
+
 	}
 
 	/// A GameObject holding the given components, under parent (or a scene root).
@@ -42,20 +50,39 @@ public static partial class Scenes
 		typeof(CustomizationScreen), typeof(DebugScreen), typeof(Match3Screen), typeof(LevelMapScreen), typeof(CoverScreen), typeof(DailyPrizeScreen)
 	};
 
-	/// "Start": the UI Root with the ScreenManager and its screens, the atlas manager and the loading screen.
+	/// "Start": the sound manager, the UI Root with the ScreenManager and its screens, the UI camera, the atlas manager.
 	static void Start()
 	{
-		GameObject root = Make("UI Root", null, typeof(UIRoot), typeof(UIPanel));
-		var camera = Make("Camera", root.transform, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+		Keep(Make("SoundManager", null, typeof(SoundManager))).GetComponent<SoundManager>().soundChannelPrefab = SoundChannelPrefab();
+		var camera = Keep(Make("UICamera", null, typeof(Camera), typeof(UICamera))).GetComponent<Camera>();
 		camera.orthographic = true; camera.orthographicSize = 1; camera.nearClipPlane = -10; camera.farClipPlane = 10;
-		Object.DontDestroyOnLoad(root);
 
+		Keep(Make("Player", null, typeof(Player)));
+		GameObject root = Make("UI Root", null, typeof(UIRoot), typeof(UIPanel));
 		var manager = Make("ScreenManager", root.transform, typeof(UIWidget), typeof(ScreenManager)).GetComponent<ScreenManager>();
 		for (int i = 0; i < screenTypes.Length; i++)
 			manager.screenPrefabs[i] = ScreenPrefab(screenTypes[i], (ScreenType)i);
 		Inspector.Fill(manager.gameObject, true);
 
 		Make("AtlasManager", null, typeof(AtlasManager));
+	}
+
+	/// Marks a scene root to live through scene loads, as its DontDestroyOnLoad component does.
+	static GameObject Keep(GameObject go)
+	{
+		go.AddComponent<DontDestroyOnLoad>();
+		return go;
+	}
+
+	/// A sound channel: two audio sources, each with the volume tween that cross-fades it.
+	static GameObject SoundChannelPrefab()
+	{
+		var channel = Prefab("SoundChannel", typeof(SoundChannel)).GetComponent<SoundChannel>();
+		channel.audioSource1 = Make("Source1", channel.transform, typeof(AudioSource), typeof(TweenVolume)).GetComponent<AudioSource>();
+		channel.audioSource2 = Make("Source2", channel.transform, typeof(AudioSource), typeof(TweenVolume)).GetComponent<AudioSource>();
+		channel.tweenVolume1 = channel.audioSource1.GetComponent<TweenVolume>();
+		channel.tweenVolume2 = channel.audioSource2.GetComponent<TweenVolume>();
+		return channel.gameObject;
 	}
 
 	static GameObject ScreenPrefab(Type type, ScreenType slot)
@@ -73,18 +100,83 @@ public static partial class Scenes
 		return prefab;
 	}
 
-	/// "GameModules": the game's managers, kept for the whole run.
+	/// "GameModules": the game's managers, kept for the whole run, each on its own object (singletons rename theirs).
 	static void GameModules()
 	{
 		var module = Make("GameModule", null, typeof(GameModule)).GetComponent<GameModule>();
-		Object.DontDestroyOnLoad(module.gameObject);
+		Transform root = module.transform;
+		module._GameItemDatabasePrefab = ItemDatabasePrefab();
+		module._ShopsPrefab = ShopsPrefab();
+		module._LevelXPTablePrefab = Prefab("LevelXPTable", typeof(LevelXPTable));
+		module._LevelXPTablePrefab.GetComponent<LevelXPTable>().configFileType = ConfigFileType.LevelXPTable;
+		module.metricPlayTime = Make("MetricPlayTime", root, typeof(MetricTimeMilestone)).GetComponent<MetricTimeMilestone>();
+		module.metricPlayTime.metricName = "PlayTime";
+
+		var system = Make("SystemModule", root, typeof(SystemModule), typeof(SaveGameUtility), typeof(LoginUtility)).GetComponent<SystemModule>();
+		system._SaveGameUtility = system.GetComponent<SaveGameUtility>();
+		system.loginUtility = system.GetComponent<LoginUtility>();
+		system.facebookUtility = Make("FacebookUtility", root, typeof(FacebookUtility)).GetComponent<FacebookUtility>();
+		system.facebookUtility._Friends = Make("FacebookFriends", root, typeof(FacebookFriends)).GetComponent<FacebookFriends>();
+
+		Make("ConfigFileManager", root, typeof(ConfigFileManager));
+		foreach (ConfigFileType type in Enum.GetValues(typeof(ConfigFileType)))
+		{
+			var file = Make(type + "File", root, typeof(ConfigFile)).GetComponent<ConfigFile>();
+			file.ConfigType = type;
+			file.csvFile = Resources.Load<TextAsset>("Config/" + type);
+		}
+		foreach (var config in new[] { typeof(PlayerConfig), typeof(StoryBookData), typeof(TutorialConfig), typeof(ScheduledTaskConfig),
+			typeof(TimedQuestActivityConfig), typeof(DailyRewardConfig), typeof(MagicMirrorLevelData) })
+			((ConfigMonoBehaviour)Make(config.Name, root, config).GetComponent(config)).configFileType = (ConfigFileType)Enum.Parse(typeof(ConfigFileType), config.Name == "DailyRewardConfig" ? "DailyRewards" : config.Name);
+
+		var ads = Make("AdManager", root, typeof(AdManager), typeof(ChartboostAPI), typeof(VungleAPI), typeof(FlurryAPI), typeof(AdManagerConfig)).GetComponent<AdManager>();
+		ads.adManagerConfig = ads.GetComponent<AdManagerConfig>();
+		foreach (AdvertLocation location in new[] { AdvertLocation.ShopScreenGem, AdvertLocation.ShopScreenGold, AdvertLocation.CharacterScreenTop,
+			AdvertLocation.CharacterScreenBottom, AdvertLocation.CharacterMinigameFinish, AdvertLocation.MinigameFinish, AdvertLocation.CharacterSleep })
+		{
+			bool video = location == AdvertLocation.ShopScreenGem || location == AdvertLocation.ShopScreenGold;
+			bool banner = location == AdvertLocation.CharacterScreenTop || location == AdvertLocation.CharacterScreenBottom;
+			var config = new AdvertConfigData { Location = location, TimeFrequency = video ? 300 : 0, rewardAmount = location == AdvertLocation.ShopScreenGem ? 1 : 50,
+				AdvertType = video ? AdvertType.RewardVideo : banner ? AdvertType.Banner : AdvertType.StaticInterstitial };
+			config.AdvertSources.Add(video ? AdvertSource.Vungle : banner ? AdvertSource.Flurry : AdvertSource.Chartboost);
+			for (int i = 0; i < AdvertConfigData.NumDisplayFrequencies; i++) config.DisplayFrequency[i] = 1;
+			ads.adManagerConfig.advertConfigs.Add(config);
+		}
+
+		foreach (var manager in new[] { typeof(MetricsManager), typeof(InAppPurchaseManager), typeof(CharacterDataManager), typeof(DailyRewardManager),
+			typeof(StoryBookDataManager), typeof(TimedQuestManager), typeof(TutorialManager), typeof(SignPostManager), typeof(ScheduledTaskManager),
+			typeof(GameUISounds), typeof(GameItemFactory), typeof(AssetBundleDownloader), typeof(PromotionManager), typeof(CustomizationManager),
+			typeof(FacebookStorys), typeof(ParseUtility), typeof(AchievementManager) })
+			Make(manager.Name, root, manager);
+		AssetBundleDownloader.Instance.buildStates = Resources.Load<TextAsset>("AssetBundles/BuildStates");
 		Inspector.Fill(module.gameObject);
+	}
+
+	static GameObject ItemDatabasePrefab()
+	{
+		var database = Prefab("GameItemDatabase", typeof(GameItemDatabase)).GetComponent<GameItemDatabase>();
+		database.items.AddRange(Items.Load());
+		return database.gameObject;
+	}
+
+	static GameObject ShopsPrefab()
+	{
+		var shops = Prefab("Shops", typeof(Vendors)).GetComponent<Vendors>();
+		foreach (VendorType type in Enum.GetValues(typeof(VendorType)))
+			if (type != VendorType.NotSet)
+			{
+				var vendor = Make(type.ToString(), shops.transform, typeof(Vendor)).GetComponent<Vendor>();
+				vendor.vendorType = type;
+				vendor.VendorTitleStringID = "VENDOR_" + type.ToString().ToUpper();
+				shops.vendors.Add(vendor);
+			}
+		return shops.gameObject;
 	}
 
 	/// "Backgrounds": the swamp environment around the character.
 	static void Backgrounds()
 	{
-		Make("Shrek_BG", null, typeof(DontDestroyOnLoad));
+		Keep(Make("Shrek_BG", null));
 	}
 
 	/// A character scene: the character with its event handler and animator at the character node.

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data;
-		public string text { get { return Encoding.UTF8.GetString(data); } }
+		public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
 		public byte[] bytes { get { return data; } }
 		internal static TextAsset FromFile(string path)
 		{
