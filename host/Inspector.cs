@@ -28,13 +28,15 @@ static partial class Inspector
 				if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 				if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) != null) continue;
 				if (skip.Contains(t.Name + "." + f.Name)) continue;
-				var o = Placeholder(f.FieldType, f.Name, t.Name + "." + f.Name, c.transform, root, asPrefabs, depth);
+				string key = c.GetType().Name + "." + f.Name;
+				if (!parts.ContainsKey(key) && !beside.ContainsKey(key) && !pooled.ContainsKey(key)) key = t.Name + "." + f.Name;
+				var o = Placeholder(f.FieldType, f.Name, key, c.transform, root, asPrefabs, depth);
 				if (o != null) f.SetValue(c, o);
 			}
 	}
 
 	/// References the code looks for as null (it makes its own when there is none).
-	static readonly HashSet<string> skip = new HashSet<string> { "ScreenBase.fadeIn", "ScreenBase.fadeOut" };
+	static readonly HashSet<string> skip = new HashSet<string> { "ScreenBase.fadeIn", "ScreenBase.fadeOut", "GameItemDragDrop.mAnimationController" };
 
 	static Object Placeholder(Type type, string name, string key, Transform parent, GameObject root, bool asPrefabs, int depth)
 	{
@@ -53,6 +55,12 @@ static partial class Inspector
 			Type[] more;
 			if ((type == typeof(GameObject) ? parts : beside).TryGetValue(key, out more))
 				foreach (var m in more) if (go.GetComponent(m) == null) placeholders.Add(go.AddComponent(m));
+			if (made is SimplePool pool && pooled.TryGetValue(key, out more))
+			{
+				pool.original = Engine.CreatePrefab("original");
+				foreach (var m in more) pool.original.AddComponent(m);
+				Fill(pool.original, true, depth + 1);
+			}
 			Fill(go, asPrefabs, depth + 1);
 			return made;
 		}

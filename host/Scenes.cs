@@ -57,7 +57,7 @@ public static partial class Scenes
 		var camera = Keep(Make("UICamera", null, typeof(Camera), typeof(UICamera))).GetComponent<Camera>();
 		camera.orthographic = true; camera.orthographicSize = 1; camera.nearClipPlane = -10; camera.farClipPlane = 10;
 
-		Keep(Make("Player", null, typeof(Player)));
+		Inspector.Fill(Keep(Make("Player", null, typeof(Player))));
 		GameObject root = Make("UI Root", null, typeof(UIRoot), typeof(UIPanel));
 		var manager = Make("ScreenManager", root.transform, typeof(UIWidget), typeof(ScreenManager)).GetComponent<ScreenManager>();
 		for (int i = 0; i < screenTypes.Length; i++)
@@ -148,6 +148,9 @@ public static partial class Scenes
 			typeof(GameUISounds), typeof(GameItemFactory), typeof(AssetBundleDownloader), typeof(PromotionManager), typeof(CustomizationManager),
 			typeof(FacebookStorys), typeof(ParseUtility), typeof(AchievementManager) })
 			Make(manager.Name, root, manager);
+		foreach (var field in typeof(GameUISounds).GetFields())
+			if (field.FieldType == typeof(List<AudioClipInfo>))
+				((List<AudioClipInfo>)field.GetValue(GameUISounds.Instance)).Add(new AudioClipInfo { audioClip = new AudioClip { name = field.Name } });
 		AssetBundleDownloader.Instance.buildStates = Resources.Load<TextAsset>("AssetBundles/BuildStates");
 		Inspector.Fill(module.gameObject);
 	}
