@@ -11,13 +11,21 @@ public static class GameHost
 	/// Starts the game as the player would: a fresh engine, the scene builders, then the "Start" scene.
 	public static void Boot(string dataPath, bool developmentBuild = false)
 	{
-		Engine.Reset();
+		End();
 		Engine.PersistentDataPath = dataPath;
 		Engine.DevelopmentBuild = developmentBuild;
 		Directory.CreateDirectory(dataPath);
 		Scenes.Register();
 		Application.LoadLevel("Start");
 		Engine.Frame();
+	}
+
+	/// Ends a run as Unity quits (every object destroyed: OnDisable, OnDestroy; PlayerPrefs saved), then resets the engine.
+	public static void End()
+	{
+		foreach (GameObject old in Engine.Objects.Where(g => g != null && g.transform.parent == null).ToArray()) UnityEngine.Object.DestroyImmediate(old);
+		PlayerPrefs.Save();
+		Engine.Reset();
 	}
 
 	/// Runs one typed command; returns what it prints.
@@ -41,6 +49,19 @@ public static class GameHost
 				bool dropped = UICamera.DragAndDrop(item, target);
 				Engine.Frame();
 				return dropped ? "" : "cannot drag " + two[0];
+			case "rub":
+				string[] rub = arg.Split(' ');
+				GameObject skin = FindActive(rub[0]);
+				if (skin == null || rub.Length < 2) return "no active object " + rub[0];
+				UICamera.Notify(skin, "OnPress", true);
+				for (int f = 0; f < float.Parse(rub[1], System.Globalization.CultureInfo.InvariantCulture) * 30; f++)
+				{
+					Input.SetMousePosition(new Vector3(f % 2 == 0 ? 100 : 140, 100, 0));
+					Engine.Frame();
+				}
+				UICamera.Notify(skin, "OnPress", false);
+				Engine.Frame();
+				return "";
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 				Engine.RunFrames(2);
@@ -55,17 +76,20 @@ public static class GameHost
 				Engine.RunFrames(3);
 				return "";
 			default:
-				return "commands: tap <object>, drag <object> <target>, key <KeyCode>, wait <seconds>, show, quit";
+				return "commands: tap <object>, drag <object> <target>, rub <object> <seconds>, key <KeyCode>, wait <seconds>, show, quit";
 		}
 	}
 
-	/// The active object of that name or path (a/b/c), the screen's first.
+	/// The active object of that name or path (a/b/c), the screen's first; "name#N" is the Nth (from 0) of them.
 	public static GameObject FindActive(string nameOrPath)
 	{
+		int nth = 0, hash = nameOrPath.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out nth)) nameOrPath = nameOrPath.Substring(0, hash);
 		string name = nameOrPath.Split('/').Last();
 		return Engine.Objects.Where(g => g != null && g.activeInHierarchy && g.name == name && Path(g).EndsWith(nameOrPath))
 			.OrderBy(g => ScreenManager.Instance != null && ScreenManager.Instance.ActiveScreen != null && g.transform.IsChildOf(ScreenManager.Instance.ActiveScreen.transform) ? 0 : 1)
-			.FirstOrDefault();
+			.ThenBy(g => g.GetComponent<Collider>() != null && !g.GetComponent<Collider>().enabled ? 1 : 0)
+			.Skip(nth).FirstOrDefault();
 	}
 
 	static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
@@ -81,6 +105,7 @@ public static class GameHost
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			if (label.enabled && label.alpha > 0f && !string.IsNullOrEmpty(label.text))
 				text.AppendLine("  " + Path(label.gameObject) + ": " + label.text.Replace("\n", " "));
+		text.Append(Scenes.ShowMatch3Board());
 		return text.ToString();
 	}
 
@@ -95,6 +120,7 @@ public static class GameHost
 			string output = Run(line);
 			if (output.Length > 0) Console.Write(output.EndsWith("\n") ? output : output + "\n");
 		}
+		End();
 		return 0;
 	}
 }

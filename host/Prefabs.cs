@@ -71,6 +71,7 @@ static partial class Inspector
 		{ "Match3Screen.match3BoardPrefab", new[] { typeof(Match3.Board), typeof(Match3.Grid) } },
 		{ "Match3Screen.TiersLevelDataPrefab", new[] { typeof(Match3.Levels) } },
 		{ "MessageBoxBase.MessageBoxPrefab", new[] { typeof(MessageBox) } },
+		{ "ModelEventHandler.MouthNode", new[] { typeof(MouthDropSurface), typeof(BoxCollider) } }, // the drop surface for food
 		{ "ModelEventHandler.PotionParticles", new[] { typeof(SoundShot), typeof(ParticleSystem) } }, // in children
 		{ "MysteryBoxWidget.LockedBoxLockIcon", new[] { typeof(Rigidbody2D) } },
 		{ "NewScaleTransition.blackBG", new[] { typeof(MeshRenderer) } },

@@ -16,10 +16,12 @@ public static partial class Scenes
 		Engine.RegisterScene("Donkey", () => CharacterScene<Donkey>("Donkey"));
 		Engine.RegisterScene("Puss", () => CharacterScene<Puss>("Puss"));
 		Engine.RegisterScene("UnloadScene", () => { });
+		Engine.RegisterScene("DownloadAndroidObb", DownloadAndroidObb);
 		foreach (Backgrounds background in new[] { global::Backgrounds.Default, global::Backgrounds.FarFarAway })
 		{
 			GameObject prefab = Prefab(background.ToString(), typeof(Background));
 			Make("Lights", prefab.transform, typeof(LightController), typeof(Light));
+			DayAndNight(prefab.GetComponentInChildren<LightController>());
 			Inspector.Fill(prefab);
 			Engine.RegisterResource("Backgrounds/" + background, prefab);
 		}
@@ -59,9 +61,12 @@ public static partial class Scenes
 
 		Inspector.Fill(Keep(Make("Player", null, typeof(Player))));
 		GameObject root = Make("UI Root", null, typeof(UIRoot), typeof(UIPanel));
+		camera.transform.parent = root.transform; // NGUI's camera sits under its UI Root (ModelEventHandler.SpawnXpEffect looks it up)
 		var manager = Make("ScreenManager", root.transform, typeof(UIWidget), typeof(ScreenManager)).GetComponent<ScreenManager>();
 		for (int i = 0; i < screenTypes.Length; i++)
 			manager.screenPrefabs[i] = ScreenPrefab(screenTypes[i], (ScreenType)i);
+		ProgressOverlays(manager);
+		ScreenManagerParts(manager);
 		Inspector.Fill(manager.gameObject, true);
 
 		Make("AtlasManager", null, typeof(AtlasManager));
@@ -96,6 +101,11 @@ public static partial class Scenes
 			loading.preLoadFonts = Make("preLoadFonts", prefab.transform);
 			loading.preLoadFonts.SetActive(false);
 		}
+		if (screen is Match3Screen match3) BuildMatch3Screen(match3);
+		ScreenParts(screen);
+		InfraScreen(screen);
+		MiniGameScreenParts(screen);
+		ServiceScreenParts(screen);
 		Inspector.Fill(prefab);
 		return prefab;
 	}
@@ -152,6 +162,8 @@ public static partial class Scenes
 			if (field.FieldType == typeof(List<AudioClipInfo>))
 				((List<AudioClipInfo>)field.GetValue(GameUISounds.Instance)).Add(new AudioClipInfo { audioClip = new AudioClip { name = field.Name } });
 		AssetBundleDownloader.Instance.buildStates = Resources.Load<TextAsset>("AssetBundles/BuildStates");
+		ServiceModules(system);
+		root.GetComponentInChildren<TimedQuestManager>().timedQuestDatabasePrefab = QuestDatabasePrefab();
 		Inspector.Fill(module.gameObject);
 	}
 
@@ -188,6 +200,7 @@ public static partial class Scenes
 		GameObject node = Make("CharacterNode", null);
 		GameObject character = Make(name, node.transform, typeof(Animator), typeof(T), typeof(ModelEventHandler));
 		character.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = name };
+		CharacterParts(character, name);
 		Inspector.Fill(node);
 	}
 }

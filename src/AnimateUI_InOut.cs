@@ -55,6 +55,7 @@ public class AnimateUI_InOut : MonoBehaviour
 	{
 		for (int i = 0; i < items.Count; ++i)
 		{
+			if (items[i] == null) continue;
 			items[i].localPosition = GetOutPosition(restPositions[i]);
 			TweenPosition.Begin(items[i].gameObject, duration, restPositions[i]);
 		}
@@ -64,6 +65,7 @@ public class AnimateUI_InOut : MonoBehaviour
 	{
 		for (int i = 0; i < items.Count; ++i)
 		{
+			if (items[i] == null) continue;
 			TweenPosition.Begin(items[i].gameObject, duration, GetOutPosition(restPositions[i]));
 		}
 	}

@@ -59,9 +59,9 @@ public class ScheduledTaskConfig : ConfigMonoBehaviour
 
     public void ShowDailyAfterFirstInteraction()
     {
-        // This only shows on the first run. Runs above zero makes it a no-op, even though the task
-        // still counts as called.
-        if (GameModule.Instance.Runs != 0)
+        // This only shows on the first run, when GameModule's count is 1. Any other value makes it a
+        // no-op, even though the task still counts as called.
+        if (GameModule.Instance.Runs != 1)
             return;
 
         ScreenManager.Instance.SetDailyRewardScreen();

@@ -20,7 +20,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		Engine.Reset();
+		GameHost.End();
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 	}
 }

@@ -486,10 +486,10 @@ namespace Match3
     IEnumerator DoChainSequence( Solution solution, int maxColor )
     {
       int chainCount = 0;
-      int matchedScore = 0;
 
       while ( true )
       {
+        int matchedScore = 0;
         List <Space> matchedSpaces = CreateSpecials( solution );
 
         UseSpecials( solution, maxColor ); 

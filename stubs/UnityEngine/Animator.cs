@@ -32,7 +32,7 @@ namespace UnityEngine
 	{
 		// One transition: enter State when Param takes Value ("trigger" = on SetTrigger), or, with Param "after",
 		// when the state named by Value has played once through.
-		class Rule { public string state, param, value; public int hash; }
+		class Rule { public string state, param, value; public int hash; public List<KeyValuePair<int, string>> also = new List<KeyValuePair<int, string>>(); }
 		class Layer { public string name, state; public float weight = 1f, start, norm; public AnimationClip clip; }
 
 		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
@@ -53,6 +53,7 @@ namespace UnityEngine
 		readonly Dictionary<int, object> prms = new Dictionary<int, object>();
 		readonly List<Layer> layers = new List<Layer>();
 		List<Rule> rules = new List<Rule>();
+		Dictionary<string, List<string[]>> events = new Dictionary<string, List<string[]>>();
 		RuntimeAnimatorController controller;
 		float spd = 1f;
 
@@ -74,9 +75,11 @@ namespace UnityEngine
 		//   layer <index> <LayerName>              names a layer (layer 0 is "Base Layer")
 		//   <FullStateName> <= <param> <value>     value: true/false, a number, or "trigger"
 		//   <FullStateName> <= after <FullStateName>   when that state has played once (1 s a loop)
+		//   <FullStateName> <= <param> <value> & <param2> <value2>   also needs the other parameters' current values
+		//   <FullStateName> => <Method> [<string>]    a clip event: entering the state sends Method to the object
 		public void LoadController(string controllerName)
 		{
-			rules = new List<Rule>();
+			rules = new List<Rule>(); events = new Dictionary<string, List<string[]>>();
 			var asset = Resources.Load<TextAsset>("Animators/" + controllerName);
 			if (asset == null) return;
 			foreach (var raw in asset.text.Split('\n'))
@@ -85,10 +88,20 @@ namespace UnityEngine
 				if (line.Length == 0) continue;
 				if (line.StartsWith("start ")) { SetState(L(0), line.Substring(6).Trim()); continue; }
 				if (line.StartsWith("layer ")) { var p = line.Substring(6).Trim().Split(new[] { ' ' }, 2); L(int.Parse(p[0])).name = p[1].Trim(); continue; }
+				int call = line.IndexOf("=>");
+				if (call >= 0)
+				{
+					string st = line.Substring(0, call).Trim();
+					if (!events.ContainsKey(st)) events[st] = new List<string[]>();
+					events[st].Add(line.Substring(call + 2).Trim().Split(new[] { ' ' }, 2));
+					continue;
+				}
 				int arrow = line.IndexOf("<="); if (arrow < 0) continue;
-				string rest = line.Substring(arrow + 2).Trim(); int sp = rest.IndexOf(' ');
+				string[] conds = line.Substring(arrow + 2).Split('&');
+				string rest = conds[0].Trim(); int sp = rest.IndexOf(' ');
 				var r = new Rule { state = line.Substring(0, arrow).Trim(), param = sp < 0 ? rest : rest.Substring(0, sp), value = sp < 0 ? "trigger" : rest.Substring(sp + 1).Trim() };
 				r.hash = StringToHash(r.param);
+				for (int k = 1; k < conds.Length; k++) { var q = conds[k].Trim().Split(' '); r.also.Add(new KeyValuePair<int, string>(StringToHash(q[0]), q[1])); }
 				rules.Add(r);
 			}
 		}
@@ -103,6 +116,8 @@ namespace UnityEngine
 			string shortName = full.Substring(full.LastIndexOf('.') + 1);
 			l.state = full; l.start = Now; l.norm = normalizedTime;
 			l.clip = new AnimationClip { name = shortName };
+			if (events.TryGetValue(full, out var calls))
+				foreach (var e in calls) { if (e.Length > 1) gameObject.SendMessage(e[0], e[1]); else gameObject.SendMessage(e[0]); }
 		}
 		int LayerOf(string full)
 		{
@@ -129,12 +144,22 @@ namespace UnityEngine
 		{
 			Advance();
 			foreach (var r in rules)
-				if (r.hash == hash && (value == "trigger" ? r.value == "trigger" : changed && Same(r.value, value)))
+				if (r.hash == hash && (value == "trigger" ? r.value == "trigger" : changed && Same(r.value, value)) && Holds(r))
 				{
 					if (value == "trigger") prms[hash] = false;
 					Enter(r.state);
 					return;
 				}
+		}
+		bool Holds(Rule r)
+		{
+			foreach (var c in r.also)
+			{
+				prms.TryGetValue(c.Key, out var v);
+				string now = v == null ? (c.Value == "false" ? "false" : "0") : v is bool b ? (b ? "true" : "false") : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+				if (!Same(c.Value, now)) return false;
+			}
+			return true;
 		}
 		static bool Same(string a, string b)
 		{

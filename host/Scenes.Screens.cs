@@ -1,0 +1,362 @@
+// The screen prefabs' insides that the screens' code reads, as the Unity prefabs hold them: named children, bindings and
+// the NGUI buttons' OnClick targets. Everything else is left to the Inspector's placeholders.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// Builds what the screen prefab holds before the Inspector fills the rest.
+	static void ScreenParts(ScreenBase screen)
+	{
+		if (screen is CharacterScreen character) CharacterScreenParts(character);
+		if (screen is StoreScreen store) StoreScreenParts(store);
+		if (screen is BookScreen book) BookScreenParts(book);
+		if (screen is DailyRewardScreen daily)
+		{
+			for (int i = 0; i < daily.RewardCells.Length; i++)
+				daily.RewardCells[i] = ScChild<DailyRewardWidget>("Day" + (i + 1), daily.transform, typeof(UIWidget));
+			daily.gameObject.AddComponent<BoxCollider>();
+		}
+		if (screen is LevelUpScreen) screen.gameObject.AddComponent<BoxCollider>();
+		if (screen is SettingsScreen)
+		{
+			Nav(Make("DailyRewardButton", screen.transform), ScreenType.DailyRewardScreen, (int)ScreenEntryType.Settings);
+			Nav(Make("CloseButton", screen.transform), ScreenType.CharacterScreen);
+		}
+		if (screen is ResultScreen result) ResultScreenParts(result);
+		if (screen is CustomizationScreen custom)
+		{
+			custom._HasCharacter = true;
+			custom.useBackgroundAmbientTrack = true;
+			ScButton("NextBackgroundButton", custom.transform, custom, "OnNextBackground");
+			ScButton("PrevBackgroundButton", custom.transform, custom, "OnPrevBackground");
+			ScButton("PurchaseButton", custom.transform, custom, "OnPurchasePreviewBackground");
+			ScButton("SetBackgroundButton", custom.transform, custom, "OnSetCurrentBackgroundActive");
+			Nav(Make("CloseButton", custom.transform), ScreenType.CharacterScreen);
+			custom.earlyPurchasePopUp = ScChild<EarlyPurchaseBackground>("EarlyPurchasePopUp", custom.transform, typeof(UIWidget), typeof(TweenAlpha));
+			ScButton("EarlyBuyButton", custom.earlyPurchasePopUp.transform, custom.earlyPurchasePopUp, "Purchase");
+		}
+	}
+
+	/// A child with a collider and an NGUI button calling target.method on click.
+	static GameObject ScButton(string name, Transform parent, MonoBehaviour target, string method, params Type[] components)
+	{
+		return ScClicks(Make(name, parent, components), target, method);
+	}
+
+	static GameObject ScClicks(GameObject go, MonoBehaviour target, string method)
+	{
+		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+		return go;
+	}
+
+	/// A ChangeScreenButton (it takes its own OnClick) to that screen.
+	static GameObject Nav(GameObject go, ScreenType screen, int data = 0)
+	{
+		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		var button = go.AddComponent<ChangeScreenButton>();
+		button.screenType = screen;
+		button.data = data;
+		return go;
+	}
+
+	static T ScChild<T>(string name, Transform parent, params Type[] more) where T : Component
+	{
+		GameObject go = Make(name, parent, more);
+		T part = go.GetComponent<T>();
+		return part != null ? part : go.AddComponent<T>();
+	}
+
+	static PropertyBinding ScBind(GameObject go, Component target, string field)
+	{
+		var binding = go.AddComponent<PropertyBinding>();
+		binding.target = new PropertyReference(target, field);
+		return binding;
+	}
+
+	static void CharacterScreenParts(CharacterScreen screen)
+	{
+		screen._HasCharacter = true;
+		screen.duration = 0.5f;
+		Transform root = screen.transform;
+		GameObject layout = GaugeLayout();
+		string[] names = { "Food", "Energy", "Custom", "Shop" };
+		var panels = new Dictionary<string, Transform>();
+		foreach (string name in names)
+		{
+			Transform holder = name == "Shop" ? Make("ShopButton", root, typeof(UIWidget)).transform : root;
+			var tween = ScChild<TweenPosition>(name + "Panel", holder, typeof(UIWidget));
+			tween.from = new Vector3(0f, -200f, 0f);
+			tween.enabled = false;
+			screen.screenTransitionTweens.Add(new CharacterScreen.NamedTween { TweenName = name, Tween = tween });
+			panels[name] = tween.transform;
+		}
+		// Slot 0 is the food gauge and slot 3 the energy gauge (SignPostManager glows them for hungry and tired taps).
+		screen.GaugeButtons[0] = Gauge(panels["Food"], "Food", layout, "ToggleItemList", Actions.Potion_Fill_Up_Food, BaseItem.ItemType.Food);
+		screen.GaugeButtons[1] = Gauge(panels["Food"], "Items", layout, "ToggleItemList", Actions.Potion_Fill_Up_Food,
+			BaseItem.ItemType.MiniGameObjects, BaseItem.ItemType.Spells, BaseItem.ItemType.Potions);
+		screen.GaugeButtons[1].enableFillAndPercentage = false;
+		screen.GaugeButtons[2] = Gauge(panels["Custom"], "Custom", layout, "OnTriggerCustomGaugeAction", Actions.Potion_Fill_Up_Custom);
+		screen.GaugeButtons[3] = Gauge(panels["Energy"], "Energy", layout, "ToggleEneryGauge", Actions.Potion_WakeUp);
+		GaugeButton energy = screen.GaugeButtons[3];
+		energy.WakeUpIcon = ScButton("SleepButton", energy.transform, energy, "TriggerEnergyGaugeAction", typeof(UISprite), typeof(TweenAlpha)).GetComponent<UISprite>();
+		energy.WakeUpIconAlphaTween = energy.WakeUpIcon.GetComponent<TweenAlpha>();
+		energy.WakeUpSprite = ScChild<UISprite>("WakeUpSprite", energy.transform);
+		energy.WakeUpSprite.spriteName = "WakeUp";
+		energy.SleepSprite = ScChild<UISprite>("SleepSprite", energy.transform);
+		energy.SleepSprite.spriteName = "Sleep";
+
+		screen.itemList = ItemListParts(root);
+		screen.levelWidget = LevelWidget(root);
+		Nav(panels["Shop"].parent.gameObject, ScreenType.StoreScreen);
+		Nav(Make("BookButton", root), ScreenType.BookScreen);
+		Nav(Make("SettingsButton", root), ScreenType.SettingsScreen);
+		Nav(Make("MapButton", root), ScreenType.CustomizationScreen);
+	}
+
+	/// The gauge's layout prefab: the fill bar bound to the gauge's value, the percentage label and the glow.
+	static GameObject GaugeLayout()
+	{
+		GameObject layout = Prefab("GaugeLayout", typeof(UIWidget));
+		var icon = ScChild<TweenAlpha>("PercentageIcon", layout.transform, typeof(UISprite));
+		ScChild<UILabel>("PercentageLabel", icon.transform, typeof(TweenColor));
+		var fill = ScChild<UISprite>("GuageFill", layout.transform);
+		fill.type = UIBasicSprite.Type.Filled;
+		ScBind(fill.gameObject, fill, "fillAmount");
+		ScChild<TweenAlpha>("Glow", layout.transform, typeof(UISprite));
+		return layout;
+	}
+
+	static GaugeButton Gauge(Transform panel, string name, GameObject layout, string onClick, Actions potion, params BaseItem.ItemType[] itemTypes)
+	{
+		var gauge = Make(name + "Gauge", panel, typeof(UISprite), typeof(GaugeButton)).GetComponent<GaugeButton>();
+		ScClicks(gauge.gameObject, gauge, onClick);
+		gauge.guageLayoutPrefab = layout;
+		gauge.PropertRefFieldName = name == "Items" ? "" : name;
+		gauge.itemTypes.AddRange(itemTypes);
+		gauge.currentCharacterOnly = true;
+		gauge.enableGlowOnSelect = true;
+		gauge.fillColour = new Color32(120, 200, 60, 255);
+		ScBind(gauge.gameObject, gauge, "GaugeValue");
+		Make("RedGlowSignPosting", gauge.transform, typeof(UISprite));
+		gauge.PotionButton = ScChild<SuggestedPotionButton>("PotionButton", gauge.transform, typeof(TweenAlpha));
+		ScClicks(gauge.PotionButton.gameObject, gauge.PotionButton, "OnPurchaseItem");
+		gauge.PotionButton.PotionAction = potion;
+		gauge.SuggestedPotionAlphaTween = gauge.PotionButton.GetComponent<TweenAlpha>();
+		return gauge;
+	}
+
+	/// The item list: a clipped scroll view holding the table of item buttons, the width tween that opens it, the name label.
+	static ItemList ItemListParts(Transform root)
+	{
+		var list = Make("ItemList", root, typeof(UIWidget), typeof(TweenWidth), typeof(ItemList)).GetComponent<ItemList>();
+		list.tweenWidth = list.GetComponent<TweenWidth>();
+		list.tweenWidth.to = 1200;
+		list.scrollViewPanel = ScChild<UIPanel>("ScrollView", list.transform, typeof(UIScrollView));
+		list.scrollViewPanel.clipping = UIDrawCall.Clipping.SoftClip;
+		list.itemTable = ScChild<UITable>("ItemTable", list.scrollViewPanel.transform);
+		list.itemTable.columns = 0;
+		var name = ScChild<UILabel>("ItemName", list.transform);
+		ScBind(name.gameObject, name, "text").source = new PropertyReference(list, "currentItemName");
+		list.DeselectButton = Make("DeselectButton", list.transform, typeof(UIWidget), typeof(BoxCollider));
+
+		var button = Prefab("GameItemButton", typeof(UIWidget), typeof(BoxCollider), typeof(UIDragScrollView), typeof(GameItemButton), typeof(GameItemDragDrop)).GetComponent<GameItemButton>();
+		button.GetComponent<GameItemDragDrop>().cloneOnDrag = true;
+		button.iconSprite = ScChild<UISprite>("ItemSprite", button.transform);
+		button.NumItemsBackground = ScChild<UISprite>("NumItems", button.transform);
+		button.usesRemainingLabel = ScChild<UILabel>("UsesLabel", button.NumItemsBackground.transform);
+		button.signPosting = Make("SignPost", button.transform, typeof(UISprite), typeof(TweenScale));
+		Inspector.Fill(button.gameObject);
+		list.gameItemButtonPrefab = button.gameObject;
+		list.NoFoodButtonPrefab = Prefab("NoFoodButton", typeof(UISprite), typeof(BoxCollider), typeof(NoItemsButton));
+		list.NoItemsButtonPrefab = Prefab("NoItemsButton", typeof(UISprite), typeof(BoxCollider), typeof(NoItemsButton));
+		list.gameObject.SetActive(false);
+		return list;
+	}
+
+	/// The XP bar: level and XP bound to the player, the bar filled from the widget's animated value.
+	static GameObject LevelWidget(Transform root)
+	{
+		var widget = Make("LevelWidget", root, typeof(UIWidget), typeof(LevelMapWidget)).GetComponent<LevelMapWidget>();
+		widget.LevelLabel = ScChild<UILabel>("LevelLabel", widget.transform, typeof(TweenScale));
+		widget.LevelScaleTween = widget.LevelLabel.GetComponent<TweenScale>();
+		widget.levelBinding = ScBind(widget.LevelLabel.gameObject, widget.LevelLabel, "text");
+		widget.XPLabel = ScChild<UILabel>("XPLabel", widget.transform, typeof(TweenScale));
+		widget.XPScaleTween = widget.XPLabel.GetComponent<TweenScale>();
+		var bar = ScChild<UISprite>("XPBar", widget.transform);
+		bar.type = UIBasicSprite.Type.Filled;
+		widget.xpBinding = ScBind(bar.gameObject, widget, "GaugeValue");
+		ScBind(Make("XPFill", bar.transform), bar, "fillAmount").source = new PropertyReference(widget, "GaugeValue");
+		return widget.gameObject;
+	}
+
+	/// The store: the main menu's vendor buttons in a scroll view, and the vendor menu (a direct child) listing a vendor's items.
+	static void StoreScreenParts(StoreScreen screen)
+	{
+		Transform root = screen.transform;
+		screen.mainMenu = Make("MainMenu", root, typeof(UIWidget));
+		screen.mainMenuScrollView = ScChild<UIScrollView>("ScrollView", screen.mainMenu.transform, typeof(UIPanel));
+		foreach (VendorType type in Enum.GetValues(typeof(VendorType)))
+			if (type != VendorType.NotSet)
+			{
+				var vendorButton = Make(type + "Button", screen.mainMenuScrollView.transform, typeof(UISprite), typeof(VendorButton)).GetComponent<VendorButton>();
+				vendorButton.vendorType = type;
+				ScClicks(vendorButton.gameObject, vendorButton, "OnGotoVendorMenu");
+			}
+		var menu = Make("VendorMenu", root, typeof(UIWidget), typeof(VendorMenu)).GetComponent<VendorMenu>();
+		screen.vendorMenu = menu;
+		menu.ShopNameLabel = ScChild<UILabel>("ShopName", menu.transform);
+		menu.scrollView = ScChild<UIScrollView>("ScrollView", menu.transform, typeof(UIPanel));
+		menu.scrollPanel = menu.scrollView.GetComponent<UIPanel>();
+		menu.table = ScChild<UITable>("Table", menu.scrollView.transform);
+		menu.screenWidthWidget = Make("ScreenWidth", menu.transform, typeof(UIWidget));
+		ScButton("BackButton", menu.transform, screen, "SetMainMenu");
+		screen.CloseButton = Nav(Make("CloseButton", root), ScreenType.CharacterScreen).GetComponent<UISprite>();
+		ScButton("RestoreButton", screen.mainMenu.transform, screen, "RestoreTransactions");
+
+		var item = Prefab("VendorItemButton", typeof(UISprite), typeof(VendorItemButton)).GetComponent<VendorItemButton>();
+		item.itemName = ScChild<UILabel>("ItemName", item.transform);
+		item.itemDescription = ScChild<UILabel>("ItemDescription", item.transform);
+		item.priceWidget = ScChild<PriceWidget>("PriceWidget", item.transform, typeof(UIWidget));
+		PriceWidget price = item.priceWidget;
+		price.costWidget = Make("Cost", price.transform, typeof(UIWidget));
+		price.costLabel = ScChild<UILabel>("CostLabel", price.costWidget.transform);
+		price.inAppPurchaseWidget = Make("InAppPurchase", price.transform, typeof(UIWidget));
+		price.inAppPurchaseCostLabel = ScChild<UILabel>("PriceLabel", price.inAppPurchaseWidget.transform);
+		price.lockedWidget = Make("Locked", price.transform, typeof(UIWidget));
+		price.lockedLevelLabel = ScChild<UILabel>("LevelLabel", price.lockedWidget.transform);
+		price.buyButton = ScButton("BuyButton", price.transform, item, "OnPurchase");
+		item.defaultFontColor = Color.black;
+		Inspector.Fill(item.gameObject);
+		menu.itemButtonPrefab = item.gameObject;
+	}
+
+	/// The book: the page prefab (six sticker tiles that take a dropped sticker, the mystery box that tells the screen it was
+	/// tapped) and the next-sticker button (tap to place, or drag its sticker onto the tile).
+	static void BookScreenParts(BookScreen screen)
+	{
+		var page = Prefab("BookPage", typeof(BookPage)).GetComponent<BookPage>();
+		page.backgroundWidget = ScChild<UIWidget>("Background", page.transform);
+		page.TilesHolder = Make("TilesHolder", page.transform, typeof(UIWidget));
+		for (int i = 0; i < 6; i++)
+		{
+			page.PictureTiles[i] = ScChild<UITexture>("Tile" + i, page.TilesHolder.transform, typeof(BoxCollider), typeof(StickerDropTarget));
+			page.PictureTiles[i].GetComponent<StickerDropTarget>().stickerIndex = i;
+		}
+		page.mysteryBox = ScChild<MysteryBoxWidget>("MysteryBox", page.transform, typeof(UISprite), typeof(SendMessageUp));
+		page.mysteryBox.GetComponent<SendMessageUp>().message = "OnTapMysteryBox";
+		ScClicks(page.mysteryBox.gameObject, page.mysteryBox.GetComponent<SendMessageUp>(), "SendUpwards");
+		Inspector.Fill(page.gameObject);
+		screen.PagePrefab = page;
+
+		var next = Prefab("NextStickerButton", typeof(UIWidget), typeof(NextStickerButton)).GetComponent<NextStickerButton>();
+		ScClicks(next.gameObject, next, "OnClickNextSticker");
+		next.buttonCollider = next.GetComponent<BoxCollider>();
+		next.posTween = ScChild<TweenPosition>("Slide", next.transform, typeof(UIWidget));
+		next.posTween.enabled = false;
+		next.pulseScaleEffect = ScChild<TweenScale>("Pulse", next.posTween.transform, typeof(UIWidget));
+		next.stickerPicture = ScChild<UITexture>("Sticker", next.pulseScaleEffect.transform, typeof(BoxCollider));
+		next.stickerPicture.width = next.stickerPicture.height = 200;
+		next.stickerDragDrop = next.stickerPicture.gameObject.AddComponent<StickerDragDrop>();
+		next.stickerGlow = ScChild<UITexture>("Glow", next.pulseScaleEffect.transform);
+		next.stickerGlow.width = next.stickerGlow.height = 260;
+		next.goldSprite = ScChild<UISprite>("Gold", next.posTween.transform);
+		Inspector.Fill(next.gameObject);
+		screen.nextStickerRevealPrefab = next.gameObject;
+		screen.footerGoldCoinObject = Make("FooterGold", screen.transform, typeof(UISprite));
+		Nav(Make("CloseButton", screen.transform), ScreenType.CharacterScreen);
+	}
+
+	/// The result screen: its fade, the XP and gold counters (a rising curve, the bonus icons, the coin and shock-wave pools).
+	static void ResultScreenParts(ResultScreen screen)
+	{
+		screen.gameObject.AddComponent<TweenAlpha>();
+		ScClicks(screen.gameObject, screen, "ExitScreen");
+		for (int i = 0; i < 3; i++) screen.bonusSoundEffects.Add(new AudioClip { name = "Bonus" + i });
+		foreach (ResultScreen.ResultValueAnimation counter in new ResultScreen.ResultValueAnimation[] { screen.xpAnimation, screen.goldAnimation })
+		{
+			string name = counter == screen.xpAnimation ? "XP" : "Gold";
+			counter.panel = ScChild<UIWidget>(name + "Panel", screen.transform, typeof(TweenAlpha));
+			counter.label = ScChild<UILabel>(name + "Label", counter.panel.transform);
+			counter.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			counter.mainIcon = Make(name + "Icon", counter.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
+			counter.IAPbonusIcon = Make(name + "IAPBonusIcon", counter.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
+			counter.questBonusIcon = Make(name + "QuestBonusIcon", counter.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
+			Make("Label", counter.questBonusIcon.transform, typeof(UILabel));
+			counter.finishParticle = Prefab(name + "FinishParticle", typeof(ParticleSystem));
+			counter.pool = Make(name + "Pool", screen.transform, typeof(SimplePool)).GetComponent<SimplePool>();
+			counter.pool.original = Prefab("Effect", typeof(UISprite), typeof(TweenAlpha), typeof(PoolableResultScreenEfect));
+		}
+		screen.xpAnimation.scaleEffectDuration = 0.7f;
+		screen.xpAnimation.scaleEffectSize = Vector3.one * 2f;
+		screen.goldAnimation.createCoinInteval = 0.1f;
+		screen.goldAnimation.punchEffectScale = Vector3.one * 0.3f;
+		screen.goldAnimation.punchEffectDuration = 0.3f;
+		screen.xpAnimation.onionBoostIcon = Make("XPOnionBoostIcon", screen.xpAnimation.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
+		Make("Label", screen.xpAnimation.onionBoostIcon.transform, typeof(UILabel));
+		screen.bottomLabel = ScChild<UILabel>("BottomLabel", screen.transform, typeof(TweenPosition));
+		screen.stickerRewardWidgetAlphaTween = ScChild<TweenAlpha>("StickerReward", screen.transform, typeof(UIWidget));
+	}
+
+	/// The ScreenManager's overlay prefabs (prompts and dialogs), each with its message boxes and their response buttons.
+	static void ScreenManagerParts(ScreenManager manager)
+	{
+		var iap = Prefab("PromptIAP", typeof(UIWidget), typeof(PromptIAPPanel)).GetComponent<PromptIAPPanel>();
+		iap.goldModal = MessageBoxPrefab("GoldModal", "BuyGold", "PlayBook", "Cancel");
+		iap.goldModalWithVideo = MessageBoxPrefab("GoldModalWithVideo", "BuyGold", "PlayGoldVideo", "PlayBook", "Cancel");
+		iap.gemsModal = MessageBoxPrefab("GemsModal", "BuyGems", "Cancel");
+		iap.gemsModalWithVideo = MessageBoxPrefab("GemsModalWithVideo", "BuyGems", "PlayVideo", "Cancel");
+		iap.goldFilterVendorType = iap.gemFilterVendorType = VendorType.WishShop;
+		iap.allowedItemsGoldID.AddRange(new[] { 59, 60, 61, 63 });
+		iap.allowedItemsGemsID.AddRange(new[] { 56, 57, 58, 62 });
+		manager.PromptIAPPrefab = iap.gameObject;
+
+		var video = Prefab("WatchVideoPrompt", typeof(UIWidget), typeof(PromptWatchVideo)).GetComponent<PromptWatchVideo>();
+		video.watchVideoModal = MessageBoxPrefab("WatchVideoModal", "OK", "Cancel");
+		Transform play = Make("PlayVideoButton", Make("Background", video.watchVideoModal.transform).transform).transform;
+		foreach (string reward in new[] { "GetGold", "GetGems" }) Make("Label", Make(reward, play).transform, typeof(UILabel));
+		manager.WatchVideoPromptPrefab = video.gameObject;
+
+		var awarded = Prefab("CurrencyAwarded", typeof(UIWidget), typeof(PromptCurrencyAwarded)).GetComponent<PromptCurrencyAwarded>();
+		awarded.MessageBoxPrefab = MessageBoxPrefab("CurrencyAwardedModal", "OK");
+		manager.CurrencyAwardedPrompt = awarded.gameObject;
+
+		var rate = Prefab("RateAppModal", typeof(UIWidget), typeof(RateAppModal)).GetComponent<RateAppModal>();
+		rate.modalPrefab = MessageBoxPrefab("RateModal", "OK", "Cancel");
+		rate.localizationStrings = new[] { "RATE_APP_ENJOYING", "RATE_APP_RATE", "RATE_APP_FEEDBACK" };
+		manager.rateAppModal = rate.gameObject;
+
+		var cloud = Prefab("SwitchToCloudSave", typeof(UIWidget), typeof(SwitchToCloudSaveDialog)).GetComponent<SwitchToCloudSaveDialog>();
+		cloud.switchToCouldSaveDialogPrefab = MessageBoxPrefab("SwitchToCloudSaveModal", "OK", "Cancel");
+		manager.switchToCloudSaveDialogPrefab = cloud;
+		var reveal = Prefab("RevealTile", typeof(UIWidget), typeof(RevealTileController)).GetComponent<RevealTileController>();
+		reveal.DeselectButton = ScButton("DeselectButton", reveal.transform, reveal, "OnDeselectButtonClick", typeof(UIWidget)).GetComponent<UIWidget>();
+		manager.RevealTilePrefab = reveal.gameObject;
+		foreach (GameObject prefab in new[] { iap.gameObject, video.gameObject, awarded.gameObject, rate.gameObject, cloud.gameObject, reveal.gameObject }) Inspector.Fill(prefab, true);
+	}
+
+	/// A message box: the panel that fades in, its text and icon, and a MessageBoxButton a response ("OK", "Cancel" or custom).
+	static GameObject MessageBoxPrefab(string name, params string[] responses)
+	{
+		var box = Prefab(name, typeof(UIWidget), typeof(MessageBox)).GetComponent<MessageBox>();
+		box.Panel = ScChild<UIPanel>("Panel", box.transform);
+		box.Tween = box.Panel.gameObject.AddComponent<TweenAlpha>();
+		box.Tween.from = 0f;
+		box.Tween.duration = 0.2f;
+		box.Tween.enabled = false;
+		box.BackgroundOverlay = ScChild<UISprite>("BackgroundOverlay", box.transform);
+		box.TextLabel = ScChild<UILabel>("TextLabel", box.Panel.transform);
+		box.iconSprite = ScChild<UISprite>("Icon", box.Panel.transform);
+		foreach (string response in responses)
+		{
+			var button = Make(response + "Button", box.Panel.transform, typeof(UISprite), typeof(BoxCollider), typeof(MessageBoxButton)).GetComponent<MessageBoxButton>();
+			button.responseType = response == "OK" ? MessageBox.ButtonResponseType.OK : response == "Cancel" ? MessageBox.ButtonResponseType.Cancel : MessageBox.ButtonResponseType.Custom;
+			if (button.responseType == MessageBox.ButtonResponseType.Custom) button.customResponse = response;
+		}
+		return box.gameObject;
+	}
+}

@@ -1,0 +1,266 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTests : GameTest
+{
+	static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
+	static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
+	static float Xp { get { return Player.Instance._XPThisLevel * GameModule.Instance.LevelXPTable.GetXP(Player.Instance.Level); } }
+	static string Label(string path) { UILabel label = GameHost.FindActive(path).GetComponent<UILabel>(); return label.text; }
+
+	/// A development build past the tutorial (F3), through the level-up screen, on Shrek at level 2.
+	void Start()
+	{
+		Boot(true);
+		Run("key F3");
+		Run("wait 2");
+		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
+		Run("wait 2");
+		Run("tap EnergyGauge");
+		Run("tap EnergyGauge");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+	}
+
+	static void SwitchToDonkey()
+	{
+		Player.Instance.UnlockCharacter(CharacterType.Donkey);
+		Run("tap SelectCharacterButton");
+		Run("wait 12");
+		Assert.IsType<Donkey>(Pet);
+	}
+
+	/// Buys the item as the store does, then taps it in the character screen's item list; true when it left the character screen.
+	static bool Use(int id16, bool buy = true)
+	{
+		GameItem bought;
+		if (buy) Assert.Equal(Player.PurchaseResult.Success, Player.Instance.PurchaseItem(GameItemDatabase.FindByID(id16), out bought));
+		Run("tap ItemsGauge");
+		GameItemButton button = Object.FindObjectsOfType<GameItemButton>().First(b => b.gameItem.baseItem.id16 == id16);
+		UICamera.Tap(button.gameObject);
+		Run("wait 1");
+		if (Screen == ScreenType.CharacterScreen) Run("tap ItemsGauge");
+		return Screen != ScreenType.CharacterScreen;
+	}
+
+	/// Waits for the result screen to count up and grant the rewards, checks them, and leaves it for the character screen.
+	static void CollectResults(int goldBefore, float xpBefore)
+	{
+		for (int i = 0; i < 90 && Screen != ScreenType.ResultScreen; i++) Run("wait 1");
+		Assert.Equal(ScreenType.ResultScreen, Screen);
+		Run("wait 25");
+		Assert.True(ResultScreenData.xp > 0);
+		Assert.Equal(goldBefore + ResultScreenData.gold, Player.Instance._Gold);
+		Run("tap ResultScreen(Clone)");
+		Run("wait 4");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+		Assert.Equal(xpBefore + ResultScreenData.xp, Xp, 3);
+	}
+
+	[Fact]
+	public void GetFitCountsTapsDownToTheResultsAndSkipsTheTutorialOnceLearnt()
+	{
+		Start();
+		Assert.True(Use(22));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Assert.NotNull(GameHost.FindActive("GetFit_Tier1_Shrek(Clone)/Tutorial(Clone)"));
+		Run("tap TutorialNext");
+		Run("wait 1");
+		Assert.Equal("3", Label("Countdown(Clone)/Count3"));
+		Run("wait 4");
+		for (int i = 0; i < 12; i++) { Run("tap Positive(Clone)(Clone)"); Run("wait 0.5"); }
+		Assert.True(int.Parse(Label("Counters(Clone)/Table/XP/Label")) >= 14);
+		Assert.True(int.Parse(Label("Counters(Clone)/Table/Time/Label")) < 30);
+		CollectResults(gold, xp);
+		Assert.Equal(ResultScreenData.score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_GetFit_Tier1));
+		Assert.True(Player.Instance.characterGameTutorialCompletedDict[CharacterMiniGameScreen.CharacterGameType.GetFit_Tier1_Shrek]);
+
+		Assert.True(Use(22, false));
+		Assert.Null(GameHost.FindActive("Tutorial(Clone)"));
+	}
+
+	[Fact]
+	public void DonkeyRefusesGetFitWhenTiredAndPlaysItRested()
+	{
+		Start();
+		SwitchToDonkey();
+		Pet.AddEnergy(-100);
+		Assert.False(Use(21));
+		Pet.AddEnergy(100);
+		Assert.True(Use(21, false));
+		Assert.NotNull(GameHost.FindActive("GetFit_Tier1_Donkey(Clone)"));
+	}
+
+	[Fact]
+	public void FrogBalloonPaysForReleasedBalloonsAndNothingForBurstOnes()
+	{
+		Start();
+		Assert.True(Use(27));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Run("tap TutorialNext");
+		Run("wait 11");
+		var frog = Object.FindObjectOfType<CharacterGameUI_FrogBalloon>();
+		for (int i = 0; i < frog.basePump; i++) Run("tap Balloon");
+		Run("drag Balloon ExitPoint3");
+		Assert.Equal(frog.basePump.ToString(), Label("Counters(Clone)/Table/XP/Label"));
+		Run("wait 7");
+		for (int i = 0; i < 20; i++) Run("tap Balloon");
+		Assert.Equal(2, frog.currentBalloonNumber); // one released, one burst
+		Assert.Equal(frog.basePump.ToString(), Label("Counters(Clone)/Table/XP/Label"));
+		Assert.Equal(0, frog.currentTempXp);
+		CollectResults(gold, xp);
+	}
+
+	[Fact]
+	public void AngryGameScoresTappedButtonsToTheResultScreen()
+	{
+		Start();
+		Assert.True(Use(16));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Run("tap TutorialNext");
+		Run("wait 5");
+		for (int i = 0; i < 25; i++) { Run("tap XpButton(Clone)"); Run("tap GoldButton(Clone)"); Run("wait 0.5"); }
+		CollectResults(gold, xp);
+		Assert.Equal(ResultScreenData.score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_AngryGameTier1));
+	}
+
+	[Fact]
+	public void PokingShrekToFullRageLeadsIntoTheAngryGameOfTheTier()
+	{
+		Start();
+		Assert.True(Use(30));
+		Run("tap TutorialNext");
+		Run("wait 1");
+		for (int i = 0; i < 4; i++) Run("tap Collision_head_Shrek");
+		Run("wait 3");
+		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
+		Assert.Equal(17, ScreenManager.Instance.ActiveScreen.setupData);
+		Assert.NotNull(GameHost.FindActive("Angrygame_Shrek_Tier2(Clone)"));
+	}
+
+	[Fact]
+	public void AngryTouchThrowsAtTheTappedSpotAndShrekReacts()
+	{
+		Start();
+		Assert.True(Use(33));
+		Run("tap TutorialNext");
+		Run("wait 1");
+		Assert.Equal("", Run("tap Bad(Clone)"));
+		Run("wait 1.5");
+		Assert.True(Pet.GetComponent<Animator>().GetBool("AngryTouch_Laugh"));
+	}
+
+	[Fact]
+	public void ScratchingSwarmsGivesXpAndTheirBonusGold()
+	{
+		Start();
+		Assert.True(Use(20));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Run("tap TutorialNext");
+		Run("wait 5");
+		for (int i = 0; i < 3; i++) Run("drag ScratchPad Swarm(Clone)");
+		Run("drag ScratchPad Bonus(Clone)");
+		Assert.Equal("3", Label("Counters(Clone)/Table/Gold/Label"));
+		CollectResults(gold, xp);
+		Assert.Equal(3, ResultScreenData.gold);
+	}
+
+	[Fact]
+	public void DonkeysItchIsAnEventThatGivesXpAndTheDeferredEnergy()
+	{
+		Start();
+		SwitchToDonkey();
+		float xp = Xp, energy = Pet.Energy;
+		Assert.True(Use(20));
+		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
+		Run("wait 8");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+		Assert.Equal(xp + 10, Xp, 3);
+		Assert.InRange(Pet.Energy, energy - 0.21f, energy - 0.19f);
+	}
+
+	[Fact]
+	public void DulocMusicBoxScoresTappedNotesAndItsQuitButtonEndsOnTheResults()
+	{
+		Start();
+		Assert.True(Use(26));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Run("tap TutorialNext");
+		Run("wait 5");
+		for (int i = 0; i < 8; i++) { Run("tap Note(Clone)"); Run("wait 0.7"); }
+		Assert.True(int.Parse(Label("Counters(Clone)/Table/XP/Label")) > 0);
+		Run("tap QuitButton");
+		CollectResults(gold, xp);
+	}
+
+	[Fact]
+	public void DreamMusicBoxIsTheFoodFallGame()
+	{
+		Start();
+		Assert.True(Use(25));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Run("tap TutorialNext");
+		Run("wait 5");
+		for (int i = 0; i < 30; i++)
+		{
+			FoodFallItem sweet = Object.FindObjectsOfType<FoodFallItem>().FirstOrDefault(f => f.type == FoodFallItem.FoodType.Sweet && f.canInteract && !f.isCake);
+			if (sweet != null) UICamera.Tap(sweet.gameObject);
+			Run("wait 0.8");
+		}
+		CollectResults(gold, xp);
+	}
+
+	[Fact]
+	public void MagicMirrorRoundsOnABookPageQuitToTheResultScreen()
+	{
+		Start();
+		Assert.True(Use(37));
+		int gold = Player.Instance._Gold;
+		float xp = Xp;
+		Assert.Equal(ScreenType.MiniGameScreen, Screen);
+		Run("wait 12");
+		MagicMirrorGame mirror = MagicMirrorGame.Instance;
+		Assert.Equal(3, GameModule.Instance.CurrentPage); // no completed page yet: the page every player has
+		float time = float.Parse(Label("Counters(Clone)/Table/Time/Label"));
+		Assert.Equal("", Run("tap Piece" + (mirror.CurrentTarget + 1) % 6));
+		Assert.True(float.Parse(Label("Counters(Clone)/Table/Time/Label")) < time);
+		for (int i = 0; i < 6; i++) Run("tap " + mirror._GameButtons.First(b => b.Sprite == mirror.CurrentTarget).name);
+		Run("wait 1");
+		Assert.Equal("1", Label("Counters(Clone)/Table/Gold/Label"));
+		Assert.Equal("60", Label("Counters(Clone)/Table/XP/Label"));
+		Run("tap Exit");
+		CollectResults(gold, xp);
+		Assert.Equal(60, ResultScreenData.xp);
+	}
+
+	[Fact]
+	public void FionasFavorGivesXpAndDeferredEnergyThenReturnsToShrek()
+	{
+		Start();
+		float xp = Xp, energy = Pet.Energy;
+		Assert.True(Use(36));
+		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
+		Run("wait 30");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+		Assert.Equal(xp + 30, Xp, 3);
+		Assert.InRange(Pet.Energy, energy - 0.21f, energy - 0.19f);
+	}
+
+	[Fact]
+	public void FlyPotionFliesShrekForXpThenReturns()
+	{
+		Start();
+		float xp = Xp;
+		Assert.True(Use(32));
+		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
+		Run("wait 8");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+		Assert.Equal(xp + GameItemDatabase.FindByID(32).rewardXP + 10, Xp, 3);
+	}
+}
