@@ -8,7 +8,8 @@ using UnityEngine;
 
 public static class GameHost
 {
-	/// Starts the game as the player would: a fresh engine, the scene builders, then the "Start" scene.
+	/// Starts the game as the player would: a fresh engine, the scene builders, then the Android build's first scene,
+	/// which finds the OBB and loads "Start".
 	public static void Boot(string dataPath, bool developmentBuild = false)
 	{
 		End();
@@ -16,8 +17,8 @@ public static class GameHost
 		Engine.DevelopmentBuild = developmentBuild;
 		Directory.CreateDirectory(dataPath);
 		Scenes.Register();
-		Application.LoadLevel("Start");
-		Engine.Frame();
+		Application.LoadLevel("DownloadAndroidObb");
+		for (int frame = 0; frame < 300 && Application.loadedLevelName != "Start"; frame++) Engine.Frame();
 	}
 
 	/// Ends a run as Unity quits (every object destroyed: OnDisable, OnDestroy; PlayerPrefs saved), then resets the engine.
@@ -99,11 +100,11 @@ public static class GameHost
 	{
 		var text = new StringBuilder();
 		ScreenBase screen = ScreenManager.Instance != null ? ScreenManager.Instance.ActiveScreen : null;
-		text.AppendLine("screen: " + (screen != null ? screen._ScreenType.ToString() : "none"));
+		text.AppendLine("screen: " + (screen != null ? screen.GetType().Name : "none"));
 		if (Player.Instance != null)
-			text.AppendLine(string.Format("player: level {0}, xp {1}, gold {2}, gems {3}", Player.Instance.Level, (int)Player.Instance._XPThisLevel, Player.Instance._Gold, Player.Instance._Gems));
+			text.AppendLine(string.Format("player: level {0}, xp {1:P0} of the level, gold {2}, gems {3}", Player.Instance.Level, Player.Instance._XPThisLevel, Player.Instance._Gold, Player.Instance._Gems));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-			if (label.enabled && label.alpha > 0f && !string.IsNullOrEmpty(label.text))
+			if (label.enabled && !string.IsNullOrEmpty(label.text) && label.GetComponentsInParent<UIRect>().All(r => !r.enabled || r.alpha > 0f))
 				text.AppendLine("  " + Path(label.gameObject) + ": " + label.text.Replace("\n", " "));
 		text.Append(Scenes.ShowMatch3Board());
 		return text.ToString();

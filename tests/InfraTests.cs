@@ -200,10 +200,7 @@ public class InfraTests : GameTest
 	[Fact]
 	public void AndroidObbBootFindsTheObbThenLoadsStart()
 	{
-		Engine.Reset();
-		Engine.PersistentDataPath = dataPath;
-		Scenes.Register();
-		Application.LoadLevel("DownloadAndroidObb");
-		Assert.Equal(new[] { "DownloadAndroidObb", "Start" }, ScenesUntil(() => Application.loadedLevelName == "Start"));
+		GameHost.Boot(dataPath);
+		Assert.Equal("Start", Application.loadedLevelName);
 	}
 }
