@@ -27,21 +27,6 @@ public class CharacterTests : GameTest
 	static bool Param(string name) { return Pet.GetComponent<Animator>().GetBool(name); }
 	static float Xp { get { return Player.Instance._XPThisLevel * GameModule.Instance.LevelXPTable.GetXP(Player.Instance.Level); } }
 
-	/// A development build past the tutorial with the game's F3 key, through the level-up screen, on Shrek at level 2.
-	/// The skip leaves the tutorial's first wait (the energy gauge) listening: one open and close of the gauge takes it.
-	void BootOnShrek()
-	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && ScreenManager.Instance.ActiveScreen._ScreenType != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-		Run("wait 2");
-		Run("tap EnergyGauge");
-		Run("tap EnergyGauge");
-		Run("wait 1");
-		Assert.Equal(ScreenType.CharacterScreen, ScreenManager.Instance.ActiveScreen._ScreenType);
-	}
-
 	/// Donkey unlocked on the debug screen and picked with the character button.
 	static void SwitchToDonkey()
 	{
@@ -62,7 +47,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void MoodsFollowTheGaugesAndEachAnnouncesItself()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.OnEnterIdleState, MessageID.OnEnterHungryState, MessageID.OnEnterTiredState);
 		Give(11);                                            // empty food: starving
 		Assert.True(Mood.IsInHungryState() && heard.Has(MessageID.OnEnterHungryState));
@@ -94,7 +79,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void PokingABodyPartPaysItsRewardUnlessHungryTiredOrAsleep()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.OnCharacterPoke, MessageID.OncharacterTapHungry, MessageID.OnCharacterTapTired, MessageID.TiredCharacterPoke,
 			MessageID.OnCharacterTapSleeping, MessageID.SleepingCharacterPoke);
 		float xp = Xp, energy = Pet.Energy;
@@ -127,7 +112,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void TicklePaysEveryTwoSecondsAndTurnsHeavyAfterFive()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.OnCharacterTickle, MessageID.OnCharacterChangedAnimationState);
 		float xp = Xp, energy = Pet.Energy;
 		Run("rub Collision_upperTorso_Shrek 7");
@@ -149,7 +134,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void EnergyButtonPutsShrekToSleepInTheDarkAndTheWakeUpPotionWakesHim()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.CharacterFallAsleep);
 		var light = Object.FindObjectOfType<LightController>().GetComponent<Light>();
 		Run("rub Collision_upperTorso_Shrek 21");            // 10 tickle rewards: half the energy left
@@ -173,7 +158,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void CustomButtonMakesShrekFartTheMouthBelchAndDonkeyReleaseBoredom()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.OnCharacterFart, MessageID.OnCharacterBelch, MessageID.OnCharacterReleaseBoredom);
 		float xp = Xp;
 		Assert.Equal(0.7f, Pet.Custom, 2);                   // 70 gas: a large fart takes 30, then a small belch 10
@@ -198,7 +183,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void BelchesStopWhenTheGasRunsOut()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.OnCharacterBelch);
 		for (int i = 0; i < 4; i++) { Run("tap Collision_mouth_Shrek"); Run("wait 1.5"); }
 		Assert.Equal(new[] { "OnCharacterBelch:BelchLarge", "OnCharacterBelch:BelchSmall", "OnCharacterBelch:BelchSmall" }, heard.got); // 70, 40, 30, then 20 is no gas
@@ -208,7 +193,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void PotionsSetTheGaugesAndTheWeatherUntilItClears()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var weather = Object.FindObjectOfType<WeatherController>();
 		foreach (var potion in new[] { new { id = 14, effect = weather.RainEffect }, new { id = 13, effect = weather.FrostEffect }, new { id = 15, effect = weather.WindEffect } })
 		{
@@ -232,7 +217,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void ShrekReadsTheSignAndDonkeyLooksAtTheRocks()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var heard = Listen(MessageID.OnCharacterTap);
 		Run("tap ForegroundRock");
 		Assert.Empty(heard.got);
@@ -248,7 +233,7 @@ public class CharacterTests : GameTest
 	[Fact]
 	public void ShreksPokeItemAngersHimIntoTheAngryGameAndDonkeyFeelsTheStick()
 	{
-		BootOnShrek();
+		BootPastTutorial();
 		var shrek = (Shrek)Pet;
 		Give(35);                                            // 6 uses: one to pick it up, 5 pokes of 20 anger
 		Assert.True(shrek.IsBeingPoked && Param("PokingBool"));

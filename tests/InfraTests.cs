@@ -6,7 +6,6 @@ using Xunit;
 
 public class InfraTests : GameTest
 {
-	static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
 
 	/// The scenes loaded, in order, while frames run until done (the one loaded now first).
 	static List<string> ScenesUntil(Func<bool> done, Action eachFrame = null)

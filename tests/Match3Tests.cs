@@ -10,10 +10,7 @@ public class Match3Tests : GameTest
 	/// A development build past the tutorial (F3, level-up screen tapped through); buys the tier 1 item and uses it as its item button does.
 	void Enter()
 	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && ScreenManager.Instance.ActiveScreen._ScreenType != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
+		BootPastTutorial();
 		GameItem item;
 		Assert.Equal(Player.PurchaseResult.Success, Player.Instance.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(45), out item));
 		Assert.True(item.UseItem());

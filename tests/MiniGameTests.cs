@@ -4,23 +4,9 @@ using Xunit;
 
 public class MiniGameTests : GameTest
 {
-	static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
 	static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
 	static float Xp { get { return Player.Instance._XPThisLevel * GameModule.Instance.LevelXPTable.GetXP(Player.Instance.Level); } }
 	static string Label(string path) { UILabel label = GameHost.FindActive(path).GetComponent<UILabel>(); return label.text; }
-
-	/// A development build past the tutorial (F3), through the level-up screen, on Shrek at level 2.
-	void Start()
-	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-		Run("wait 2");
-		Run("tap EnergyGauge");
-		Run("tap EnergyGauge");
-		Assert.Equal(ScreenType.CharacterScreen, Screen);
-	}
 
 	static void SwitchToDonkey()
 	{
@@ -60,7 +46,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void GetFitCountsTapsDownToTheResultsAndSkipsTheTutorialOnceLearnt()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(22));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -83,7 +69,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void DonkeyRefusesGetFitWhenTiredAndPlaysItRested()
 	{
-		Start();
+		BootPastTutorial();
 		SwitchToDonkey();
 		Pet.AddEnergy(-100);
 		Assert.False(Use(21));
@@ -95,7 +81,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void FrogBalloonPaysForReleasedBalloonsAndNothingForBurstOnes()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(27));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -116,7 +102,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void AngryGameScoresTappedButtonsToTheResultScreen()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(16));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -130,7 +116,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void PokingShrekToFullRageLeadsIntoTheAngryGameOfTheTier()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(30));
 		Run("tap TutorialNext");
 		Run("wait 1");
@@ -144,7 +130,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void AngryTouchThrowsAtTheTappedSpotAndShrekReacts()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(33));
 		Run("tap TutorialNext");
 		Run("wait 1");
@@ -156,7 +142,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void ScratchingSwarmsGivesXpAndTheirBonusGold()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(20));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -172,7 +158,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void DonkeysItchIsAnEventThatGivesXpAndTheDeferredEnergy()
 	{
-		Start();
+		BootPastTutorial();
 		SwitchToDonkey();
 		float xp = Xp, energy = Pet.Energy;
 		Assert.True(Use(20));
@@ -186,7 +172,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void DulocMusicBoxScoresTappedNotesAndItsQuitButtonEndsOnTheResults()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(26));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -201,7 +187,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void DreamMusicBoxIsTheFoodFallGame()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(25));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -219,7 +205,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void MagicMirrorRoundsOnABookPageQuitToTheResultScreen()
 	{
-		Start();
+		BootPastTutorial();
 		Assert.True(Use(37));
 		int gold = Player.Instance._Gold;
 		float xp = Xp;
@@ -242,7 +228,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void FionasFavorGivesXpAndDeferredEnergyThenReturnsToShrek()
 	{
-		Start();
+		BootPastTutorial();
 		float xp = Xp, energy = Pet.Energy;
 		Assert.True(Use(36));
 		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
@@ -255,7 +241,7 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void FlyPotionFliesShrekForXpThenReturns()
 	{
-		Start();
+		BootPastTutorial();
 		float xp = Xp;
 		Assert.True(Use(32));
 		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);

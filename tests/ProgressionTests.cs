@@ -5,14 +5,6 @@ using Xunit;
 public class ProgressionTests : GameTest
 {
 	static Player P { get { return Player.Instance; } }
-	static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
-
-	/// A development build whose tutorial is skipped with the game's F3 key, the level-up screen tapped through, back on the hub at level 2.
-	void BootOnHub()
-	{
-		Boot(true);
-		SkipTutorial();
-	}
 
 	void SkipTutorial()
 	{
@@ -39,7 +31,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void XpWithBoostAndQuestMultiplierLevelsUpSavesUnlocksAndShowsTheLevelUpScreen()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		P.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(81));
 		ScreenManager.Instance.ActiveScreen.GetComponent<CharacterScreen>().ConsumeXpBonuses();
 		Assert.Equal("+10%", P.CurrentTotalBoost);
@@ -86,7 +78,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void GoldBuysAndUsesTheSuggestedPotionAndGemsUnlockDonkeyEarly()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		GameItem empty;
 		P.PurchaseItem(Item(11), out empty);
 		empty.UseItem();
@@ -108,7 +100,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void PurchasesAreRefusedWhenLockedShortOrInAppAndEarlyBuysPayTheEarlyPrice()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		int gold = P._Gold;
 		Assert.Equal(Player.PurchaseResult.ItemLocked, P.PurchaseItem(Item(39)));
 		Assert.Equal(Player.PurchaseResult.WrongType, P.PurchaseItem(Item(51)));
@@ -139,7 +131,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void TheFairyGodmotherPurchaseMakesSpellFactoryItemsFree()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		Unibiller.CompletePurchaseForTest("fairygmfactory");
 		int gold = P._Gold;
 		Assert.True(P.IsDiscounted(Item(2)));
@@ -151,7 +143,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void DonkeyUnlocksAtLevelThreeAndPussThroughItsUnlockPurchase()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		Assert.False(P.IsCharacterAvailable(CharacterType.Donkey));
 		P.AddXP(210);
 		Assert.Equal(3, P.Level);
@@ -176,7 +168,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void TimedQuestsUnlockAtTheirLevelCompleteThroughPokesAndPayOnClose()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		Assert.Empty(QuestIds());
 		LevelToThree();
 		Assert.Equal(new[] { 1, 2, 3 }, QuestIds());                       // story quests first, up to three
@@ -198,7 +190,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void QuestsCountFartsAndMiniGamesGiveMiniGameMultipliersAndTheNextStartsForAGem()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		LevelToThree();
 		Run("tap QuestTip");
 		Run("wait 2");
@@ -271,7 +263,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void TheDailyComesAfterATapPastFiveMinutesAndTheRatePromptWhenIdlePastTenAtLevelThree()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		Run("tap Collision_head_Shrek");
 		Run("wait 5");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
@@ -296,7 +288,7 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void HubBadgesFollowUnlocksPurchasesAndVisits()
 	{
-		BootOnHub();
+		BootPastTutorial();
 		Assert.True(Badge("ShopButton"));                                 // level 2 unlocked new mini-games
 		Assert.True(Badge("FoodPanel/ItemsGauge"));                       // and gave the free ones, not played yet
 		Assert.False(Badge("MapButton"));

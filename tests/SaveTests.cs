@@ -4,14 +4,6 @@ using Xunit;
 
 public class SaveTests : GameTest
 {
-	/// A development build past the tutorial (the game's F3 skip, the level-up screen tapped through), on the hub.
-	void BootPastTheTutorial()
-	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && ScreenManager.Instance.ActiveScreen._ScreenType != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-	}
 
 	[Fact]
 	public void AFirstRunGetsTheConfigStartValuesAndGoldEarnedSurvivesQuitAndRestart()
@@ -23,7 +15,7 @@ public class SaveTests : GameTest
 		Assert.Equal(player.StartGems, player._Gems);
 		Assert.True(player.IsCharacterAvailable(CharacterType.Shrek) && !player.IsCharacterAvailable(CharacterType.Donkey));
 
-		BootPastTheTutorial();
+		BootPastTutorial();
 		Player.Instance.AddGold(120);
 		int gold = Player.Instance._Gold;
 		Run("quit");
@@ -47,7 +39,7 @@ public class SaveTests : GameTest
 	[Fact]
 	public void EveryScreenChangeSoftSavesWhatAFreshLoadReads()
 	{
-		BootPastTheTutorial();
+		BootPastTutorial();
 		Player.Instance.AddGold(70);
 		Player.Instance.UnlockCharacter(CharacterType.Puss);
 		int gold = Player.Instance._Gold;

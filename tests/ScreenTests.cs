@@ -21,23 +21,9 @@ public class ScreenTests : GameTest
 	}
 
 	static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
-	static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
 	static T Active<T>(string name) where T : Component { return GameHost.FindActive(name).GetComponent<T>(); }
 	static int Uses(int id16) { return Player.Instance.gameItems.GetItemList(GameModule.Instance.GameItemDatabase.GetItem(id16).itemType).gameItemStacks.TryGetValue(id16, out var s) ? s.NumUses : 0; }
 
-	/// A development build past the tutorial with the game's F3 key, through the level-up screen (tapped to its end), at level 2.
-	void BootPastTutorial()
-	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-		Run("wait 2");
-		Run("tap EnergyGauge");
-		Run("tap EnergyGauge");
-		Run("wait 1");
-		Assert.Equal(ScreenType.CharacterScreen, Screen);
-	}
 
 	/// Buys the first Swamp item through the store and comes back to the character screen.
 	int BuyFood()

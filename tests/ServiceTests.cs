@@ -22,21 +22,11 @@ public class ServiceTests : GameTest, IDisposable
 	}
 
 	static Player P { get { return Player.Instance; } }
-	static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
 	static string Label(string name) { return GameHost.FindActive(name).GetComponent<UILabel>().text; }
 
 	/// The deal's clock is a static field, which a fresh process starts at zero.
 	static void FreshSpecialsClock() { typeof(Specials).GetField("expireTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, default(DateTime)); }
 
-	/// A development build past the tutorial (the game's F3 key), back on the hub at level 2.
-	void BootOnHub()
-	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-		Assert.Equal(ScreenType.CharacterScreen, Screen);
-	}
 
 	[Fact]
 	public void PurchaseIsAnsweredUnpaidUntilPaidThenUnlocksSetsNoAdsAndHardSaves()
@@ -85,7 +75,7 @@ public class ServiceTests : GameTest, IDisposable
 	public void DealAppearsOnItsTimerOnceUnlockedAndEndsWhenBought()
 	{
 		FreshSpecialsClock();
-		BootOnHub();
+		BootPastTutorial();
 		var specials = UnityEngine.Object.FindObjectOfType<Specials>();
 		Run("wait 5");
 		Assert.Equal(-1, specials.specialCount); // level 2: no deal yet
@@ -109,7 +99,7 @@ public class ServiceTests : GameTest, IDisposable
 	public void DealExpiresOnTheClock()
 	{
 		FreshSpecialsClock();
-		BootOnHub();
+		BootPastTutorial();
 		P.DebugAddLevels(3);
 		Run("wait 5");
 		PlayerPrefsX.SetDateTime("specialExpireTime", DateTime.Now.AddSeconds(3)); // the deal was saved with 3 s left
@@ -206,7 +196,7 @@ public class ServiceTests : GameTest, IDisposable
 	[Fact]
 	public void DonkeyBundleIsFetchedFromTheLocalFolderOnceDueAndRetriedAfterAFailure()
 	{
-		BootOnHub(); // level 2: Donkey (level 3) is due, Puss is not
+		BootPastTutorial(); // level 2: Donkey (level 3) is due, Puss is not
 		SystemModule.Instance.OnCheckInternetConnection(); // connectivity success tries the bundles
 		Run("wait 1");
 		Assert.Contains("Download asset bundle: file://" + dataPath + "/Downloads//AssetBundles/122/Android/SwampDonkey.assetBundle v.1 crc.0", log);
