@@ -53,7 +53,7 @@ public class ServiceTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void AFreshInstallRestoresEarlierPurchasesFromTheStoresRestoreButton()
+	public void AFreshInstallRestoresEarlierPurchasesOnItsFirstRun()
 	{
 		Boot();
 		Unibiller.CompletePurchaseForTest(GameItemDatabase.FindByID(52).InAppPurchaseItem.Id);
@@ -63,8 +63,6 @@ public class ServiceTests : GameTest, IDisposable
 			GameHost.Boot(fresh);
 			Run("wait 10");
 			Assert.Null(GameHost.FindActive("inAppPurchaseFeedbackPrefab(Clone)")); // the first run's restore is silent
-			Unibiller.restoreTransactions(); // what the store's Restore button calls
-			Run("wait 1");
 			Assert.True(P.IsCharacterAvailable(CharacterType.Puss));
 			Assert.True(P.NoAdsUnlocked);
 		}

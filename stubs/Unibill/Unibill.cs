@@ -129,12 +129,13 @@ public static class Unibiller
 		});
 	}
 
+	/// <summary>The store answers after a second, as after a round trip to its server.</summary>
 	public static void restoreTransactions()
 	{
 		StandInDriver.Later(() =>
 		{
 			if (onTransactionsRestored != null) onTransactionsRestored(true);
-		});
+		}, 30);
 	}
 
 	public static void clearTransactions()
