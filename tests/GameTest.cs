@@ -35,8 +35,11 @@ public abstract class GameTest : IDisposable
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
 	}
 
-	public void Dispose()
+	/// Ends the run; the billing stand-in's store account and the Facebook sign-in go with the device.
+	public virtual void Dispose()
 	{
+		Unibiller.clearTransactions();
+		FB.Logout();
 		GameHost.End();
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 	}

@@ -13,11 +13,9 @@ public class ServiceTests : GameTest, IDisposable
 
 	public ServiceTests() { logged = (kind, text) => log.Add(kind == "Log" ? text : kind + ": " + text); Engine.Logged += logged; }
 
-	public new void Dispose()
+	public override void Dispose()
 	{
 		Engine.Logged -= logged;
-		Unibiller.clearTransactions();
-		FB.Logout();
 		base.Dispose();
 	}
 
