@@ -48,7 +48,6 @@ static partial class Inspector
 		{ "CharacterGameUI_ScratchItch.nBugsWidget", new[] { typeof(UIWidget) } },
 		{ "CharacterScreen.boostXpInfo", new[] { typeof(XpBoostStatus), typeof(SoundShot) } },
 		{ "CharacterScreen.boostXPprefab", new[] { typeof(XpBoostOverlay), typeof(SoundShot) } },
-		{ "CharacterScreen.timedQuestPanelPrefab", new[] { typeof(TimedQuestPanel), typeof(TweenAlpha), typeof(TweenScale), typeof(UIPanel) } },
 		{ "DailyPrizeScreen.prizeItemPrefab", new[] { typeof(DailyPrizeItem) } },
 		{ "DebugScreen.debugCheckBoxPrefab", new[] { typeof(DebugLogToggle), typeof(UIToggle), typeof(UILabel) } },
 		{ "Event_FionasFavor_Shrek.transitionPrefab", new[] { typeof(NewScaleTransition) } },
@@ -68,17 +67,13 @@ static partial class Inspector
 		{ "LevelMapWidget.RejectXpEffectParticles", new[] { typeof(ParticleSystem) } }, // in children
 		{ "LevelMapWidget.XpEffectParticles", new[] { typeof(ParticleSystem) } }, // in children
 		{ "LevelRewardScreen.tableEntryPrefab", new[] { typeof(ItemUnlockTableEntry) } },
-		{ "Match3Screen.match3BoardPrefab", new[] { typeof(Match3.Board), typeof(Match3.Grid) } },
-		{ "Match3Screen.TiersLevelDataPrefab", new[] { typeof(Match3.Levels) } },
 		{ "MessageBoxBase.MessageBoxPrefab", new[] { typeof(MessageBox) } },
 		{ "ModelEventHandler.MouthNode", new[] { typeof(MouthDropSurface), typeof(BoxCollider) } }, // the drop surface for food
 		{ "ModelEventHandler.PotionParticles", new[] { typeof(SoundShot), typeof(ParticleSystem) } }, // in children
 		{ "MysteryBoxWidget.LockedBoxLockIcon", new[] { typeof(Rigidbody2D) } },
 		{ "NewScaleTransition.blackBG", new[] { typeof(MeshRenderer) } },
 		{ "NewScaleTransition.center", new[] { typeof(MeshRenderer) } },
-		{ "Object3D.gameObject", new[] { typeof(GroomingObjectLookAt), typeof(Animator) } }, // bellow: child 0 holds the Animator
 		{ "PopupInfoBox.allPopups", new[] { typeof(BoxCollider) } },
-		{ "Prefabs.background", new[] { typeof(UISprite) } }, // Utility.SetSpriteData
 		{ "PromptIAPPanel.gemsModal", new[] { typeof(MessageBox) } },
 		{ "PromptIAPPanel.gemsModalWithVideo", new[] { typeof(MessageBox) } },
 		{ "PromptIAPPanel.goldModal", new[] { typeof(MessageBox) } },
@@ -99,12 +94,7 @@ static partial class Inspector
 		{ "PussGroomingEffects.useSpongeBubblesParticle", new[] { typeof(ParticleSystem) } },
 		{ "PussGroomingEffects.waterRipple", new[] { typeof(ParticleSystem) } },
 		{ "RateAppModal.modalPrefab", new[] { typeof(MessageBox) } },
-		{ "ResultValueAnimation.finishParticle", new[] { typeof(ParticleSystem) } },
-		{ "ResultValueAnimation.IAPbonusIcon", new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale) } },
-		{ "ResultValueAnimation.mainIcon", new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale) } },
-		{ "ResultValueAnimation.questBonusIcon", new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(UILabel) } }, // child 0 (UILabel)
 		{ "ScaleTransition.sides", new[] { typeof(UISprite) } }, // each
-		{ "ScoreBar.starPrefab", new[] { typeof(ScoreBarStar) } }, // children "Enabled", "Disabled"
 		{ "ScratchableBonus.particle", new[] { typeof(ParticleSystem) } },
 		{ "ScreenManager.InfoOverlayPrefab", new[] { typeof(InfoOverlay) } },
 		{ "ScreenManager.TutorialGuideOverlayPrefab", new[] { typeof(TutorialGuideOverlay) } },
@@ -131,7 +121,6 @@ static partial class Inspector
 		{ "WeatherController.RainEffect", new[] { typeof(ParticleSystem) } }, // in children
 		{ "WeatherController.SnowEffect", new[] { typeof(ParticleSystem) } }, // in children
 		{ "WeatherController.WindEffect", new[] { typeof(ParticleSystem) } }, // in children
-		{ "XPAnimation.onionBoostIcon", new[] { typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale), typeof(UILabel) } }, // child 0 (UILabel)
 	};
 
 	// "<Class>.<field>" of a Component field: what its GameObject holds besides the field's own type.
@@ -151,11 +140,9 @@ static partial class Inspector
 		{ "MysteryBoxWidget.lockedBoxSparkles", new[] { typeof(UIWidget) } },
 		{ "MysteryBoxWidget.mysteryBoxItem", new[] { typeof(TweenScale), typeof(TweenPosition), typeof(TweenAlpha) } },
 		{ "NGUISparkles.sparklePrefab", new[] { typeof(UITexture) } },
-		{ "Prefabs.normalParticleSystem", new[] { typeof(UISprite) } },
 		{ "PussGroomingTutorial.ButtonHand", new[] { typeof(TweenPosition), typeof(UISprite) } },
 		{ "ResultScreen.bottomLabel", new[] { typeof(TweenPosition) } },
 		{ "ResultScreen.stickerRewardWidgetAlphaTween", new[] { typeof(UIWidget) } },
-		{ "ResultValueAnimation.panel", new[] { typeof(TweenAlpha) } },
 		{ "RevealTileController.DeselectButton", new[] { typeof(BoxCollider) } },
 		{ "SkrekAngerMeter.slider", new[] { typeof(PropertyBinding) } },
 		{ "SoundChannel.audioSource1", new[] { typeof(TweenVolume) } },
@@ -208,7 +195,6 @@ static partial class Inspector
 		{ "MagicMirrorGame.addTimePool", new[] { typeof(MovingFadedLabel), typeof(UILabel), typeof(TweenAlpha) } },
 		{ "MagicMirrorGame.addXpPool", new[] { typeof(MovingFadedLabel), typeof(UILabel), typeof(TweenAlpha) } },
 		{ "PussGroomingXPEffects.textPool", new[] { typeof(MovingFadedLabel), typeof(UILabel), typeof(TweenAlpha) } },
-		{ "ResultValueAnimation.pool", new[] { typeof(PoolableResultScreenEfect), typeof(TweenAlpha) } }, // pool.listener must be the ResultScreen (setListener)
 		{ "SpitCreator", new[] { typeof(SpitDroplet), typeof(UISprite) } }, // the SimplePool beside each SpitCreator
 	};
 }
