@@ -337,7 +337,7 @@ public static partial class Scenes
 		Scratchy(swarm);
 		ui.defaultScratchObject = swarm.gameObject;
 		var bonus = Prefab("Bonus", typeof(UISprite), typeof(BoxCollider), typeof(ScratchableBonus)).GetComponent<ScratchableBonus>();
-		bonus.usable = true; // the spawned coin can be scratched at once (SpawnBonus moves the prefab's, not the copy's)
+		bonus.alreadyFaded = true; // a new coin has nothing to fade out first
 		ui.bonusScrachObject = Scratchy(bonus);
 		Inspector.Fill(ui.bonusScrachObject);
 		for (int p = 0; p < 3; p++)

@@ -424,7 +424,7 @@ public class CharacterGameUI_ScratchItch : BaseCharacterGameUI
 	{
 		GameObject go = NGUITools.AddChild(gameObject, bonusScrachObject);
 		go.GetComponent<ScratchableBonus>().ui = this;
-		bonusScrachObject.GetComponent<ScratchableBonus>().GoToNextPos(position);
+		go.GetComponent<ScratchableBonus>().GoToNextPos(position);
 		go.transform.localPosition = position;
 	}
 }
