@@ -31,11 +31,11 @@ public static partial class Scenes
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0f, 1f, -10f);
 
-		var swamp = Make("Swamp", null, typeof(SwampEventHandler)).GetComponent<SwampEventHandler>();
+		var swamp = Child<SwampEventHandler>("Swamp", null);
 		foreach (var tap in new[] { "Sign", "ForegroundRock", "BackgroundRock", "Door" })
 			Touchable(tap, swamp.transform, swamp, null, null, "Tap" + tap);
 
-		var weather = Make("Weather", null, typeof(WeatherController)).GetComponent<WeatherController>();
+		var weather = Child<WeatherController>("Weather", null);
 		weather.GodRay = Make("GodRay", weather.transform);
 		weather.SnowEffect = Effect("SnowEffect", weather.transform);
 		weather.RainEffect = Effect("RainEffect", weather.transform);
@@ -45,7 +45,7 @@ public static partial class Scenes
 
 	static void Touchable(string name, Transform parent, MonoBehaviour target, string press, string release, string click)
 	{
-		var trigger = Make(name, parent, typeof(BoxCollider), typeof(UIEventTrigger)).GetComponent<UIEventTrigger>();
+		var trigger = Child<UIEventTrigger>(name, parent, typeof(BoxCollider));
 		if (press != null) trigger.onPress.Add(new EventDelegate(target, press));
 		if (release != null) trigger.onRelease.Add(new EventDelegate(target, release));
 		trigger.onClick.Add(new EventDelegate(target, click));
@@ -54,7 +54,7 @@ public static partial class Scenes
 	static GameObject Effect(string name, Transform parent)
 	{
 		GameObject effect = Make(name, parent);
-		Make("Particles", effect.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>().playOnAwake = false;
+		Child<ParticleSystem>("Particles", effect.transform).playOnAwake = false;
 		return effect;
 	}
 

@@ -12,33 +12,24 @@ public static partial class Scenes
 		screen.BackgroundMusic = new AudioClip { name = screen.GetType().Name + "Music" };
 		if (screen is CharacterScreen)
 		{
-			Make("DebugButton", t, typeof(ChangeScreenButton)).GetComponent<ChangeScreenButton>().screenType = ScreenType.DebugScreen;
-			var select = Make("SelectCharacterButton", t, typeof(SelectCharacterButton));
-			InfraButton(select, select.GetComponent<SelectCharacterButton>(), "ToggleCharacter");
-			var popups = Make("PopupInfoBox", t, typeof(PopupInfoBox)).GetComponent<PopupInfoBox>();
-			popups.allPopups = InfraButton(Make("allPopups", popups.transform, typeof(BoxCollider), typeof(UIWidget), typeof(TweenAlpha)), popups, "Dismiss");
+			Nav(Make("DebugButton", t), ScreenType.DebugScreen, bare: true);
+			var select = Child<SelectCharacterButton>("SelectCharacterButton", t);
+			Clickable(select.gameObject, select, "ToggleCharacter", true);
+			var popups = Child<PopupInfoBox>("PopupInfoBox", t);
+			popups.allPopups = Clickable(Make("allPopups", popups.transform, typeof(BoxCollider), typeof(UIWidget), typeof(TweenAlpha)), popups, "Dismiss");
 			popups.popupsAlpha = popups.allPopups.GetComponent<UIWidget>();
-			popups.tweenPopup = popups.allPopups.GetComponent<TweenAlpha>();
-			popups.tweenPopup.from = 0f;
-			popups.tweenPopup.enabled = false;
+			popups.tweenPopup = Fade(popups.allPopups.GetComponent<TweenAlpha>(), 0f, 1f, 1f);
 			popups.tweenPopup.onFinished.Add(new EventDelegate(popups, "OnFinishTween"));
 			popups.donkeyUnlockPopup = Make("donkeyUnlockPopup", popups.allPopups.transform);
-			popups.donkeUnlockLevelLabel = Make("UnlockLevelLabel", popups.donkeyUnlockPopup.transform, typeof(UILabel)).GetComponent<UILabel>();
-			popups.donkeyUnlockEarlyCost = Make("UnlockEarlyCostLabel", popups.donkeyUnlockPopup.transform, typeof(UILabel)).GetComponent<UILabel>();
-			InfraButton(Make("UnlockEarlyButton", popups.donkeyUnlockPopup.transform), popups, "OnPurchaseDonkeyUnlockEarly");
-			popups.characterDownloadPopup = Make("characterDownloadPopup", popups.allPopups.transform, typeof(CharacterDownloadPopup)).GetComponent<CharacterDownloadPopup>();
+			popups.donkeUnlockLevelLabel = Child<UILabel>("UnlockLevelLabel", popups.donkeyUnlockPopup.transform);
+			popups.donkeyUnlockEarlyCost = Child<UILabel>("UnlockEarlyCostLabel", popups.donkeyUnlockPopup.transform);
+			Clickable(Make("UnlockEarlyButton", popups.donkeyUnlockPopup.transform), popups, "OnPurchaseDonkeyUnlockEarly", true);
+			popups.characterDownloadPopup = Child<CharacterDownloadPopup>("characterDownloadPopup", popups.allPopups.transform);
 		}
 		if (screen is SettingsScreen || screen is CustomizationScreen || screen is DebugScreen)
-			InfraButton(Make("BackButton", t), Object.FindObjectOfType<ScreenManager>(), "SetPreviousScreen");
+			Clickable(Make("BackButton", t), Object.FindObjectOfType<ScreenManager>(), "SetPreviousScreen", true);
 		if (screen is DebugScreen)
-			foreach (string cheat in debugButtons) InfraButton(Make(cheat, t), screen, cheat);
-	}
-
-	/// An NGUI button whose click calls target's method, as the prefab's On Click list does.
-	static GameObject InfraButton(GameObject go, MonoBehaviour target, string method)
-	{
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		return go;
+			foreach (string cheat in debugButtons) Clickable(Make(cheat, t), screen, cheat, true);
 	}
 
 	/// The Android build's first scene: DownloadAndroidObb finds the expansion file, then loads "Start".

@@ -15,22 +15,22 @@ public static partial class Scenes
 		for (int tier = 1; tier <= 6; tier++)
 			screen.TiersLevelDataPrefab.Add(Match3TierPrefab(tier));
 		screen.gridPos = Make("GridPos", root);
-		screen.movesLeftBinding = BoundLabel("MovesLeft", root, null, null);
-		screen.scoreBinding = BoundLabel("Score", root, null, null);
+		screen.movesLeftBinding = BoundLabel("MovesLeft", root);
+		screen.scoreBinding = BoundLabel("Score", root);
 		var statusBar = Prefab("StatusBar", typeof(UIWidget), typeof(StatusBar)).GetComponent<StatusBar>();
 		statusBar.widget = statusBar.GetComponent<UIWidget>();
 		screen.statusBarPrefab = statusBar.gameObject;
 		Inspector.Fill(statusBar.gameObject);
 
-		screen.scoreBar = Make("ScoreBar", root, typeof(ScoreBar)).GetComponent<ScoreBar>();
-		screen.scoreBar.slider = Make("Slider", screen.scoreBar.transform, typeof(UISlider)).GetComponent<UISlider>();
-		screen.scoreBar.slider.foregroundWidget = Make("Foreground", screen.scoreBar.slider.transform, typeof(UISprite)).GetComponent<UISprite>();
+		screen.scoreBar = Child<ScoreBar>("ScoreBar", root);
+		screen.scoreBar.slider = Child<UISlider>("Slider", screen.scoreBar.transform);
+		screen.scoreBar.slider.foregroundWidget = Child<UISprite>("Foreground", screen.scoreBar.slider.transform);
 		screen.scoreBar.slider.foregroundWidget.width = 400;
 		screen.scoreBar.starPrefab = Prefab("Star", typeof(ScoreBarStar));
 		Make("Enabled", screen.scoreBar.starPrefab.transform, typeof(UISprite));
 		Make("Disabled", screen.scoreBar.starPrefab.transform, typeof(UISprite));
 
-		var dialogs = Make("Dialogs", root, typeof(UIWidget), typeof(TweenAlpha), typeof(Match3ScreenDialogs)).GetComponent<Match3ScreenDialogs>();
+		var dialogs = Child<Match3ScreenDialogs>("Dialogs", root, typeof(UIWidget), typeof(TweenAlpha));
 		screen.dialogs = dialogs;
 		dialogs.tweenAlpha = dialogs.GetComponent<TweenAlpha>();
 		dialogs.tweenAlpha.from = 0f;
@@ -48,7 +48,7 @@ public static partial class Scenes
 		dialogs.endGameWonDialog = Dialog("EndGameWonDialog", dialogs);
 		Button("Finish", dialogs.endGameWonDialog.transform, screen, "OnCloseEndGameWonDialog");
 		foreach (GameObject end in new[] { dialogs.endGameLostDialog, dialogs.endGameWonDialog })
-			BoundLabel("HighScore", end.transform, screen, "currentHighScoreString");
+			BoundLabel("HighScore", end.transform).source = new PropertyReference(screen, "currentHighScoreString");
 	}
 
 	static GameObject Dialog(string name, Match3ScreenDialogs dialogs, params Type[] components)
@@ -61,18 +61,13 @@ public static partial class Scenes
 	/// A button with its caption: the button's name.
 	static void Button(string name, Transform parent, MonoBehaviour target, string method)
 	{
-		GameObject button = Make(name, parent, typeof(UIButton));
-		button.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		Make("Label", button.transform, typeof(UILabel)).GetComponent<UILabel>().text = name;
+		Child<UILabel>("Label", Clickable(Make(name, parent), target, method, true).transform).text = name;
 	}
 
-	static PropertyBinding BoundLabel(string name, Transform parent, Component source, string property)
+	static PropertyBinding BoundLabel(string name, Transform parent)
 	{
-		GameObject go = Make(name, parent, typeof(UILabel), typeof(PropertyBinding));
-		var binding = go.GetComponent<PropertyBinding>();
-		binding.target = new PropertyReference(go.GetComponent<UILabel>(), "text");
-		if (source != null) binding.source = new PropertyReference(source, property);
-		return binding;
+		var label = Child<UILabel>(name, parent);
+		return Bind(label.gameObject, label, "text");
 	}
 
 	/// A tier's level set: one level, the plainest that plays (8x8 normal spaces; the first star's score, the target, in 15 moves).
@@ -100,7 +95,7 @@ public static partial class Scenes
 		parts.hint = Prefab("Hint", typeof(UISprite));
 
 		var space = Prefab("Space", typeof(UISprite), typeof(M3Space)).GetComponent<M3Space>();
-		space.matchedSprite = Make("Matched", space.transform, typeof(UISprite), typeof(Scaler)).GetComponent<Scaler>();
+		space.matchedSprite = Child<Scaler>("Matched", space.transform, typeof(UISprite));
 		space.matchedSprite.transform.localScale = Vector3.zero;
 		parts.space = space;
 
@@ -110,10 +105,10 @@ public static partial class Scenes
 		block.normalScaler = block.normalSprite.GetComponent<Scaler>();
 		block.specialSprite = Make("Special", block.transform, typeof(UISprite), typeof(Scaler)).GetComponent<UISprite>();
 		block.specialScaler = block.specialSprite.GetComponent<Scaler>();
-		block.effects = Make("Effects", block.transform, typeof(BlockParticleEffects)).GetComponent<BlockParticleEffects>();
-		block.overlapGemEffect = Make("OverlapGem", block.transform, typeof(OverlapGemEffect)).GetComponent<OverlapGemEffect>();
-		block.overlapGemEffect.pathVeritcal = Make("Vertical", block.overlapGemEffect.transform, typeof(ParticlePath)).GetComponent<ParticlePath>();
-		block.overlapGemEffect.pathHorizontal = Make("Horizontal", block.overlapGemEffect.transform, typeof(ParticlePath)).GetComponent<ParticlePath>();
+		block.effects = Child<BlockParticleEffects>("Effects", block.transform);
+		block.overlapGemEffect = Child<OverlapGemEffect>("OverlapGem", block.transform);
+		block.overlapGemEffect.pathVeritcal = Child<ParticlePath>("Vertical", block.overlapGemEffect.transform);
+		block.overlapGemEffect.pathHorizontal = Child<ParticlePath>("Horizontal", block.overlapGemEffect.transform);
 		block.overlapGemEffect.gameObject.SetActive(false);
 		parts.block = block;
 

@@ -51,7 +51,7 @@ public static partial class Scenes
 	static TUI GameUI<TUI, TGame>(GameType type, Actions action, int tier, int maxTime, string quit) where TUI : BaseCharacterGameUI where TGame : BaseCharacterGame
 	{
 		var ui = Prefab(type.ToString(), typeof(UIWidget), typeof(TUI)).GetComponent<TUI>();
-		MiniButton("QuitButton", ui.transform, ui, quit);
+		Clickable(Make("QuitButton", ui.transform), ui, quit);
 		ui.CharacterGameType = type;
 		var game = Prefab(type + "Game", typeof(TGame)).GetComponent<TGame>();
 		ui.gamePrefab = game.gameObject;
@@ -73,8 +73,8 @@ public static partial class Scenes
 		ui.miniGameCounterPrefab = CountersPrefab();
 		ui.tutorialPrefab = TutorialPrefab();
 		ui.scoreParentWidget = Make("ScoreWidget", ui.transform, typeof(UIWidget), typeof(TweenAlpha)).GetComponent<UIWidget>();
-		ui.scoreLabel = Make("Score", ui.scoreParentWidget.transform, typeof(UILabel)).GetComponent<UILabel>();
-		ui.highScoreLabel = Make("HighScore", ui.scoreParentWidget.transform, typeof(UILabel)).GetComponent<UILabel>();
+		ui.scoreLabel = Child<UILabel>("Score", ui.scoreParentWidget.transform);
+		ui.highScoreLabel = Child<UILabel>("HighScore", ui.scoreParentWidget.transform);
 		return ui;
 	}
 
@@ -105,7 +105,7 @@ public static partial class Scenes
 
 	static T Counter<T>(string name, Transform table) where T : Component
 	{
-		var counter = Part<T>(name, table, typeof(UIWidget));
+		var counter = Child<T>(name, table, typeof(UIWidget));
 		Make("Label", counter.transform, typeof(UILabel));
 		Make("Icon", counter.transform, typeof(UISprite));
 		return counter;
@@ -117,9 +117,8 @@ public static partial class Scenes
 		var tutorial = Prefab("Tutorial", typeof(UIWidget), typeof(Tutorial_Default)).GetComponent<Tutorial_Default>();
 		tutorial.panel = Make("TutorialPanel", tutorial.transform, typeof(UIWidget), typeof(TweenAlpha));
 		Make("Text", tutorial.panel.transform, typeof(UILabel));
-		var alpha = tutorial.panel.GetComponent<TweenAlpha>();
-		alpha.from = 0f; alpha.to = 1f; alpha.duration = 0.3f; alpha.enabled = false;
-		tutorial.collider = MiniButton("TutorialNext", tutorial.transform, tutorial, "ProcessHit");
+		Fade(tutorial.panel.GetComponent<TweenAlpha>(), 0f, 1f, 0.3f);
+		tutorial.collider = Clickable(Make("TutorialNext", tutorial.transform), tutorial, "ProcessHit");
 		return tutorial;
 	}
 
@@ -137,29 +136,14 @@ public static partial class Scenes
 
 	static PreGameCounterNumber CountdownNumber(string text, Transform parent)
 	{
-		var number = Make(text.Length > 0 ? "Count" + text : "Background", parent, typeof(UILabel), typeof(PreGameCounterNumber)).GetComponent<PreGameCounterNumber>();
+		var number = Child<PreGameCounterNumber>(text.Length > 0 ? "Count" + text : "Background", parent, typeof(UILabel));
 		var label = number.GetComponent<UILabel>();
 		label.text = text;
 		label.alpha = 0f;
 		number.tweenShow = TweenAlpha.Begin(number.gameObject, 0.2f, 1f);
 		number.tweenShow.from = 0f; number.tweenShow.enabled = false;
-		number.tweenHide = number.gameObject.AddComponent<TweenAlpha>();
-		number.tweenHide.from = 1f; number.tweenHide.to = 0f; number.tweenHide.duration = 0.2f; number.tweenHide.enabled = false;
+		number.tweenHide = Fade(number.gameObject.AddComponent<TweenAlpha>(), 1f, 0f, 0.2f);
 		return number;
-	}
-
-	/// A tappable child: collider and an NGUI button calling target.method.
-	static GameObject MiniButton(string name, Transform parent, MonoBehaviour target, string method)
-	{
-		GameObject go = Make(name, parent, typeof(UISprite), typeof(BoxCollider));
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		return go;
-	}
-
-	static T Part<T>(string name, Transform parent, params Type[] more) where T : Component
-	{
-		GameObject go = Make(name, parent, more);
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	// ---- GetFit: tap the positive buttons of the side that slides in; gold and time buttons give bonuses ----
@@ -191,7 +175,7 @@ public static partial class Scenes
 	{
 		var button = Prefab(name, typeof(UISprite), typeof(BoxCollider), typeof(GetFitButton)).GetComponent<GetFitButton>();
 		button.type = type;
-		button.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(button, "Hit"));
+		Clickable(button.gameObject, button, "Hit");
 		Make("Icon", button.transform, typeof(UISprite));
 		return button.gameObject;
 	}
@@ -208,7 +192,7 @@ public static partial class Scenes
 		tutorial.thirdBalloon = new[] { 4 };
 		tutorial.showInflateTapHelpDelay = 3;
 		tutorial.explodedInRowToShowHelp = 2;
-		tutorial.swipeUpHand = Part<UISprite>("SwipeHand", root, typeof(TweenPosition), typeof(TweenAlpha));
+		tutorial.swipeUpHand = Child<UISprite>("SwipeHand", root, typeof(TweenPosition), typeof(TweenAlpha));
 		ui.basePump = 4 + tier;
 		ui.maxRandom = 3;
 		ui.bonusBarSizePercentage = 25;
@@ -220,12 +204,11 @@ public static partial class Scenes
 		ui.balloonPosition = Make("BalloonPosition", root).transform;
 		var balloon = Prefab("FrogBalloon", typeof(UIWidget), typeof(BallonPieces)).GetComponent<BallonPieces>();
 		balloon.body = Make("Body", balloon.transform, typeof(UISprite));
-		var burst = balloon.gameObject.AddComponent<TweenAlpha>(); // played on a burst
-		burst.from = 1f; burst.to = 0f; burst.duration = 0.3f; burst.enabled = false;
+		Fade(balloon.gameObject.AddComponent<TweenAlpha>(), 1f, 0f, 0.3f); // played on a burst
 		ui.balloonPrefab = balloon.gameObject;
 		GameObject snake = Prefab("SnakeBalloon", typeof(UIWidget));
-		var bonus = Part<FrogBonusBalloon>("Snake", snake.transform, typeof(UISprite), typeof(BoxCollider));
-		bonus.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(bonus, "Hit"));
+		var bonus = Child<FrogBonusBalloon>("Snake", snake.transform, typeof(UISprite), typeof(BoxCollider));
+		Clickable(bonus.gameObject, bonus, "Hit");
 		ui.snakeBalloonPrefab = snake;
 		for (int i = 1; i <= 3; i++)
 		{
@@ -233,7 +216,7 @@ public static partial class Scenes
 			point.localPosition = new Vector3(0f, 400f * i, 0f);
 			ui.exitPath.Add(point);
 		}
-		var pump = Part<UIEventTrigger>("Balloon", root, typeof(UIWidget), typeof(BoxCollider));
+		var pump = Child<UIEventTrigger>("Balloon", root, typeof(UIWidget), typeof(BoxCollider));
 		pump.onClick.Add(new EventDelegate(ui, "InflateHit"));
 		pump.onDrag.Add(new EventDelegate(ui, "SwipeOut"));
 		ui.counter = CountdownPrefab();
@@ -286,7 +269,7 @@ public static partial class Scenes
 		ui.experienceEachGame = 5 * tier;
 		ui.dangerZoneColor = Color.red;
 		ui.tutorialPrefab = TutorialPrefab();
-		MiniButton("QuitButton", ui.transform, ui, "CancelPlaying");
+		Clickable(Make("QuitButton", ui.transform), ui, "CancelPlaying");
 		Inspector.Fill(ui.gameObject);
 		ui.hitParticles.gameObject.layer = 8; // spawned at the touch, on the UI layer
 		return ui.gameObject;
@@ -333,7 +316,7 @@ public static partial class Scenes
 		ui.respawnDelay = 2f;
 		ui.goldEachBonus = 3;
 		var swarm = Prefab("Swarm", typeof(UIWidget), typeof(BoxCollider), typeof(ScratchableDefault)).GetComponent<ScratchableDefault>();
-		swarm.bugsParticle = Part<ParticleSystem>("Bugs", swarm.transform);
+		swarm.bugsParticle = Child<ParticleSystem>("Bugs", swarm.transform);
 		Scratchy(swarm);
 		ui.defaultScratchObject = swarm.gameObject;
 		var bonus = Prefab("Bonus", typeof(UISprite), typeof(BoxCollider), typeof(ScratchableBonus)).GetComponent<ScratchableBonus>();
@@ -342,7 +325,7 @@ public static partial class Scenes
 		Inspector.Fill(ui.bonusScrachObject);
 		for (int p = 0; p < 3; p++)
 		{
-			var path = Part<SimplePath>("Path" + p, root);
+			var path = Child<SimplePath>("Path" + p, root);
 			for (int i = 0; i < 3; i++)
 			{
 				Transform point = Make("Point" + i, path.transform).transform;
@@ -351,7 +334,7 @@ public static partial class Scenes
 			}
 			ui.pathList.Add(path);
 		}
-		Part<BoxCollider>("ScratchPad", root, typeof(UIWidget));
+		Child<BoxCollider>("ScratchPad", root, typeof(UIWidget));
 		ui.counter = CountdownPrefab();
 		return Filled(ui);
 	}
@@ -386,7 +369,7 @@ public static partial class Scenes
 	{
 		var note = Prefab(name, typeof(UISprite), typeof(BoxCollider), typeof(Rigidbody), typeof(NoteBehaviour)).GetComponent<NoteBehaviour>();
 		note.type = type;
-		note.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(note, "Hit"));
+		Clickable(note.gameObject, note, "Hit");
 		return note.gameObject;
 	}
 
@@ -405,7 +388,7 @@ public static partial class Scenes
 		ui.GoodItems = new List<GameObject> { Prefab("Cupcake", typeof(UISprite)), Prefab("Cake", typeof(UISprite)) };
 		ui.CakeObject = ui.GoodItems[1];
 		ui.BadItems = new List<GameObject> { Prefab("SwampRat", typeof(UISprite)), Prefab("SlugStew", typeof(UISprite)) };
-		var food = Part<FoodFallItem>("Food", root, typeof(UIWidget), typeof(BoxCollider), typeof(Rigidbody), typeof(TweenAlpha));
+		var food = Child<FoodFallItem>("Food", root, typeof(UIWidget), typeof(BoxCollider), typeof(Rigidbody), typeof(TweenAlpha));
 		food.foodfalllUI = ui;
 		food.GetComponent<TweenAlpha>().enabled = false;
 		var click = new EventDelegate(ui, "ClickItem") { parameters = new[] { new EventDelegate.Parameter(food) } };
@@ -450,16 +433,16 @@ public static partial class Scenes
 		game.MirrorBlueBackground = Make("MirrorBackground", root, typeof(UIWidget));
 		for (int i = 0; i < 6; i++)
 		{
-			var tile = Part<MagicMirrorTargetTile>("Tile" + i, game.FrameHolder.transform, typeof(UITexture));
+			var tile = Child<MagicMirrorTargetTile>("Tile" + i, game.FrameHolder.transform, typeof(UITexture));
 			tile.Tile = i;
 			tile.GetComponent<UITexture>().material = new Material((Shader)null) { name = "GrayscaleTile" };
 			tile.transform.localPosition = new Vector3(-150f + 150f * (i % 3), 75f - 150f * (i / 3), 0f);
 			game._TargetTiles[i] = tile;
-			var piece = Part<MagicMirrorGameButton>("Piece" + i, game.GameElementsHolder.transform, typeof(UITexture), typeof(BoxCollider));
+			var piece = Child<MagicMirrorGameButton>("Piece" + i, game.GameElementsHolder.transform, typeof(UITexture), typeof(BoxCollider));
 			piece.transform.localPosition = new Vector3(-300f + 120f * i, -350f, 0f);
 			game._GameButtons[i] = piece;
 		}
-		game.ExitButton = MiniButton("Exit", root, game, "OnCloseMiniGamePressed");
+		game.ExitButton = Clickable(Make("Exit", root), game, "OnCloseMiniGamePressed");
 		game.rotations = new[] { Vector3.zero, new Vector3(0f, 0f, 90f), new Vector3(0f, 0f, 180f), new Vector3(0f, 0f, 270f) };
 		Inspector.Fill(game.gameObject);
 		return game.gameObject;

@@ -1,6 +1,5 @@
 // Progression wiring as the prefabs hold it: the tutorial's info box, the timed quests' database, menu and panel, and the
 // sign-post badges on the hub's buttons.
-using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,15 +9,14 @@ public static partial class Scenes
 	{
 		var overlay = Prefab("InfoOverlay", typeof(InfoOverlay)).GetComponent<InfoOverlay>();
 		Transform t = overlay.transform;
-		overlay.DeselectButton = Make("DeselectButton", t, typeof(UIWidget), typeof(BoxCollider), typeof(UIButton)).GetComponent<UIWidget>();
-		overlay.DeselectButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(overlay, "Hide"));
-		overlay.InfoBox = Make("InfoBox", t, typeof(UISprite)).GetComponent<UISprite>();
-		overlay.InfoLabel = Make("InfoLabel", overlay.InfoBox.transform, typeof(UILabel)).GetComponent<UILabel>();
-		overlay.CheckWidget = Make("CheckWidget", overlay.InfoBox.transform, typeof(UISprite)).GetComponent<UISprite>();
-		overlay.CheckIcon = Make("CheckIcon", overlay.CheckWidget.transform, typeof(UISprite)).GetComponent<UISprite>();
-		overlay.TopAnchor = Make("TopAnchor", t, typeof(UIWidget)).GetComponent<UIWidget>();
-		overlay.CenterAnchor = Make("CenterAnchor", t, typeof(UIWidget)).GetComponent<UIWidget>();
-		overlay.BottomAnchor = Make("BottomAnchor", t, typeof(UIWidget)).GetComponent<UIWidget>();
+		overlay.DeselectButton = Clickable(Make("DeselectButton", t, typeof(UIWidget)), overlay, "Hide").GetComponent<UIWidget>();
+		overlay.InfoBox = Child<UISprite>("InfoBox", t);
+		overlay.InfoLabel = Child<UILabel>("InfoLabel", overlay.InfoBox.transform);
+		overlay.CheckWidget = Child<UISprite>("CheckWidget", overlay.InfoBox.transform);
+		overlay.CheckIcon = Child<UISprite>("CheckIcon", overlay.CheckWidget.transform);
+		overlay.TopAnchor = Child<UIWidget>("TopAnchor", t);
+		overlay.CenterAnchor = Child<UIWidget>("CenterAnchor", t);
+		overlay.BottomAnchor = Child<UIWidget>("BottomAnchor", t);
 		manager.InfoOverlayPrefab = overlay.gameObject;
 
 		var hub = manager.screenPrefabs[(int)ScreenType.CharacterScreen].GetComponent<CharacterScreen>();
@@ -35,39 +33,28 @@ public static partial class Scenes
 	{
 		Transform parent = hub.Find(button);
 		if (parent == null) return;
-		var badge = Make("SignPost", parent, typeof(UISprite), typeof(SignPostToggle)).GetComponent<SignPostToggle>();
+		var badge = Child<SignPostToggle>("SignPost", parent, typeof(UISprite));
 		badge.type = type;
 		badge.hideSprite = badge.tweenScale = badge.getTweenFromManager = true;
 		badge.tweenType = type == SignPostManager.SignPostType.Chest ? SignPostTweenType.chestTweenScale : SignPostTweenType.defaultTweenScale;
-	}
-
-	/// A child with a collider and an NGUI button whose click calls target's method.
-	static GameObject Tappable(string name, Transform parent, MonoBehaviour target, string method, params Type[] components)
-	{
-		GameObject go = Make(name, parent, components);
-		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		return go;
 	}
 
 	/// The quest menu: a toggle, the clipped list of quest buttons (each opens its quest's panel) and its first-time tip.
 	static GameObject QuestMenuPrefab()
 	{
 		var menu = Prefab("TimedQuestMenu", typeof(UIWidget), typeof(TimedQuestMenu)).GetComponent<TimedQuestMenu>();
-		Tappable("QuestMenuButton", menu.transform, menu, "Toggle");
-		menu.scrollview = Make("ScrollView", menu.transform, typeof(UIPanel)).GetComponent<UIPanel>();
+		Clickable(Make("QuestMenuButton", menu.transform), menu, "Toggle");
+		menu.scrollview = Child<UIPanel>("ScrollView", menu.transform);
 		menu.scrollview.baseClipRegion = new Vector4(0f, 0f, 150f, 441f);
 		menu.scrollContents = Make("Contents", menu.scrollview.transform);
-		menu.tutorialPanel = Tappable("QuestTip", menu.transform, menu, "OnTutorialInfoOverlayClosed", typeof(TweenAlpha));
+		menu.tutorialPanel = Clickable(Make("QuestTip", menu.transform, typeof(TweenAlpha)), menu, "OnTutorialInfoOverlayClosed");
 		menu.tutorialPanel.SetActive(false);
 		var button = Prefab("TimedQuestButton", typeof(UISprite), typeof(SoundShot)).GetComponent<UISprite>();
 		var quest = button.gameObject.AddComponent<TimedQuestButton>();
-		button.gameObject.AddComponent<BoxCollider>();
-		button.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(quest, "OnClick"));
-		quest.icon = Make("Icon", button.transform, typeof(UISprite)).GetComponent<UISprite>();
+		Clickable(button.gameObject, quest, "OnClick");
+		quest.icon = Child<UISprite>("Icon", button.transform);
 		quest.completeIcon = Make("CompleteIcon", button.transform, typeof(UISprite));
-		quest.timeUntilStartLabel = Make("TimeLabel", button.transform, typeof(UILabel)).GetComponent<UILabel>();
+		quest.timeUntilStartLabel = Child<UILabel>("TimeLabel", button.transform);
 		menu.questButtonPrefab = button.gameObject;
 		Inspector.Fill(button.gameObject);
 		Inspector.Fill(menu.gameObject);
@@ -79,21 +66,19 @@ public static partial class Scenes
 	{
 		var panel = Prefab("TimedQuestPanel", typeof(UIPanel), typeof(TweenAlpha), typeof(TweenScale), typeof(TimedQuestPanel)).GetComponent<TimedQuestPanel>();
 		Transform t = panel.transform;
-		var fade = panel.GetComponent<TweenAlpha>();
-		fade.from = 0f; fade.to = 1f; fade.duration = 0.3f; fade.enabled = false;
-		fade.onFinished.Add(new EventDelegate(panel, "OnAlphaTweenFinished"));
-		panel.QuestTitleLabel = Make("QuestTitle", t, typeof(UILabel)).GetComponent<UILabel>();
-		panel.QuestDescriptionLabel = Make("QuestDescription", t, typeof(UILabel)).GetComponent<UILabel>();
-		panel.UnlockNextQuestWidget = Tappable("UnlockNextQuest", t, panel, "UnlockNextQuest");
-		panel.TimeLabel = Make("TimeLabel", panel.UnlockNextQuestWidget.transform, typeof(UILabel)).GetComponent<UILabel>();
-		panel.rewardTable = Make("Rewards", t, typeof(UITable)).GetComponent<UITable>();
+		Fade(panel.GetComponent<TweenAlpha>(), 0f, 1f, 0.3f).onFinished.Add(new EventDelegate(panel, "OnAlphaTweenFinished"));
+		panel.QuestTitleLabel = Child<UILabel>("QuestTitle", t);
+		panel.QuestDescriptionLabel = Child<UILabel>("QuestDescription", t);
+		panel.UnlockNextQuestWidget = Clickable(Make("UnlockNextQuest", t), panel, "UnlockNextQuest");
+		panel.TimeLabel = Child<UILabel>("TimeLabel", panel.UnlockNextQuestWidget.transform);
+		panel.rewardTable = Child<UITable>("Rewards", t);
 		panel.ItemRewardWidget = Make("ItemReward", panel.rewardTable.transform, typeof(UISprite));
-		panel.itemRewardCounterLabel = Make("Count", panel.ItemRewardWidget.transform, typeof(UILabel)).GetComponent<UILabel>();
+		panel.itemRewardCounterLabel = Child<UILabel>("Count", panel.ItemRewardWidget.transform);
 		panel.XPRewardWidget = Make("XPReward", panel.rewardTable.transform, typeof(UISprite));
-		panel.XPRewardCounterLabel = Make("Count", panel.XPRewardWidget.transform, typeof(UILabel)).GetComponent<UILabel>();
+		panel.XPRewardCounterLabel = Child<UILabel>("Count", panel.XPRewardWidget.transform);
 		panel.goldRewardWidget = Make("GoldReward", panel.rewardTable.transform, typeof(UISprite));
-		panel.goldRewardCounterLabel = Make("Count", panel.goldRewardWidget.transform, typeof(UILabel)).GetComponent<UILabel>();
-		panel.exitButtonScaleTween = Tappable("CloseButton", t, panel, "OnClosePanel", typeof(TweenScale)).GetComponent<TweenScale>();
+		panel.goldRewardCounterLabel = Child<UILabel>("Count", panel.goldRewardWidget.transform);
+		panel.exitButtonScaleTween = Clickable(Make("CloseButton", t, typeof(TweenScale)), panel, "OnClosePanel").GetComponent<TweenScale>();
 		Inspector.Fill(panel.gameObject);
 		return panel.gameObject;
 	}

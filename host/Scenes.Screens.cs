@@ -15,7 +15,7 @@ public static partial class Scenes
 		if (screen is DailyRewardScreen daily)
 		{
 			for (int i = 0; i < daily.RewardCells.Length; i++)
-				daily.RewardCells[i] = ScChild<DailyRewardWidget>("Day" + (i + 1), daily.transform, typeof(UIWidget));
+				daily.RewardCells[i] = Child<DailyRewardWidget>("Day" + (i + 1), daily.transform, typeof(UIWidget));
 			daily.gameObject.AddComponent<BoxCollider>();
 		}
 		if (screen is LevelUpScreen) screen.gameObject.AddComponent<BoxCollider>();
@@ -29,53 +29,14 @@ public static partial class Scenes
 		{
 			custom._HasCharacter = true;
 			custom.useBackgroundAmbientTrack = true;
-			ScButton("NextBackgroundButton", custom.transform, custom, "OnNextBackground");
-			ScButton("PrevBackgroundButton", custom.transform, custom, "OnPrevBackground");
-			ScButton("PurchaseButton", custom.transform, custom, "OnPurchasePreviewBackground");
-			ScButton("SetBackgroundButton", custom.transform, custom, "OnSetCurrentBackgroundActive");
+			Clickable(Make("NextBackgroundButton", custom.transform), custom, "OnNextBackground");
+			Clickable(Make("PrevBackgroundButton", custom.transform), custom, "OnPrevBackground");
+			Clickable(Make("PurchaseButton", custom.transform), custom, "OnPurchasePreviewBackground");
+			Clickable(Make("SetBackgroundButton", custom.transform), custom, "OnSetCurrentBackgroundActive");
 			Nav(Make("CloseButton", custom.transform), ScreenType.CharacterScreen);
-			custom.earlyPurchasePopUp = ScChild<EarlyPurchaseBackground>("EarlyPurchasePopUp", custom.transform, typeof(UIWidget), typeof(TweenAlpha));
-			ScButton("EarlyBuyButton", custom.earlyPurchasePopUp.transform, custom.earlyPurchasePopUp, "Purchase");
+			custom.earlyPurchasePopUp = Child<EarlyPurchaseBackground>("EarlyPurchasePopUp", custom.transform, typeof(UIWidget), typeof(TweenAlpha));
+			Clickable(Make("EarlyBuyButton", custom.earlyPurchasePopUp.transform), custom.earlyPurchasePopUp, "Purchase");
 		}
-	}
-
-	/// A child with a collider and an NGUI button calling target.method on click.
-	static GameObject ScButton(string name, Transform parent, MonoBehaviour target, string method, params Type[] components)
-	{
-		return ScClicks(Make(name, parent, components), target, method);
-	}
-
-	static GameObject ScClicks(GameObject go, MonoBehaviour target, string method)
-	{
-		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		return go;
-	}
-
-	/// A ChangeScreenButton (it takes its own OnClick) to that screen.
-	static GameObject Nav(GameObject go, ScreenType screen, int data = 0)
-	{
-		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>();
-		go.AddComponent<BoxCollider>();
-		var button = go.AddComponent<ChangeScreenButton>();
-		button.screenType = screen;
-		button.data = data;
-		return go;
-	}
-
-	static T ScChild<T>(string name, Transform parent, params Type[] more) where T : Component
-	{
-		GameObject go = Make(name, parent, more);
-		T part = go.GetComponent<T>();
-		return part != null ? part : go.AddComponent<T>();
-	}
-
-	static PropertyBinding ScBind(GameObject go, Component target, string field)
-	{
-		var binding = go.AddComponent<PropertyBinding>();
-		binding.target = new PropertyReference(target, field);
-		return binding;
 	}
 
 	static void CharacterScreenParts(CharacterScreen screen)
@@ -89,7 +50,7 @@ public static partial class Scenes
 		foreach (string name in names)
 		{
 			Transform holder = name == "Shop" ? Make("ShopButton", root, typeof(UIWidget)).transform : root;
-			var tween = ScChild<TweenPosition>(name + "Panel", holder, typeof(UIWidget));
+			var tween = Child<TweenPosition>(name + "Panel", holder, typeof(UIWidget));
 			tween.from = new Vector3(0f, -200f, 0f);
 			tween.enabled = false;
 			screen.screenTransitionTweens.Add(new CharacterScreen.NamedTween { TweenName = name, Tween = tween });
@@ -103,11 +64,11 @@ public static partial class Scenes
 		screen.GaugeButtons[2] = Gauge(panels["Custom"], "Custom", layout, "OnTriggerCustomGaugeAction", Actions.Potion_Fill_Up_Custom);
 		screen.GaugeButtons[3] = Gauge(panels["Energy"], "Energy", layout, "ToggleEneryGauge", Actions.Potion_WakeUp);
 		GaugeButton energy = screen.GaugeButtons[3];
-		energy.WakeUpIcon = ScButton("SleepButton", energy.transform, energy, "TriggerEnergyGaugeAction", typeof(UISprite), typeof(TweenAlpha)).GetComponent<UISprite>();
+		energy.WakeUpIcon = Clickable(Make("SleepButton", energy.transform, typeof(UISprite), typeof(TweenAlpha)), energy, "TriggerEnergyGaugeAction").GetComponent<UISprite>();
 		energy.WakeUpIconAlphaTween = energy.WakeUpIcon.GetComponent<TweenAlpha>();
-		energy.WakeUpSprite = ScChild<UISprite>("WakeUpSprite", energy.transform);
+		energy.WakeUpSprite = Child<UISprite>("WakeUpSprite", energy.transform);
 		energy.WakeUpSprite.spriteName = "WakeUp";
-		energy.SleepSprite = ScChild<UISprite>("SleepSprite", energy.transform);
+		energy.SleepSprite = Child<UISprite>("SleepSprite", energy.transform);
 		energy.SleepSprite.spriteName = "Sleep";
 
 		screen.itemList = ItemListParts(root);
@@ -122,29 +83,29 @@ public static partial class Scenes
 	static GameObject GaugeLayout()
 	{
 		GameObject layout = Prefab("GaugeLayout", typeof(UIWidget));
-		var icon = ScChild<TweenAlpha>("PercentageIcon", layout.transform, typeof(UISprite));
-		ScChild<UILabel>("PercentageLabel", icon.transform, typeof(TweenColor));
-		var fill = ScChild<UISprite>("GuageFill", layout.transform);
+		var icon = Child<TweenAlpha>("PercentageIcon", layout.transform, typeof(UISprite));
+		Child<UILabel>("PercentageLabel", icon.transform, typeof(TweenColor));
+		var fill = Child<UISprite>("GuageFill", layout.transform);
 		fill.type = UIBasicSprite.Type.Filled;
-		ScBind(fill.gameObject, fill, "fillAmount");
-		ScChild<TweenAlpha>("Glow", layout.transform, typeof(UISprite));
+		Bind(fill.gameObject, fill, "fillAmount");
+		Child<TweenAlpha>("Glow", layout.transform, typeof(UISprite));
 		return layout;
 	}
 
 	static GaugeButton Gauge(Transform panel, string name, GameObject layout, string onClick, Actions potion, params BaseItem.ItemType[] itemTypes)
 	{
-		var gauge = Make(name + "Gauge", panel, typeof(UISprite), typeof(GaugeButton)).GetComponent<GaugeButton>();
-		ScClicks(gauge.gameObject, gauge, onClick);
+		var gauge = Child<GaugeButton>(name + "Gauge", panel, typeof(UISprite));
+		Clickable(gauge.gameObject, gauge, onClick);
 		gauge.guageLayoutPrefab = layout;
 		gauge.PropertRefFieldName = name == "Items" ? "" : name;
 		gauge.itemTypes.AddRange(itemTypes);
 		gauge.currentCharacterOnly = true;
 		gauge.enableGlowOnSelect = true;
 		gauge.fillColour = new Color32(120, 200, 60, 255);
-		ScBind(gauge.gameObject, gauge, "GaugeValue");
+		Bind(gauge.gameObject, gauge, "GaugeValue");
 		Make("RedGlowSignPosting", gauge.transform, typeof(UISprite));
-		gauge.PotionButton = ScChild<SuggestedPotionButton>("PotionButton", gauge.transform, typeof(TweenAlpha));
-		ScClicks(gauge.PotionButton.gameObject, gauge.PotionButton, "OnPurchaseItem");
+		gauge.PotionButton = Child<SuggestedPotionButton>("PotionButton", gauge.transform, typeof(TweenAlpha));
+		Clickable(gauge.PotionButton.gameObject, gauge.PotionButton, "OnPurchaseItem");
 		gauge.PotionButton.PotionAction = potion;
 		gauge.SuggestedPotionAlphaTween = gauge.PotionButton.GetComponent<TweenAlpha>();
 		return gauge;
@@ -153,22 +114,22 @@ public static partial class Scenes
 	/// The item list: a clipped scroll view holding the table of item buttons, the width tween that opens it, the name label.
 	static ItemList ItemListParts(Transform root)
 	{
-		var list = Make("ItemList", root, typeof(UIWidget), typeof(TweenWidth), typeof(ItemList)).GetComponent<ItemList>();
+		var list = Child<ItemList>("ItemList", root, typeof(UIWidget), typeof(TweenWidth));
 		list.tweenWidth = list.GetComponent<TweenWidth>();
 		list.tweenWidth.to = 1200;
-		list.scrollViewPanel = ScChild<UIPanel>("ScrollView", list.transform, typeof(UIScrollView));
+		list.scrollViewPanel = Child<UIPanel>("ScrollView", list.transform, typeof(UIScrollView));
 		list.scrollViewPanel.clipping = UIDrawCall.Clipping.SoftClip;
-		list.itemTable = ScChild<UITable>("ItemTable", list.scrollViewPanel.transform);
+		list.itemTable = Child<UITable>("ItemTable", list.scrollViewPanel.transform);
 		list.itemTable.columns = 0;
-		var name = ScChild<UILabel>("ItemName", list.transform);
-		ScBind(name.gameObject, name, "text").source = new PropertyReference(list, "currentItemName");
+		var name = Child<UILabel>("ItemName", list.transform);
+		Bind(name.gameObject, name, "text").source = new PropertyReference(list, "currentItemName");
 		list.DeselectButton = Make("DeselectButton", list.transform, typeof(UIWidget), typeof(BoxCollider));
 
 		var button = Prefab("GameItemButton", typeof(UIWidget), typeof(BoxCollider), typeof(UIDragScrollView), typeof(GameItemButton), typeof(GameItemDragDrop)).GetComponent<GameItemButton>();
 		button.GetComponent<GameItemDragDrop>().cloneOnDrag = true;
-		button.iconSprite = ScChild<UISprite>("ItemSprite", button.transform);
-		button.NumItemsBackground = ScChild<UISprite>("NumItems", button.transform);
-		button.usesRemainingLabel = ScChild<UILabel>("UsesLabel", button.NumItemsBackground.transform);
+		button.iconSprite = Child<UISprite>("ItemSprite", button.transform);
+		button.NumItemsBackground = Child<UISprite>("NumItems", button.transform);
+		button.usesRemainingLabel = Child<UILabel>("UsesLabel", button.NumItemsBackground.transform);
 		button.signPosting = Make("SignPost", button.transform, typeof(UISprite), typeof(TweenScale));
 		Inspector.Fill(button.gameObject);
 		list.gameItemButtonPrefab = button.gameObject;
@@ -181,16 +142,16 @@ public static partial class Scenes
 	/// The XP bar: level and XP bound to the player, the bar filled from the widget's animated value.
 	static GameObject LevelWidget(Transform root)
 	{
-		var widget = Make("LevelWidget", root, typeof(UIWidget), typeof(LevelMapWidget)).GetComponent<LevelMapWidget>();
-		widget.LevelLabel = ScChild<UILabel>("LevelLabel", widget.transform, typeof(TweenScale));
+		var widget = Child<LevelMapWidget>("LevelWidget", root, typeof(UIWidget));
+		widget.LevelLabel = Child<UILabel>("LevelLabel", widget.transform, typeof(TweenScale));
 		widget.LevelScaleTween = widget.LevelLabel.GetComponent<TweenScale>();
-		widget.levelBinding = ScBind(widget.LevelLabel.gameObject, widget.LevelLabel, "text");
-		widget.XPLabel = ScChild<UILabel>("XPLabel", widget.transform, typeof(TweenScale));
+		widget.levelBinding = Bind(widget.LevelLabel.gameObject, widget.LevelLabel, "text");
+		widget.XPLabel = Child<UILabel>("XPLabel", widget.transform, typeof(TweenScale));
 		widget.XPScaleTween = widget.XPLabel.GetComponent<TweenScale>();
-		var bar = ScChild<UISprite>("XPBar", widget.transform);
+		var bar = Child<UISprite>("XPBar", widget.transform);
 		bar.type = UIBasicSprite.Type.Filled;
-		widget.xpBinding = ScBind(bar.gameObject, widget, "GaugeValue");
-		ScBind(Make("XPFill", bar.transform), bar, "fillAmount").source = new PropertyReference(widget, "GaugeValue");
+		widget.xpBinding = Bind(bar.gameObject, widget, "GaugeValue");
+		Bind(Make("XPFill", bar.transform), bar, "fillAmount").source = new PropertyReference(widget, "GaugeValue");
 		return widget.gameObject;
 	}
 
@@ -199,37 +160,37 @@ public static partial class Scenes
 	{
 		Transform root = screen.transform;
 		screen.mainMenu = Make("MainMenu", root, typeof(UIWidget));
-		screen.mainMenuScrollView = ScChild<UIScrollView>("ScrollView", screen.mainMenu.transform, typeof(UIPanel));
+		screen.mainMenuScrollView = Child<UIScrollView>("ScrollView", screen.mainMenu.transform, typeof(UIPanel));
 		foreach (VendorType type in Enum.GetValues(typeof(VendorType)))
 			if (type != VendorType.NotSet)
 			{
-				var vendorButton = Make(type + "Button", screen.mainMenuScrollView.transform, typeof(UISprite), typeof(VendorButton)).GetComponent<VendorButton>();
+				var vendorButton = Child<VendorButton>(type + "Button", screen.mainMenuScrollView.transform, typeof(UISprite));
 				vendorButton.vendorType = type;
-				ScClicks(vendorButton.gameObject, vendorButton, "OnGotoVendorMenu");
+				Clickable(vendorButton.gameObject, vendorButton, "OnGotoVendorMenu");
 			}
-		var menu = Make("VendorMenu", root, typeof(UIWidget), typeof(VendorMenu)).GetComponent<VendorMenu>();
+		var menu = Child<VendorMenu>("VendorMenu", root, typeof(UIWidget));
 		screen.vendorMenu = menu;
-		menu.ShopNameLabel = ScChild<UILabel>("ShopName", menu.transform);
-		menu.scrollView = ScChild<UIScrollView>("ScrollView", menu.transform, typeof(UIPanel));
+		menu.ShopNameLabel = Child<UILabel>("ShopName", menu.transform);
+		menu.scrollView = Child<UIScrollView>("ScrollView", menu.transform, typeof(UIPanel));
 		menu.scrollPanel = menu.scrollView.GetComponent<UIPanel>();
-		menu.table = ScChild<UITable>("Table", menu.scrollView.transform);
+		menu.table = Child<UITable>("Table", menu.scrollView.transform);
 		menu.screenWidthWidget = Make("ScreenWidth", menu.transform, typeof(UIWidget));
-		ScButton("BackButton", menu.transform, screen, "SetMainMenu");
+		Clickable(Make("BackButton", menu.transform), screen, "SetMainMenu");
 		screen.CloseButton = Nav(Make("CloseButton", root), ScreenType.CharacterScreen).GetComponent<UISprite>();
-		ScButton("RestoreButton", screen.mainMenu.transform, screen, "RestoreTransactions");
+		Clickable(Make("RestoreButton", screen.mainMenu.transform), screen, "RestoreTransactions");
 
 		var item = Prefab("VendorItemButton", typeof(UISprite), typeof(VendorItemButton)).GetComponent<VendorItemButton>();
-		item.itemName = ScChild<UILabel>("ItemName", item.transform);
-		item.itemDescription = ScChild<UILabel>("ItemDescription", item.transform);
-		item.priceWidget = ScChild<PriceWidget>("PriceWidget", item.transform, typeof(UIWidget));
+		item.itemName = Child<UILabel>("ItemName", item.transform);
+		item.itemDescription = Child<UILabel>("ItemDescription", item.transform);
+		item.priceWidget = Child<PriceWidget>("PriceWidget", item.transform, typeof(UIWidget));
 		PriceWidget price = item.priceWidget;
 		price.costWidget = Make("Cost", price.transform, typeof(UIWidget));
-		price.costLabel = ScChild<UILabel>("CostLabel", price.costWidget.transform);
+		price.costLabel = Child<UILabel>("CostLabel", price.costWidget.transform);
 		price.inAppPurchaseWidget = Make("InAppPurchase", price.transform, typeof(UIWidget));
-		price.inAppPurchaseCostLabel = ScChild<UILabel>("PriceLabel", price.inAppPurchaseWidget.transform);
+		price.inAppPurchaseCostLabel = Child<UILabel>("PriceLabel", price.inAppPurchaseWidget.transform);
 		price.lockedWidget = Make("Locked", price.transform, typeof(UIWidget));
-		price.lockedLevelLabel = ScChild<UILabel>("LevelLabel", price.lockedWidget.transform);
-		price.buyButton = ScButton("BuyButton", price.transform, item, "OnPurchase");
+		price.lockedLevelLabel = Child<UILabel>("LevelLabel", price.lockedWidget.transform);
+		price.buyButton = Clickable(Make("BuyButton", price.transform), item, "OnPurchase");
 		item.defaultFontColor = Color.black;
 		Inspector.Fill(item.gameObject);
 		menu.itemButtonPrefab = item.gameObject;
@@ -240,31 +201,31 @@ public static partial class Scenes
 	static void BookScreenParts(BookScreen screen)
 	{
 		var page = Prefab("BookPage", typeof(BookPage)).GetComponent<BookPage>();
-		page.backgroundWidget = ScChild<UIWidget>("Background", page.transform);
+		page.backgroundWidget = Child<UIWidget>("Background", page.transform);
 		page.TilesHolder = Make("TilesHolder", page.transform, typeof(UIWidget));
 		for (int i = 0; i < 6; i++)
 		{
-			page.PictureTiles[i] = ScChild<UITexture>("Tile" + i, page.TilesHolder.transform, typeof(BoxCollider), typeof(StickerDropTarget));
+			page.PictureTiles[i] = Child<UITexture>("Tile" + i, page.TilesHolder.transform, typeof(BoxCollider), typeof(StickerDropTarget));
 			page.PictureTiles[i].GetComponent<StickerDropTarget>().stickerIndex = i;
 		}
-		page.mysteryBox = ScChild<MysteryBoxWidget>("MysteryBox", page.transform, typeof(UISprite), typeof(SendMessageUp));
+		page.mysteryBox = Child<MysteryBoxWidget>("MysteryBox", page.transform, typeof(UISprite), typeof(SendMessageUp));
 		page.mysteryBox.GetComponent<SendMessageUp>().message = "OnTapMysteryBox";
-		ScClicks(page.mysteryBox.gameObject, page.mysteryBox.GetComponent<SendMessageUp>(), "SendUpwards");
+		Clickable(page.mysteryBox.gameObject, page.mysteryBox.GetComponent<SendMessageUp>(), "SendUpwards");
 		Inspector.Fill(page.gameObject);
 		screen.PagePrefab = page;
 
 		var next = Prefab("NextStickerButton", typeof(UIWidget), typeof(NextStickerButton)).GetComponent<NextStickerButton>();
-		ScClicks(next.gameObject, next, "OnClickNextSticker");
+		Clickable(next.gameObject, next, "OnClickNextSticker");
 		next.buttonCollider = next.GetComponent<BoxCollider>();
-		next.posTween = ScChild<TweenPosition>("Slide", next.transform, typeof(UIWidget));
+		next.posTween = Child<TweenPosition>("Slide", next.transform, typeof(UIWidget));
 		next.posTween.enabled = false;
-		next.pulseScaleEffect = ScChild<TweenScale>("Pulse", next.posTween.transform, typeof(UIWidget));
-		next.stickerPicture = ScChild<UITexture>("Sticker", next.pulseScaleEffect.transform, typeof(BoxCollider));
+		next.pulseScaleEffect = Child<TweenScale>("Pulse", next.posTween.transform, typeof(UIWidget));
+		next.stickerPicture = Child<UITexture>("Sticker", next.pulseScaleEffect.transform, typeof(BoxCollider));
 		next.stickerPicture.width = next.stickerPicture.height = 200;
 		next.stickerDragDrop = next.stickerPicture.gameObject.AddComponent<StickerDragDrop>();
-		next.stickerGlow = ScChild<UITexture>("Glow", next.pulseScaleEffect.transform);
+		next.stickerGlow = Child<UITexture>("Glow", next.pulseScaleEffect.transform);
 		next.stickerGlow.width = next.stickerGlow.height = 260;
-		next.goldSprite = ScChild<UISprite>("Gold", next.posTween.transform);
+		next.goldSprite = Child<UISprite>("Gold", next.posTween.transform);
 		Inspector.Fill(next.gameObject);
 		screen.nextStickerRevealPrefab = next.gameObject;
 		screen.footerGoldCoinObject = Make("FooterGold", screen.transform, typeof(UISprite));
@@ -275,20 +236,20 @@ public static partial class Scenes
 	static void ResultScreenParts(ResultScreen screen)
 	{
 		screen.gameObject.AddComponent<TweenAlpha>();
-		ScClicks(screen.gameObject, screen, "ExitScreen");
+		Clickable(screen.gameObject, screen, "ExitScreen");
 		for (int i = 0; i < 3; i++) screen.bonusSoundEffects.Add(new AudioClip { name = "Bonus" + i });
 		foreach (ResultScreen.ResultValueAnimation counter in new ResultScreen.ResultValueAnimation[] { screen.xpAnimation, screen.goldAnimation })
 		{
 			string name = counter == screen.xpAnimation ? "XP" : "Gold";
-			counter.panel = ScChild<UIWidget>(name + "Panel", screen.transform, typeof(TweenAlpha));
-			counter.label = ScChild<UILabel>(name + "Label", counter.panel.transform);
+			counter.panel = Child<UIWidget>(name + "Panel", screen.transform, typeof(TweenAlpha));
+			counter.label = Child<UILabel>(name + "Label", counter.panel.transform);
 			counter.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 			counter.mainIcon = Make(name + "Icon", counter.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
 			counter.IAPbonusIcon = Make(name + "IAPBonusIcon", counter.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
 			counter.questBonusIcon = Make(name + "QuestBonusIcon", counter.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
 			Make("Label", counter.questBonusIcon.transform, typeof(UILabel));
 			counter.finishParticle = Prefab(name + "FinishParticle", typeof(ParticleSystem));
-			counter.pool = Make(name + "Pool", screen.transform, typeof(SimplePool)).GetComponent<SimplePool>();
+			counter.pool = Child<SimplePool>(name + "Pool", screen.transform);
 			counter.pool.original = Prefab("Effect", typeof(UISprite), typeof(TweenAlpha), typeof(PoolableResultScreenEfect));
 		}
 		screen.xpAnimation.scaleEffectDuration = 0.7f;
@@ -298,8 +259,8 @@ public static partial class Scenes
 		screen.goldAnimation.punchEffectDuration = 0.3f;
 		screen.xpAnimation.onionBoostIcon = Make("XPOnionBoostIcon", screen.xpAnimation.panel.transform, typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
 		Make("Label", screen.xpAnimation.onionBoostIcon.transform, typeof(UILabel));
-		screen.bottomLabel = ScChild<UILabel>("BottomLabel", screen.transform, typeof(TweenPosition));
-		screen.stickerRewardWidgetAlphaTween = ScChild<TweenAlpha>("StickerReward", screen.transform, typeof(UIWidget));
+		screen.bottomLabel = Child<UILabel>("BottomLabel", screen.transform, typeof(TweenPosition));
+		screen.stickerRewardWidgetAlphaTween = Child<TweenAlpha>("StickerReward", screen.transform, typeof(UIWidget));
 	}
 
 	/// The ScreenManager's overlay prefabs (prompts and dialogs), each with its message boxes and their response buttons.
@@ -330,30 +291,24 @@ public static partial class Scenes
 		rate.localizationStrings = new[] { "RATE_APP_ENJOYING", "RATE_APP_RATE", "RATE_APP_FEEDBACK" };
 		manager.rateAppModal = rate.gameObject;
 
-		var cloud = Prefab("SwitchToCloudSave", typeof(UIWidget), typeof(SwitchToCloudSaveDialog)).GetComponent<SwitchToCloudSaveDialog>();
-		cloud.switchToCouldSaveDialogPrefab = MessageBoxPrefab("SwitchToCloudSaveModal", "OK", "Cancel");
-		manager.switchToCloudSaveDialogPrefab = cloud;
 		var reveal = Prefab("RevealTile", typeof(UIWidget), typeof(RevealTileController)).GetComponent<RevealTileController>();
-		reveal.DeselectButton = ScButton("DeselectButton", reveal.transform, reveal, "OnDeselectButtonClick", typeof(UIWidget)).GetComponent<UIWidget>();
+		reveal.DeselectButton = Clickable(Make("DeselectButton", reveal.transform, typeof(UIWidget)), reveal, "OnDeselectButtonClick").GetComponent<UIWidget>();
 		manager.RevealTilePrefab = reveal.gameObject;
-		foreach (GameObject prefab in new[] { iap.gameObject, video.gameObject, awarded.gameObject, rate.gameObject, cloud.gameObject, reveal.gameObject }) Inspector.Fill(prefab, true);
+		foreach (GameObject prefab in new[] { iap.gameObject, video.gameObject, awarded.gameObject, rate.gameObject, reveal.gameObject }) Inspector.Fill(prefab, true);
 	}
 
 	/// A message box: the panel that fades in, its text and icon, and a MessageBoxButton a response ("OK", "Cancel" or custom).
 	static GameObject MessageBoxPrefab(string name, params string[] responses)
 	{
 		var box = Prefab(name, typeof(UIWidget), typeof(MessageBox)).GetComponent<MessageBox>();
-		box.Panel = ScChild<UIPanel>("Panel", box.transform);
-		box.Tween = box.Panel.gameObject.AddComponent<TweenAlpha>();
-		box.Tween.from = 0f;
-		box.Tween.duration = 0.2f;
-		box.Tween.enabled = false;
-		box.BackgroundOverlay = ScChild<UISprite>("BackgroundOverlay", box.transform);
-		box.TextLabel = ScChild<UILabel>("TextLabel", box.Panel.transform);
-		box.iconSprite = ScChild<UISprite>("Icon", box.Panel.transform);
+		box.Panel = Child<UIPanel>("Panel", box.transform);
+		box.Tween = Fade(box.Panel.gameObject.AddComponent<TweenAlpha>(), 0f, 1f, 0.2f);
+		box.BackgroundOverlay = Child<UISprite>("BackgroundOverlay", box.transform);
+		box.TextLabel = Child<UILabel>("TextLabel", box.Panel.transform);
+		box.iconSprite = Child<UISprite>("Icon", box.Panel.transform);
 		foreach (string response in responses)
 		{
-			var button = Make(response + "Button", box.Panel.transform, typeof(UISprite), typeof(BoxCollider), typeof(MessageBoxButton)).GetComponent<MessageBoxButton>();
+			var button = Child<MessageBoxButton>(response + "Button", box.Panel.transform, typeof(UISprite), typeof(BoxCollider));
 			button.responseType = response == "OK" ? MessageBox.ButtonResponseType.OK : response == "Cancel" ? MessageBox.ButtonResponseType.Cancel : MessageBox.ButtonResponseType.Custom;
 			if (button.responseType == MessageBox.ButtonResponseType.Custom) button.customResponse = response;
 		}

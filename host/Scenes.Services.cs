@@ -24,12 +24,11 @@ public static partial class Scenes
 	/// The timed specials panel on the character screen: one icon a deal, shown while that deal runs; tapping it shows the deal.
 	static void SpecialsPanel(CharacterScreen screen)
 	{
-		var specials = Make("Specials", screen.transform, typeof(UIWidget), typeof(Specials)).GetComponent<Specials>();
+		var specials = Child<Specials>("Specials", screen.transform, typeof(UIWidget));
 		foreach (var field in typeof(Specials).GetFields())
 			if (field.Name.EndsWith("Icon"))
 			{
-				GameObject icon = Make(field.Name, specials.transform, typeof(UISprite), typeof(BoxCollider));
-				icon.AddComponent<UIButton>().onClick.Add(new EventDelegate(specials, "OnClickSpecial"));
+				GameObject icon = Clickable(Make(field.Name, specials.transform, typeof(UISprite)), specials, "OnClickSpecial");
 				icon.SetActive(false);
 				field.SetValue(specials, icon);
 			}
@@ -41,6 +40,6 @@ public static partial class Scenes
 	static void SettingsButtons(SettingsScreen screen)
 	{
 		foreach (SocialButton.SocialAction action in Enum.GetValues(typeof(SocialButton.SocialAction)))
-			Make("Facebook" + action, screen.transform, typeof(UISprite), typeof(BoxCollider), typeof(SocialButton)).GetComponent<SocialButton>().socialAction = action;
+			Child<SocialButton>("Facebook" + action, screen.transform, typeof(UISprite), typeof(BoxCollider)).socialAction = action;
 	}
 }

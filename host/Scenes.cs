@@ -45,6 +45,46 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// A child holding the given components and T (added last unless among them).
+	static T Child<T>(string name, Transform parent, params Type[] more) where T : Component
+	{
+		GameObject go = Make(name, parent, more);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	/// go made tappable: a sprite (unless it has a widget) and a collider (unless bare), and an NGUI button calling
+	/// target.method on click (unless no method).
+	static GameObject Clickable(GameObject go, MonoBehaviour target, string method, bool bare = false)
+	{
+		if (!bare && go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>();
+		if (!bare && go.GetComponent<Collider>() == null) go.AddComponent<BoxCollider>();
+		if (method != null) go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+		return go;
+	}
+
+	/// A ChangeScreenButton (it takes its own OnClick) to that screen.
+	static GameObject Nav(GameObject go, ScreenType screen, int data = 0, bool bare = false)
+	{
+		var button = Clickable(go, null, null, bare).AddComponent<ChangeScreenButton>();
+		button.screenType = screen;
+		button.data = data;
+		return go;
+	}
+
+	/// A fade that waits to be played.
+	static TweenAlpha Fade(TweenAlpha tween, float from, float to, float duration)
+	{
+		tween.from = from; tween.to = to; tween.duration = duration; tween.enabled = false;
+		return tween;
+	}
+
+	static PropertyBinding Bind(GameObject go, Component target, string field)
+	{
+		var binding = go.AddComponent<PropertyBinding>();
+		binding.target = new PropertyReference(target, field);
+		return binding;
+	}
+
 	static readonly Type[] screenTypes =
 	{
 		typeof(LoadingScreen), typeof(CharacterScreen), typeof(CharacterMiniGameScreen), typeof(ResultScreen), typeof(MiniGameScreen),
@@ -62,7 +102,7 @@ public static partial class Scenes
 		Inspector.Fill(Keep(Make("Player", null, typeof(Player))));
 		GameObject root = Make("UI Root", null, typeof(UIRoot), typeof(UIPanel));
 		camera.transform.parent = root.transform; // NGUI's camera sits under its UI Root (ModelEventHandler.SpawnXpEffect looks it up)
-		var manager = Make("ScreenManager", root.transform, typeof(UIWidget), typeof(ScreenManager)).GetComponent<ScreenManager>();
+		var manager = Child<ScreenManager>("ScreenManager", root.transform, typeof(UIWidget));
 		for (int i = 0; i < screenTypes.Length; i++)
 			manager.screenPrefabs[i] = ScreenPrefab(screenTypes[i], (ScreenType)i);
 		ProgressOverlays(manager);
@@ -97,7 +137,7 @@ public static partial class Scenes
 		screen._ScreenType = slot;
 		if (screen is LoadingScreen loading)
 		{
-			Make("PreLoadTextures", prefab.transform, typeof(PreLoadTextures)).GetComponent<PreLoadTextures>().textures.Add(new Texture2D(2, 2) { name = "Splash" });
+			Child<PreLoadTextures>("PreLoadTextures", prefab.transform).textures.Add(new Texture2D(2, 2) { name = "Splash" });
 			loading.preLoadFonts = Make("preLoadFonts", prefab.transform);
 			loading.preLoadFonts.SetActive(false);
 		}
@@ -113,25 +153,25 @@ public static partial class Scenes
 	/// "GameModules": the game's managers, kept for the whole run, each on its own object (singletons rename theirs).
 	static void GameModules()
 	{
-		var module = Make("GameModule", null, typeof(GameModule)).GetComponent<GameModule>();
+		var module = Child<GameModule>("GameModule", null);
 		Transform root = module.transform;
 		module._GameItemDatabasePrefab = ItemDatabasePrefab();
 		module._ShopsPrefab = ShopsPrefab();
 		module._LevelXPTablePrefab = Prefab("LevelXPTable", typeof(LevelXPTable));
 		module._LevelXPTablePrefab.GetComponent<LevelXPTable>().configFileType = ConfigFileType.LevelXPTable;
-		module.metricPlayTime = Make("MetricPlayTime", root, typeof(MetricTimeMilestone)).GetComponent<MetricTimeMilestone>();
+		module.metricPlayTime = Child<MetricTimeMilestone>("MetricPlayTime", root);
 		module.metricPlayTime.metricName = "PlayTime";
 
 		var system = Make("SystemModule", root, typeof(SystemModule), typeof(SaveGameUtility), typeof(LoginUtility)).GetComponent<SystemModule>();
 		system._SaveGameUtility = system.GetComponent<SaveGameUtility>();
 		system.loginUtility = system.GetComponent<LoginUtility>();
-		system.facebookUtility = Make("FacebookUtility", root, typeof(FacebookUtility)).GetComponent<FacebookUtility>();
-		system.facebookUtility._Friends = Make("FacebookFriends", root, typeof(FacebookFriends)).GetComponent<FacebookFriends>();
+		system.facebookUtility = Child<FacebookUtility>("FacebookUtility", root);
+		system.facebookUtility._Friends = Child<FacebookFriends>("FacebookFriends", root);
 
 		Make("ConfigFileManager", root, typeof(ConfigFileManager));
 		foreach (ConfigFileType type in Enum.GetValues(typeof(ConfigFileType)))
 		{
-			var file = Make(type + "File", root, typeof(ConfigFile)).GetComponent<ConfigFile>();
+			var file = Child<ConfigFile>(type + "File", root);
 			file.ConfigType = type;
 			file.csvFile = Resources.Load<TextAsset>("Config/" + type);
 		}
@@ -180,7 +220,7 @@ public static partial class Scenes
 		foreach (VendorType type in Enum.GetValues(typeof(VendorType)))
 			if (type != VendorType.NotSet)
 			{
-				var vendor = Make(type.ToString(), shops.transform, typeof(Vendor)).GetComponent<Vendor>();
+				var vendor = Child<Vendor>(type.ToString(), shops.transform);
 				vendor.vendorType = type;
 				vendor.VendorTitleStringID = "VENDOR_" + type.ToString().ToUpper();
 				shops.vendors.Add(vendor);

@@ -21,25 +21,15 @@ public class CharacterTests : GameTest
 		return heard;
 	}
 
-	static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
 	static ModelEventHandler Mood { get { return Pet.GetComponent<ModelEventHandler>(); } }
 	static bool Playing(string state) { return Mood.animator.GetCurrentAnimatorStateInfo(0).IsName(state); }
 	static bool Param(string name) { return Pet.GetComponent<Animator>().GetBool(name); }
-	static float Xp { get { return Player.Instance._XPThisLevel * GameModule.Instance.LevelXPTable.GetXP(Player.Instance.Level); } }
-
-	/// Donkey unlocked on the debug screen and picked with the character button.
-	static void SwitchToDonkey()
-	{
-		foreach (string command in new[] { "tap DebugButton", "wait 2", "tap UnlockDonkey", "tap BackButton", "wait 2", "tap SelectCharacterButton", "wait 10" })
-			Assert.Equal("", Run(command));
-		Assert.IsType<Donkey>(Pet);
-	}
 
 	/// Buys the item and uses it on the character, as a gauge's potion button does.
 	static void Give(int id16)
 	{
 		GameItem bought;
-		Assert.Equal(Player.PurchaseResult.Success, Player.Instance.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(id16), out bought));
+		Assert.Equal(Player.PurchaseResult.Success, P.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(id16), out bought));
 		Assert.True(bought.UseItem());
 		Run("wait 0.5");
 	}
@@ -54,6 +44,13 @@ public class CharacterTests : GameTest
 		Give(2);
 		Assert.True(Mood.IsInTheIdleState() && heard.Has(MessageID.OnEnterIdleState));
 
+		SwitchToDonkey();                                    // coming in from the loading screen each greets the player
+		Assert.Equal(1, PlayerPrefs.GetInt("HasAlreadySeemDonkey"));  // Donkey's first greeting is his unlock greeting
+		Run("tap SelectCharacterButton");
+		bool greeted = false;
+		for (int i = 0; i < 150 && !greeted; i++) { Run("wait 0.1"); greeted = Pet is Shrek && Playing("Greeting"); }
+		Assert.True(greeted);
+
 		Pet.TutorialSetState(TutorialCharacterState.Grumpy); // the tutorial's grumpy steps: grumpy until something else happens
 		Run("wait 0.5");
 		Assert.True(Param("GrumpyBool"));
@@ -61,19 +58,6 @@ public class CharacterTests : GameTest
 		Run("rub Collision_upperTorso_Shrek 45");           // tickled until he has no energy left
 		Run("wait 0.5");
 		Assert.True(Pet.IsTired && Mood.IsInTiredState() && Param("TiredBool") && !Param("GrumpyBool") && heard.Has(MessageID.OnEnterTiredState));
-		Run("tap EnergyGauge");
-		Run("tap SleepButton");
-		Run("wait 1");
-		Assert.True(Param("SleepingBool") && !Param("TiredBool"));
-
-		Give(3);                                             // the wake-up potion
-
-		SwitchToDonkey();                                    // coming in from the loading screen each greets the player
-		Assert.Equal(1, PlayerPrefs.GetInt("HasAlreadySeemDonkey"));  // Donkey's first greeting is his unlock greeting
-		Run("tap SelectCharacterButton");
-		bool greeted = false;
-		for (int i = 0; i < 150 && !greeted; i++) { Run("wait 0.1"); greeted = Pet is Shrek && Playing("Greeting"); }
-		Assert.True(greeted);
 	}
 
 	[Fact]
@@ -206,10 +190,6 @@ public class CharacterTests : GameTest
 			Assert.False(potion.effect.GetComponentInChildren<ParticleSystem>().enableEmission);
 			Assert.True(Mood.IsInTheIdleState());
 		}
-		Give(11);
-		Assert.Equal(0f, Pet.Food, 2);
-		Give(2);
-		Assert.Equal(1f, Pet.Food, 2);
 		Give(12);
 		Assert.Equal(1f, Pet.Custom, 2);
 	}

@@ -22,11 +22,11 @@ public class ConfigTests : GameTest
 		Boot();
 		Assert.Equal(Int("LevelXPTable", 0, 0), GameModule.Instance.LevelXPTable.GetXP(1));
 		Assert.Equal(Csv("LevelXPTable").Length, GameModule.Instance.LevelCap);
-		Assert.Equal(Int("PlayerConfig", 0, 0), Player.Instance.StartGold);
-		Assert.Equal(Int("PlayerConfig", 0, 1), Player.Instance.StartGems);
+		Assert.Equal(Int("PlayerConfig", 0, 0), P.StartGold);
+		Assert.Equal(Int("PlayerConfig", 0, 1), P.StartGems);
 		Assert.Equal(Int("PlayerConfig", 0, 8), DailyRewardManager.Instance.Day1GoldReward);
 		Assert.Equal(Int("PlayerConfig", 0, 19), TimedQuestManager.Instance.timedQuestUnlockLevel);
-		Assert.Equal(Int("PlayerConfig", 0, 21), Player.Instance.MinigameStickerRewardMaxDaily);
+		Assert.Equal(Int("PlayerConfig", 0, 21), P.MinigameStickerRewardMaxDaily);
 		Assert.Equal(Csv("StoryBookData")[0][1], Config<StoryBookData>().MapDataDict[Int("StoryBookData", 0, 0)].MinigameAsset);
 		Assert.Equal(Csv("TutorialConfig")[1][1], Config<TutorialConfig>().tutorialConfigList[1].StringData);
 		Assert.Equal(Csv("ScheduledTaskConfig")[0][0], Config<ScheduledTaskConfig>().tasks[0].taskName);

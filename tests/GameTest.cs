@@ -20,19 +20,44 @@ public abstract class GameTest : IDisposable
 
 	protected static ScreenType Screen { get { return ScreenManager.Instance.ActiveScreen._ScreenType; } }
 
-	/// A development build past the tutorial with the game's F3 key, through the level-up screen, on the hub at level 2.
-	/// The skip leaves the tutorial's first wait (the energy gauge) listening: one open and close of the gauge takes it.
+	/// A development build past the tutorial (SkipTutorial), on the hub at level 2.
 	protected void BootPastTutorial()
 	{
 		Boot(true);
+		SkipTutorial();
+	}
+
+	/// The game's F3 key skips the tutorial, then through the level-up screen to the hub. The skip leaves the tutorial's
+	/// first wait (the energy gauge) listening: one open and close of the gauge takes it.
+	protected static void SkipTutorial()
+	{
 		Run("key F3");
 		Run("wait 2");
-		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-		Run("wait 2");
+		TapThroughLevelUp();
 		Run("tap EnergyGauge");
 		Run("tap EnergyGauge");
 		Run("wait 1");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
+	}
+
+	protected static void TapThroughLevelUp()
+	{
+		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
+		Run("wait 2");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+	}
+
+	protected static Player P { get { return Player.Instance; } }
+	protected static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
+	protected static float Xp { get { return P._XPThisLevel * GameModule.Instance.LevelXPTable.GetXP(P.Level); } }
+	protected static string Label(string path) { return GameHost.FindActive(path).GetComponent<UILabel>().text; }
+
+	protected static void SwitchToDonkey()
+	{
+		P.UnlockCharacter(CharacterType.Donkey);
+		Run("tap SelectCharacterButton");
+		Run("wait 12");
+		Assert.IsType<Donkey>(Pet);
 	}
 
 	/// Ends the run; the billing stand-in's store account and the Facebook sign-in go with the device.

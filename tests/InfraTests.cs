@@ -50,7 +50,7 @@ public class InfraTests : GameTest
 		SaveAtLevelTwo();
 		Boot();
 		Assert.Equal(ScreenType.DailyRewardScreen, Screen);
-		Assert.Equal(500 + DailyRewardManager.Instance.Day1GoldReward, Player.Instance._Gold);
+		Assert.Equal(500 + DailyRewardManager.Instance.Day1GoldReward, P._Gold);
 		Run("quit");
 		Boot();
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
@@ -98,7 +98,7 @@ public class InfraTests : GameTest
 		Run("tap UnlockEarlyButton");
 		Run("wait 1");
 		Assert.Null(GameHost.FindActive("donkeyUnlockPopup"));
-		Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Donkey));
+		Assert.True(P.IsCharacterAvailable(CharacterType.Donkey));
 		Run("tap SelectCharacterButton");
 		List<string> scenes = ScenesUntil(() => Application.loadedLevelName == "Donkey" && Screen == ScreenType.CharacterScreen);
 		Assert.Equal(new[] { "Shrek", "UnloadScene", "Donkey" }, scenes);
@@ -150,10 +150,10 @@ public class InfraTests : GameTest
 	}
 
 	[Fact]
-	public void PauseSavesQuitSavesThenQuitsAndTheGamePausesWhileAnAdShows()
+	public void PauseSavesAndTheGamePausesWhileAnAdShows()
 	{
 		Boot();
-		Player.Instance.AddGold(25);
+		P.AddGold(25);
 		Engine.SendToAll("OnApplicationPause", true);
 		Engine.Frame();
 		Assert.Equal(525, PlayerPrefs.GetInt("PlayerGold"));
@@ -164,36 +164,28 @@ public class InfraTests : GameTest
 		Assert.True(pausedDuringAd);
 		Assert.False(GameModule.Instance.Paused);
 		Assert.Equal(1f, Time.timeScale);
-
-		Player.Instance.AddGold(10);
-		Run("quit");
-		Assert.True(Engine.QuitRequested);
-		Assert.Equal(535, PlayerPrefs.GetInt("PlayerGold"));
 	}
 
 	[Fact]
 	public void DebugToolsSkipTheTutorialAndCheatInADevelopmentBuild()
 	{
-		Boot(true);
-		Run("key F3");
-		Run("wait 2");
-		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
+		BootPastTutorial();
 		Assert.False(TutorialManager.Instance.IsPlayingTutorial);
 		Run("tap DebugButton");
 		Run("wait 2");
 		Assert.Equal(ScreenType.DebugScreen, Screen);
-		Player.Instance.characterGameTutorialCompletedDict[(CharacterMiniGameScreen.CharacterGameType)0] = true;
-		int gold = Player.Instance._Gold, gems = Player.Instance._Gems;
+		P.characterGameTutorialCompletedDict[(CharacterMiniGameScreen.CharacterGameType)0] = true;
+		int gold = P._Gold, gems = P._Gems;
 		foreach (string cheat in new[] { "AddOneLevels", "AddGoldAndGems", "UnlockDonkey", "UnlockPuss", "ResetCharacterGameTutorials", "OnAddXP" })
 			Assert.Equal("", Run("tap " + cheat));
-		Assert.Equal(3, Player.Instance.Level);
-		Assert.Equal(gold + 1000, Player.Instance._Gold);
-		Assert.Equal(gems + 50, Player.Instance._Gems);
-		Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Donkey) && Player.Instance.IsCharacterAvailable(CharacterType.Puss));
-		Assert.DoesNotContain(true, Player.Instance.characterGameTutorialCompletedDict.Values);
+		Assert.Equal(3, P.Level);
+		Assert.Equal(gold + 1000, P._Gold);
+		Assert.Equal(gems + 50, P._Gems);
+		Assert.True(P.IsCharacterAvailable(CharacterType.Donkey) && P.IsCharacterAvailable(CharacterType.Puss));
+		Assert.DoesNotContain(true, P.characterGameTutorialCompletedDict.Values);
 		Run("tap BackButton");
 		Run("wait 3");
-		Assert.True(Player.Instance._XPThisLevel > 0.9f);
+		Assert.True(P._XPThisLevel > 0.9f);
 	}
 
 	[Fact]

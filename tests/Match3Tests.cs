@@ -12,7 +12,7 @@ public class Match3Tests : GameTest
 	{
 		BootPastTutorial();
 		GameItem item;
-		Assert.Equal(Player.PurchaseResult.Success, Player.Instance.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(45), out item));
+		Assert.Equal(Player.PurchaseResult.Success, P.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(45), out item));
 		Assert.True(item.UseItem());
 		Run("wait 2");
 	}
@@ -65,7 +65,7 @@ public class Match3Tests : GameTest
 		Assert.Equal(ScreenType.ResultScreen, ScreenManager.Instance.ActiveScreen._ScreenType);
 		Assert.Equal(score, ResultScreenData.score);
 		Assert.Equal(score > 16000 ? 300 : score > 12000 ? 200 : score > 6000 ? 100 : 0, ResultScreenData.xp / 100 * 100);
-		Assert.Equal(score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_Match3Tier1));
+		Assert.Equal(score, P.GetMiniGameHighScore(Actions.EnterMiniGame_Match3Tier1));
 	}
 
 	[Fact]

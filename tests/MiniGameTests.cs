@@ -4,23 +4,11 @@ using Xunit;
 
 public class MiniGameTests : GameTest
 {
-	static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
-	static float Xp { get { return Player.Instance._XPThisLevel * GameModule.Instance.LevelXPTable.GetXP(Player.Instance.Level); } }
-	static string Label(string path) { UILabel label = GameHost.FindActive(path).GetComponent<UILabel>(); return label.text; }
-
-	static void SwitchToDonkey()
-	{
-		Player.Instance.UnlockCharacter(CharacterType.Donkey);
-		Run("tap SelectCharacterButton");
-		Run("wait 12");
-		Assert.IsType<Donkey>(Pet);
-	}
-
 	/// Buys the item as the store does, then taps it in the character screen's item list; true when it left the character screen.
 	static bool Use(int id16, bool buy = true)
 	{
 		GameItem bought;
-		if (buy) Assert.Equal(Player.PurchaseResult.Success, Player.Instance.PurchaseItem(GameItemDatabase.FindByID(id16), out bought));
+		if (buy) Assert.Equal(Player.PurchaseResult.Success, P.PurchaseItem(GameItemDatabase.FindByID(id16), out bought));
 		Run("tap ItemsGauge");
 		GameItemButton button = Object.FindObjectsOfType<GameItemButton>().First(b => b.gameItem.baseItem.id16 == id16);
 		UICamera.Tap(button.gameObject);
@@ -36,7 +24,7 @@ public class MiniGameTests : GameTest
 		Assert.Equal(ScreenType.ResultScreen, Screen);
 		Run("wait 25");
 		Assert.True(ResultScreenData.xp > 0);
-		Assert.Equal(goldBefore + ResultScreenData.gold, Player.Instance._Gold);
+		Assert.Equal(goldBefore + ResultScreenData.gold, P._Gold);
 		Run("tap ResultScreen(Clone)");
 		Run("wait 4");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
@@ -48,7 +36,7 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(22));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Assert.NotNull(GameHost.FindActive("GetFit_Tier1_Shrek(Clone)/Tutorial(Clone)"));
 		Run("tap TutorialNext");
@@ -59,8 +47,8 @@ public class MiniGameTests : GameTest
 		Assert.True(int.Parse(Label("Counters(Clone)/Table/XP/Label")) >= 14);
 		Assert.True(int.Parse(Label("Counters(Clone)/Table/Time/Label")) < 30);
 		CollectResults(gold, xp);
-		Assert.Equal(ResultScreenData.score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_GetFit_Tier1));
-		Assert.True(Player.Instance.characterGameTutorialCompletedDict[CharacterMiniGameScreen.CharacterGameType.GetFit_Tier1_Shrek]);
+		Assert.Equal(ResultScreenData.score, P.GetMiniGameHighScore(Actions.EnterMiniGame_GetFit_Tier1));
+		Assert.True(P.characterGameTutorialCompletedDict[CharacterMiniGameScreen.CharacterGameType.GetFit_Tier1_Shrek]);
 
 		Assert.True(Use(22, false));
 		Assert.Null(GameHost.FindActive("Tutorial(Clone)"));
@@ -83,7 +71,7 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(27));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Run("tap TutorialNext");
 		Run("wait 11");
@@ -104,13 +92,13 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(16));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Run("tap TutorialNext");
 		Run("wait 5");
 		for (int i = 0; i < 25; i++) { Run("tap XpButton(Clone)"); Run("tap GoldButton(Clone)"); Run("wait 0.5"); }
 		CollectResults(gold, xp);
-		Assert.Equal(ResultScreenData.score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_AngryGameTier1));
+		Assert.Equal(ResultScreenData.score, P.GetMiniGameHighScore(Actions.EnterMiniGame_AngryGameTier1));
 	}
 
 	[Fact]
@@ -144,7 +132,7 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(20));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Run("tap TutorialNext");
 		Run("wait 5");
@@ -174,7 +162,7 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(26));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Run("tap TutorialNext");
 		Run("wait 5");
@@ -189,7 +177,7 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(25));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Run("tap TutorialNext");
 		Run("wait 5");
@@ -207,7 +195,7 @@ public class MiniGameTests : GameTest
 	{
 		BootPastTutorial();
 		Assert.True(Use(37));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		float xp = Xp;
 		Assert.Equal(ScreenType.MiniGameScreen, Screen);
 		Run("wait 12");

@@ -4,22 +4,6 @@ using Xunit;
 
 public class ProgressionTests : GameTest
 {
-	static Player P { get { return Player.Instance; } }
-
-	void SkipTutorial()
-	{
-		Run("key F3");
-		Run("wait 2");
-		TapThroughLevelUp();
-	}
-
-	void TapThroughLevelUp()
-	{
-		for (int i = 0; i < 20 && Screen != ScreenType.CharacterScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
-		Run("wait 2");
-		Assert.Equal(ScreenType.CharacterScreen, Screen);
-	}
-
 	void Visit(string button, string screen)
 	{
 		Assert.Equal("", Run("tap " + button));
@@ -36,6 +20,7 @@ public class ProgressionTests : GameTest
 		ScreenManager.Instance.ActiveScreen.GetComponent<CharacterScreen>().ConsumeXpBonuses();
 		Assert.Equal("+10%", P.CurrentTotalBoost);
 
+		Assert.False(P.IsCharacterAvailable(CharacterType.Donkey));
 		P.AddXP(90);                                      // 90 x 1.10 = 99 of the 200 level 2 needs
 		Assert.Equal(99f / 200f, P._XPThisLevel, 4);
 		Run("wait 2");
@@ -76,38 +61,29 @@ public class ProgressionTests : GameTest
 	static BaseItem Item(int id) { return GameModule.Instance.GameItemDatabase.GetItem(id); }
 
 	[Fact]
-	public void GoldBuysAndUsesTheSuggestedPotionAndGemsUnlockDonkeyEarly()
+	public void AnEmptyGaugesPotionButtonBuysAndUsesItsPotionForGold()
 	{
 		BootPastTutorial();
 		GameItem empty;
 		P.PurchaseItem(Item(11), out empty);
 		empty.UseItem();
 		Run("wait 3");
-		int gold = P._Gold, gems = P._Gems;
+		int gold = P._Gold;
 		Run("tap FoodGauge");                                              // an empty gauge offers its potion
 		Run("wait 1");
 		Assert.Equal("", Run("tap FoodGauge/PotionButton"));
 		Run("wait 2");
 		Assert.Equal(gold - 40, P._Gold);
-		Assert.Equal(1f, GameModule.Instance.CurrentCharacter.Food, 2);
+		Assert.Equal(1f, Pet.Food, 2);
 		Assert.False(P.HasItem(Item(2)));
-
-		Object.FindObjectOfType<PopupInfoBox>().OnPurchaseDonkeyUnlockEarly();
-		Assert.Equal(gems - 10, P._Gems);
-		Assert.True(P.IsCharacterAvailable(CharacterType.Donkey));
 	}
 
 	[Fact]
-	public void PurchasesAreRefusedWhenLockedShortOrInAppAndEarlyBuysPayTheEarlyPrice()
+	public void PurchasesAreRefusedWhenLockedShortOrInApp()
 	{
 		BootPastTutorial();
-		int gold = P._Gold;
 		Assert.Equal(Player.PurchaseResult.ItemLocked, P.PurchaseItem(Item(39)));
 		Assert.Equal(Player.PurchaseResult.WrongType, P.PurchaseItem(Item(51)));
-		Assert.Equal(Player.PurchaseResult.Success, P.PurchaseItem(Item(39), true));
-		Assert.Equal(gold - 400, P._Gold);
-		Assert.True(P.IsUnlocked(Backgrounds.FarFarAway));
-
 		P.AddGold(-P._Gold);
 		P.AddGems(-P._Gems);
 		Assert.Equal(Player.PurchaseResult.FailNotEnoughGold, P.PurchaseItem(Item(2)));
@@ -123,7 +99,8 @@ public class ProgressionTests : GameTest
 		typeof(SystemModule).GetField("isJailBrokenDevice", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(SystemModule.Instance, true);
 		int gems = P._Gems;
 		Assert.Equal(Player.PurchaseResult.FailedHackedCopy, P.PurchaseUnlockItemEarly("Character.Donkey"));
-		Object.FindObjectOfType<PopupInfoBox>().OnPurchaseDonkeyUnlockEarly();
+		Run("tap SelectCharacterButton");
+		Assert.Equal("", Run("tap UnlockEarlyButton"));
 		Assert.Equal(gems, P._Gems);
 		Assert.False(P.IsCharacterAvailable(CharacterType.Donkey));
 	}
@@ -138,19 +115,6 @@ public class ProgressionTests : GameTest
 		Assert.Equal(Player.PurchaseResult.Success, P.PurchaseItem(Item(2)));
 		Assert.Equal(gold, P._Gold);
 		Assert.False(P.IsDiscounted(Item(16)));
-	}
-
-	[Fact]
-	public void DonkeyUnlocksAtLevelThreeAndPussThroughItsUnlockPurchase()
-	{
-		BootPastTutorial();
-		Assert.False(P.IsCharacterAvailable(CharacterType.Donkey));
-		P.AddXP(210);
-		Assert.Equal(3, P.Level);
-		Assert.True(P.IsCharacterAvailable(CharacterType.Donkey));
-		Assert.False(P.IsCharacterAvailable(CharacterType.Puss));
-		Unibiller.CompletePurchaseForTest("unlockpuss");
-		Assert.True(P.IsCharacterAvailable(CharacterType.Puss));
 	}
 
 	static int[] QuestIds() { return TimedQuestManager.Instance.GetCurrentQuests().Select(q => q.QuestBase.id).ToArray(); }

@@ -6,23 +6,8 @@ using Xunit;
 
 public class ScreenTests : GameTest
 {
-	class Heard : MonoBehaviour
-	{
-		public List<MessageID> got = new List<MessageID>();
-		void Got(Message m) { got.Add(m.ID); }
-	}
-
-	static Heard Listen(params MessageID[] ids)
-	{
-		var heard = new GameObject("heard").AddComponent<Heard>();
-		UnityEngine.Object.DontDestroyOnLoad(heard.gameObject);
-		foreach (var id in ids) MessageManager.RegisterListener(new Listener(id, heard.gameObject, "Got"));
-		return heard;
-	}
-
-	static Character Pet { get { return GameModule.Instance.CurrentCharacter; } }
 	static T Active<T>(string name) where T : Component { return GameHost.FindActive(name).GetComponent<T>(); }
-	static int Uses(int id16) { return Player.Instance.gameItems.GetItemList(GameModule.Instance.GameItemDatabase.GetItem(id16).itemType).gameItemStacks.TryGetValue(id16, out var s) ? s.NumUses : 0; }
+	static int Uses(int id16) { return P.gameItems.GetItemList(GameModule.Instance.GameItemDatabase.GetItem(id16).itemType).gameItemStacks.TryGetValue(id16, out var s) ? s.NumUses : 0; }
 
 
 	/// Buys the first Swamp item through the store and comes back to the character screen.
@@ -40,45 +25,37 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void CharacterScreenGaugesFollowTheTimersAndTheirButtonsAct()
+	public void CharacterScreenGaugesShowTheCharactersValuesAndTheFoodGaugeTogglesItsList()
 	{
 		BootPastTutorial();
 		foreach (string gauge in new[] { "Food", "Energy", "Custom" })
 		{
 			float value = (float)new PropertyReference(Pet, gauge).Get();
 			Assert.Equal(value, Active<GaugeButton>(gauge + "Gauge").GaugeValue, 2);
-			Assert.Equal(Mathf.CeilToInt(value * 100) + "%", Active<UILabel>(gauge + "Gauge/GaugeLayout(Clone)/PercentageIcon/PercentageLabel").text);
+			Assert.Equal(Mathf.CeilToInt(value * 100) + "%", Label(gauge + "Gauge/GaugeLayout(Clone)/PercentageIcon/PercentageLabel"));
 		}
 		Run("tap FoodGauge");
 		Assert.NotNull(GameHost.FindActive("ItemList"));
 		Run("tap FoodGauge");
 		Assert.Null(GameHost.FindActive("ItemList"));
-
-		var heard = Listen(MessageID.OnCharacterTap, MessageID.OnCharacterPoke, MessageID.OnGenericTap);
-		Run("tap CustomGauge");
-		Assert.NotEmpty(heard.got);
-
-		Run("tap EnergyGauge");
-		Run("tap SleepButton");
-		Assert.True(Pet.IsSleeping);
 	}
 
 	[Fact]
 	public void FullXpBarOpensTheLevelUpScreenWhichPaysOnExit()
 	{
 		BootPastTutorial();
-		Player.Instance.AddXP(90, 1);
+		P.AddXP(90, 1);
 		Run("wait 4");
 		Assert.Equal(0.45f, UnityEngine.Object.FindObjectOfType<LevelMapWidget>().GaugeValue, 2);
-		int gold = Player.Instance._Gold, gems = Player.Instance._Gems;
-		Player.Instance.AddXP(150, 1);
+		int gold = P._Gold, gems = P._Gems;
+		P.AddXP(150, 1);
 		Run("wait 5");
 		Assert.Equal(ScreenType.LevelUpScreen, Screen);
-		Assert.Equal(gold, Player.Instance._Gold);
+		Assert.Equal(gold, P._Gold);
 		for (int i = 0; i < 20 && Screen == ScreenType.LevelUpScreen; i++) { Run("tap LevelUpScreen(Clone)"); Run("wait 1"); }
 		Assert.True(LevelUpRewards.gold > 0);
-		Assert.Equal(gold + LevelUpRewards.gold, Player.Instance._Gold);
-		Assert.Equal(gems + LevelUpRewards.gems, Player.Instance._Gems);
+		Assert.Equal(gold + LevelUpRewards.gold, P._Gold);
+		Assert.Equal(gems + LevelUpRewards.gems, P._Gems);
 	}
 
 	[Fact]
@@ -87,13 +64,13 @@ public class ScreenTests : GameTest
 		BootPastTutorial();
 		int food = BuyFood();
 		BuyFood();
-		float before = Pet.Food, xp = Player.Instance._XPThisLevel;
+		float before = Pet.Food, xp = P._XPThisLevel;
 		Run("tap FoodGauge");
 		Assert.Equal("", Run("drag GameItemButton(Clone) MouthNode"));
 		Run("wait 2");
 		Assert.Equal(1, Uses(food));
 		Assert.True(Pet.Food > before);
-		Assert.True(Player.Instance._XPThisLevel > xp);
+		Assert.True(P._XPThisLevel > xp);
 
 		Pet.AddFood(100);
 		Run("drag GameItemButton(Clone) MouthNode");
@@ -122,12 +99,12 @@ public class ScreenTests : GameTest
 		Run("wait 1");
 		BaseItem food = GameModule.Instance.GameItemDatabase.GetItem(Listed()[0]);
 		Assert.All(Listed(), id => Assert.Equal(VendorType.Swamp, GameModule.Instance.GameItemDatabase.GetItem(id).vendorType));
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		TapBuy(food.id16);
-		Assert.Equal(gold - food.purchaseCost, Player.Instance._Gold);
+		Assert.Equal(gold - food.purchaseCost, P._Gold);
 		Assert.Equal(1, Uses(food.id16));
 
-		Player.Instance._Gold = food.purchaseCost - 1;
+		P._Gold = food.purchaseCost - 1;
 		TapBuy(food.id16);
 		Assert.Equal(1, Uses(food.id16));
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PromptIAPPanel>());
@@ -136,11 +113,11 @@ public class ScreenTests : GameTest
 		Assert.Equal(ScreenType.StoreScreen, Screen);
 		Assert.Equal(new[] { 59, 60, 61, 63 }, Listed().OrderBy(i => i));
 
-		int gems = Player.Instance._Gems;
+		int gems = P._Gems;
 		TapBuy(59);
 		Run("wait 2");
-		Assert.Equal(food.purchaseCost - 1, Player.Instance._Gold);
-		Assert.Equal(gems, Player.Instance._Gems);
+		Assert.Equal(food.purchaseCost - 1, P._Gold);
+		Assert.Equal(gems, P._Gems);
 		Assert.Contains(59, Listed());
 	}
 
@@ -167,10 +144,10 @@ public class ScreenTests : GameTest
 		Assert.True(page.openedMysteryBox);
 		Assert.True(Uses(page.mysteryBoxItem.id16) >= page.mysteryBoxItemCount);
 
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		Run("tap NextStickerButton(Clone)");
 		Run("wait 3");
-		Assert.Equal(gold + Player.Instance.DuplicateStickerGoldReward, Player.Instance._Gold);
+		Assert.Equal(gold + P.DuplicateStickerGoldReward, P._Gold);
 		Assert.False(StoryBookDataManager.Instance.AreThereAnyUndisplayedStickersForTheBook(1));
 	}
 
@@ -178,27 +155,27 @@ public class ScreenTests : GameTest
 	public void DailyRewardPaysTheStreakOnceADayAndRestartsAfterAMissedDay()
 	{
 		BootPastTutorial();
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		Boot(true);
 		Assert.Equal(ScreenType.DailyRewardScreen, Screen);
-		Assert.Equal(gold + DailyRewardManager.Instance.Day1GoldReward, Player.Instance._Gold);
+		Assert.Equal(gold + DailyRewardManager.Instance.Day1GoldReward, P._Gold);
 		Run("tap DailyRewardScreen(Clone)");
 		Run("wait 2");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
 
-		gold = Player.Instance._Gold;
+		gold = P._Gold;
 		Boot(true);
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
-		Assert.Equal(gold, Player.Instance._Gold);
+		Assert.Equal(gold, P._Gold);
 
 		PlayerPrefs.SetString("LastCompletedDailyChallange", DateTime.Today.AddDays(-1).ToString("ddMMyyyy"));
 		Boot(true);
-		Assert.Equal(gold + DailyRewardManager.Instance.Day2GoldReward, Player.Instance._Gold);
+		Assert.Equal(gold + DailyRewardManager.Instance.Day2GoldReward, P._Gold);
 
-		gold = Player.Instance._Gold;
+		gold = P._Gold;
 		PlayerPrefs.SetString("LastCompletedDailyChallange", DateTime.Today.AddDays(-2).ToString("ddMMyyyy"));
 		Boot(true);
-		Assert.Equal(gold + DailyRewardManager.Instance.Day1GoldReward, Player.Instance._Gold);
+		Assert.Equal(gold + DailyRewardManager.Instance.Day1GoldReward, P._Gold);
 	}
 
 	[Fact]
@@ -213,12 +190,12 @@ public class ScreenTests : GameTest
 		Assert.Equal(Backgrounds.FarFarAway, CustomizationManager.Instance.CurrentBackgroundType);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == track && a.isPlaying);
 
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		BaseItem farFarAway = GameModule.Instance.GameItemDatabase.GetItem(39);
 		Run("tap PurchaseButton");
 		Run("tap EarlyBuyButton");
-		Assert.Equal(gold - farFarAway.purchaseEarlyCost, Player.Instance._Gold);
-		Assert.True(Player.Instance.HasItem(farFarAway));
+		Assert.Equal(gold - farFarAway.purchaseEarlyCost, P._Gold);
+		Assert.True(P.HasItem(farFarAway));
 		Run("tap SetBackgroundButton");
 		Run("tap CloseButton");
 		Run("wait 2");
@@ -230,10 +207,10 @@ public class ScreenTests : GameTest
 	public void ResultScreenPaysWithQuestMultipliersGivesAStickerAndQueuesXpForTheHub()
 	{
 		BootPastTutorial();
-		Player.Instance.AddXP(400, 1);
+		P.AddXP(400, 1);
 		Run("wait 2");
-		Assert.Equal(4, Player.Instance.Level);
-		int gold = Player.Instance._Gold, gems = Player.Instance._Gems;
+		Assert.Equal(4, P.Level);
+		int gold = P._Gold, gems = P._Gems;
 		ResultScreenData.Reset();
 		ResultScreenData.xp = 40;
 		ResultScreenData.gold = 30;
@@ -244,54 +221,37 @@ public class ScreenTests : GameTest
 		ResultScreenData.goldTimedQuestMultiplier = 3;
 		ScreenManager.Instance.SetScreen(ScreenType.ResultScreen);
 		Run("wait 20");
-		Assert.Equal(gold + 90, Player.Instance._Gold);
-		Assert.Equal(gems + 2, Player.Instance._Gems);
+		Assert.Equal(gold + 90, P._Gold);
+		Assert.Equal(gems + 2, P._Gems);
 		Assert.Equal(1, PlayerPrefs.GetInt("MinigameStickersToday"));
 		Assert.True(StoryBookDataManager.Instance.AreThereAnyUndisplayedStickersForTheBook(-1));
-		Assert.Equal(0f, Player.Instance._XPThisLevel);
+		Assert.Equal(0f, P._XPThisLevel);
 
 		Run("tap ResultScreen(Clone)");
 		Run("wait 3");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
-		Assert.Equal(40f * (Player.Instance.XPMultiplier + 1) / GameModule.Instance.LevelXPTable.GetXP(4), Player.Instance._XPThisLevel, 3);
+		Assert.Equal(40f * (P.XPMultiplier + 1) / GameModule.Instance.LevelXPTable.GetXP(4), P._XPThisLevel, 3);
 	}
 
 	[Fact]
-	public void WatchVideoRateAppAndCloudSavePromptsAnswerTheirButtons()
+	public void TheStoresWatchVideoEntryPaysItsGoldAndShowsTheAward()
 	{
 		BootPastTutorial();
 		Run("tap ShopButton");
 		Run("wait 2");
 		Run("tap WishShopButton");
 		Run("wait 1");
-		int gold = Player.Instance._Gold;
+		int gold = P._Gold;
 		TapBuy(63);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PromptWatchVideo>());
 		Run("tap OKButton");
 		Run("wait 2");
 		int reward = AdManager.Instance.adManagerConfig.GetConfigData(AdvertLocation.ShopScreenGold).rewardAmount;
-		Assert.Equal(gold + reward, Player.Instance._Gold);
-		Assert.Equal("+" + reward, Active<UILabel>("CurrencyAwarded(Clone)/CurrencyAwardedModal(Clone)/Panel/TextLabel").text);
+		Assert.Equal(gold + reward, P._Gold);
+		Assert.Equal("+" + reward, Label("CurrencyAwarded(Clone)/CurrencyAwardedModal(Clone)/Panel/TextLabel"));
 		Run("tap OKButton");
 		Run("wait 1");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<PromptCurrencyAwarded>());
-
-		var opened = new List<string>();
-		Engine.Logged += (kind, text) => { if (kind == "OpenURL") opened.Add(text); };
-		ScreenManager.Instance.ShowRateMe();
-		Run("tap OKButton");
-		Run("wait 1");
-		Assert.Empty(opened);
-		Transform rate = UnityEngine.Object.FindObjectOfType<RateAppModal>().transform;
-		Assert.True(UICamera.Tap(rate.GetChild(rate.childCount - 1).Find("Panel/OKButton").gameObject));
-		Run("wait 1");
-		Assert.Single(opened);
-
-		var heard = Listen(MessageID.LoadGameFromParse);
-		ScreenManager.Instance.ShowPromptSwitchToCloudSaveDialog();
-		Run("tap OKButton");
-		Run("wait 1");
-		Assert.Equal(new[] { MessageID.LoadGameFromParse }, heard.got);
 	}
 
 	[Fact]

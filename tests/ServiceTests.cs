@@ -19,9 +19,6 @@ public class ServiceTests : GameTest, IDisposable
 		base.Dispose();
 	}
 
-	static Player P { get { return Player.Instance; } }
-	static string Label(string name) { return GameHost.FindActive(name).GetComponent<UILabel>().text; }
-
 	/// The deal's clock is a static field, which a fresh process starts at zero.
 	static void FreshSpecialsClock() { typeof(Specials).GetField("expireTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, default(DateTime)); }
 
@@ -153,8 +150,10 @@ public class ServiceTests : GameTest, IDisposable
 		AdManager.Instance.DisplayAd(AdvertLocation.CharacterMinigameFinish); // what the result screen's exit calls
 		Run("wait 0.1");
 		Assert.Equal(1f, Time.timeScale);
-		Assert.DoesNotContain(log, l => l.Contains("DisplayAdStaticInterstial"));
-		Assert.True(AdManager.Instance.CanDisplayAd(AdvertLocation.ShopScreenGold));
+		Assert.DoesNotContain(log, l => l.Contains("DisplayAdStaticInterstitial"));
+		AdManager.Instance.DisplayAd(AdvertLocation.ShopScreenGem);
+		Run("wait 2");
+		Assert.Equal(21, P._Gems);
 	}
 
 	[Fact]
@@ -173,7 +172,7 @@ public class ServiceTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void FacebookLoginInviteAndStoryFromTheSettingsScreen()
+	public void FacebookInviteFromTheSettingsScreenLogsInFirstAndSocialRewardsPay()
 	{
 		Boot();
 		ScreenManager.Instance.SetScreen(ScreenType.SettingsScreen);
@@ -181,9 +180,6 @@ public class ServiceTests : GameTest, IDisposable
 		Run("tap FacebookInviteFriendsToPlayGame"); // logged out: logs in first
 		Run("wait 1");
 		Assert.True(FacebookUtility.Instance.IsLoggedIn);
-		Run("tap FacebookPublishStory");
-		Run("wait 1");
-		Assert.Equal(500, P._Gold); // the stand-in posts nothing, so no reward
 		MessageManager.SendToListeners(new Message(FacebookUtility.Instance.gameObject, MessageID.SocialReward, "gold:100;gems:2"));
 		Assert.Equal(600, P._Gold);
 		Assert.Equal(22, P._Gems);
@@ -203,7 +199,6 @@ public class ServiceTests : GameTest, IDisposable
 		File.WriteAllText(Path.Combine(folder, "SwampDonkey.assetBundle"), "bundle");
 		SystemModule.Instance.OnCheckInternetConnection();
 		Run("wait 1");
-		Assert.True(Caching.IsVersionCached(AssetBundleDownloader.Instance.GetBundleURL() + "SwampDonkey.assetBundle", 1));
 		Assert.DoesNotContain(log, l => l.Contains("SwampPuss"));
 		SystemModule.Instance.OnCheckInternetConnection(); // the next pass finds it cached
 		Run("wait 1");

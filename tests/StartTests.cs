@@ -7,9 +7,9 @@ public class StartTests : GameTest
 	{
 		Boot();
 		Assert.Equal(ScreenType.CharacterScreen, ScreenManager.Instance.ActiveScreen._ScreenType);
-		Assert.Equal(1, Player.Instance.Level);
-		Assert.Equal(500, Player.Instance._Gold);
-		Assert.Equal(20, Player.Instance._Gems);
+		Assert.Equal(1, P.Level);
+		Assert.Equal(500, P._Gold);
+		Assert.Equal(20, P._Gems);
 		Assert.True(TutorialManager.Instance.IsPlayingTutorial);
 	}
 }

@@ -36,11 +36,5 @@ public class GoogleCloudMessageService : SA_Singleton<GoogleCloudMessageService>
 
 namespace UnionAssets.FLE
 {
-	public class CEvent
-	{
-		public string name { get; private set; }
-		public object data { get; private set; }
-
-		public CEvent(string name, object data) { this.name = name; this.data = data; }
-	}
+	public class CEvent { }
 }

@@ -17,12 +17,11 @@ public class FBResult
 	public string Error { get; private set; }
 	public Texture2D Texture { get; private set; }
 
-	public FBResult(string text, string error = null) { Text = text; Error = error; }
+	public FBResult(string text) { Text = text; }
 }
 
 public static class FbDebug
 {
-	public static void Log(string msg) { Debug.Log(msg); }
 	public static void Error(string msg) { Debug.LogError(msg); }
 }
 

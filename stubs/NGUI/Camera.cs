@@ -8,19 +8,17 @@ public class UICamera : MonoBehaviour
 
 	public class MouseOrTouch
 	{
-		public Vector2 pos, lastPos, delta, totalDelta;
+		public Vector2 pos, delta, totalDelta;
 		public GameObject last, current, pressed, dragged;
 		public ClickNotification clickNotification = ClickNotification.Always;
-		public bool pressStarted = false, dragStarted = false;
+		public bool dragStarted = false;
 	}
 
 	public static List<UICamera> list = new List<UICamera>();
 	public static MouseOrTouch currentTouch;
 	public static int currentTouchID = -100;
 	public static Camera currentCamera;
-	public static UICamera current;
 	public static GameObject hoveredObject;
-	public static bool isDragging = false;
 	static GameObject mSelected;
 
 	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
@@ -66,11 +64,9 @@ public class UICamera : MonoBehaviour
 
 	static MouseOrTouch Press(GameObject go)
 	{
-		current = eventHandler;
 		currentCamera = mainCamera;
 		currentTouchID = 0;
-		currentTouch = new MouseOrTouch { pos = ScreenPos(go), current = go, last = go, pressed = go, dragged = go, pressStarted = true };
-		currentTouch.lastPos = currentTouch.pos;
+		currentTouch = new MouseOrTouch { pos = ScreenPos(go), current = go, last = go, pressed = go, dragged = go };
 		hoveredObject = go;
 		Notify(go, "OnPress", true);
 		selectedObject = go;
@@ -81,7 +77,6 @@ public class UICamera : MonoBehaviour
 	{
 		currentTouch = null;
 		currentTouchID = -100;
-		current = null;
 		hoveredObject = null;
 	}
 
@@ -90,7 +85,6 @@ public class UICamera : MonoBehaviour
 	{
 		if (!Accepts(go)) return false;
 		MouseOrTouch t = Press(go);
-		t.pressStarted = false;
 		Notify(t.pressed, "OnPress", false);
 		if (t.clickNotification != ClickNotification.None && t.pressed == t.current) Notify(t.current, "OnClick", null);
 		End();
@@ -112,7 +106,6 @@ public class UICamera : MonoBehaviour
 			Vector2 step = (Vector2)gap / (moves - i);
 			t.delta = step;
 			t.totalDelta += step;
-			t.lastPos = t.pos;
 			t.pos += step;
 			if (!t.dragStarted)
 			{
@@ -128,11 +121,8 @@ public class UICamera : MonoBehaviour
 				Notify(target, "OnDragOver", t.dragged);
 				t.last = target;
 			}
-			isDragging = true;
 			Notify(t.dragged, "OnDrag", t.delta);
-			isDragging = false;
 		}
-		t.pressStarted = false;
 		Notify(t.last, "OnDragOut", t.dragged);
 		Notify(t.dragged, "OnDragEnd", null);
 		Notify(t.pressed, "OnPress", false);

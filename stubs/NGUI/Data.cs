@@ -7,8 +7,6 @@ public class UISpriteData
 {
 	public string name = "Sprite";
 	public int x = 0, y = 0, width = 0, height = 0;
-	public int borderLeft = 0, borderRight = 0, borderTop = 0, borderBottom = 0;
-	public int paddingLeft = 0, paddingRight = 0, paddingTop = 0, paddingBottom = 0;
 }
 
 public class UIAtlas : MonoBehaviour

@@ -4,9 +4,6 @@ using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
 {
-	public enum Restriction { None, Horizontal, Vertical, PressAndHold }
-
-	public Restriction restriction = Restriction.None;
 	public bool cloneOnDrag = false;
 
 	protected Transform mTrans;
@@ -17,10 +14,8 @@ public class UIDragDropItem : MonoBehaviour
 	protected UIRoot mRoot;
 	protected UIGrid mGrid;
 	protected UITable mTable;
-	protected float mDownTime = 0f;
 	protected UICamera.MouseOrTouch mTouch;
 	protected UIDragScrollView mDragScrollView;
-	protected bool mPressed = false;
 	protected bool mDragging = false;
 
 	protected virtual void Start()
@@ -32,26 +27,9 @@ public class UIDragDropItem : MonoBehaviour
 		mDragScrollView = GetComponent<UIDragScrollView>();
 	}
 
-	void OnPress(bool isPressed)
-	{
-		mPressed = isPressed;
-		if (isPressed) mDownTime = Time.realtimeSinceStartup;
-	}
+	protected virtual void Update() { }
 
-	protected virtual void Update()
-	{
-		if (restriction == Restriction.PressAndHold && mPressed && !mDragging && mDownTime + 1f < Time.realtimeSinceStartup) StartDragging();
-	}
-
-	void OnDragStart()
-	{
-		if (!enabled || mTouch != null) return;
-		Vector2 d = UICamera.currentTouch.totalDelta;
-		if (restriction == Restriction.Horizontal && Mathf.Abs(d.x) < Mathf.Abs(d.y)) return;
-		if (restriction == Restriction.Vertical && Mathf.Abs(d.x) > Mathf.Abs(d.y)) return;
-		if (restriction == Restriction.PressAndHold) return;
-		StartDragging();
-	}
+	void OnDragStart() { if (enabled && mTouch == null) StartDragging(); }
 
 	protected virtual void StartDragging()
 	{

@@ -1,13 +1,10 @@
-// Stand-in for NGUI's Localization and UILocalize (Tasharen NGUI 3.x): reads Resources "Localization" CSV (KEY,English,...); a missing key returns the key.
+// Stand-in for NGUI's Localization (Tasharen NGUI 3.x): reads Resources "Localization" CSV (KEY,English,...); a missing key returns the key.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
 public static class Localization
 {
-	public delegate void OnLocalizeNotification();
-	public static OnLocalizeNotification onLocalize;
-
 	static Dictionary<string, string[]> mDictionary;
 	static string[] mLanguages = new string[0];
 	static int mLanguageIndex = -1;
@@ -30,9 +27,6 @@ public static class Localization
 		mLanguageIndex = System.Array.IndexOf(mLanguages, value);
 		if (mLanguageIndex < 0 && mLanguages.Length > 0) mLanguageIndex = 0;
 		PlayerPrefs.SetString("Language", value);
-		if (onLocalize != null) onLocalize();
-		foreach (UIRoot root in UIRoot.list.ToArray())
-			if (root != null) root.BroadcastMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
 	}
 
 	static void Load()
@@ -100,22 +94,5 @@ public static class Localization
 	{
 		Load();
 		return key != null && mDictionary.ContainsKey(key);
-	}
-}
-
-public class UILocalize : MonoBehaviour
-{
-	public string key;
-	bool mStarted;
-
-	public string value { set { UILabel lbl = GetComponent<UILabel>(); if (lbl != null) lbl.text = value; } }
-
-	void OnEnable() { if (mStarted) OnLocalize(); }
-	void Start() { mStarted = true; OnLocalize(); }
-
-	void OnLocalize()
-	{
-		if (string.IsNullOrEmpty(key)) { UILabel lbl = GetComponent<UILabel>(); if (lbl != null) key = lbl.text; }
-		if (!string.IsNullOrEmpty(key)) value = Localization.Get(key);
 	}
 }

@@ -15,7 +15,7 @@ public class UIScrollView : MonoBehaviour
 	public UIProgressBar horizontalScrollBar, verticalScrollBar;
 	public Vector2 customMovement = new Vector2(1f, 0f);
 	public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
-	public OnDragNotification onDragStarted, onDragFinished;
+	public OnDragNotification onDragFinished;
 
 	protected Transform mTrans;
 	protected UIPanel mPanel;
@@ -41,14 +41,15 @@ public class UIScrollView : MonoBehaviour
 	}
 	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.x != 0f); } }
 	public bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.y != 0f); } }
-	public virtual bool shouldMoveHorizontally { get { return Fits(bounds.size.x, mPanel.clipSoftness.x, mPanel.width); } }
-	public virtual bool shouldMoveVertically { get { return Fits(bounds.size.y, mPanel.clipSoftness.y, mPanel.height); } }
-	bool Fits(float size, float soft, float view)
+	public virtual bool shouldMoveVertically
 	{
-		if (mPanel.clipping == UIDrawCall.Clipping.SoftClip) size += soft * 2f;
-		return Mathf.RoundToInt(size - view) > 0;
+		get
+		{
+			float size = bounds.size.y;
+			if (mPanel.clipping == UIDrawCall.Clipping.SoftClip) size += mPanel.clipSoftness.y * 2f;
+			return Mathf.RoundToInt(size - mPanel.height) > 0;
+		}
 	}
-	protected virtual bool shouldMove { get { return true; } }
 
 	void Awake()
 	{
@@ -127,8 +128,7 @@ public class UIScrollView : MonoBehaviour
 		if (!enabled || !NGUITools.GetActive(gameObject)) return;
 		if (!pressed && mDragID == UICamera.currentTouchID) mDragID = -10;
 		mCalculatedBounds = false;
-		mShouldMove = shouldMove;
-		if (!mShouldMove) return;
+		mShouldMove = true;
 		mPressed = pressed;
 		if (pressed)
 		{
@@ -168,7 +168,6 @@ public class UIScrollView : MonoBehaviour
 		{
 			mDragStarted = true;
 			mDragStartOffset = UICamera.currentTouch.totalDelta;
-			if (onDragStarted != null) onDragStarted();
 		}
 		Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.currentTouch.pos - (smoothDragStart ? mDragStartOffset : Vector2.zero));
 		float dist;
@@ -228,7 +227,6 @@ public class UIDragScrollView : MonoBehaviour
 public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
-	public static SpringPanel current;
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public OnFinished onFinished;
@@ -243,7 +241,7 @@ public class SpringPanel : MonoBehaviour
 		if (done) { after = target; enabled = false; }
 		t.localPosition = after;
 		if (panel != null) { Vector2 co = panel.clipOffset; co.x -= after.x - before.x; co.y -= after.y - before.y; panel.clipOffset = co; }
-		if (done && onFinished != null) { current = this; onFinished(); current = null; }
+		if (done && onFinished != null) onFinished();
 	}
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -260,16 +258,7 @@ public class SpringPanel : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
-	public delegate void OnReposition();
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.None;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f, cellHeight = 200f;
-	public bool hideInactive = true;
-	public OnReposition onReposition;
+	public float cellWidth = 200f;
 	bool mReposition;
 
 	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
@@ -277,35 +266,18 @@ public class UIGrid : MonoBehaviour
 	void Start() { Reposition(); }
 	void Update() { if (mReposition) Reposition(); }
 
-	public List<Transform> GetChildList() { return NGUITools.ChildList(transform, hideInactive, sorting == Sorting.Alphabetic); }
-
 	public void Reposition()
 	{
 		mReposition = false;
-		int x = 0, y = 0;
-		foreach (Transform t in GetChildList())
-		{
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (maxPerLine > 0 && ++x >= maxPerLine) { x = 0; ++y; }
-			else if (maxPerLine <= 0) ++x;
-		}
-		if (onReposition != null) onReposition();
+		int x = 0;
+		foreach (Transform t in NGUITools.ChildList(transform))
+			t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
 	}
 }
 
 public class UITable : MonoBehaviour
 {
-	public enum Direction { Down, Up }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
-	public delegate void OnReposition();
-
 	public int columns = 0;
-	public Direction direction = Direction.Down;
-	public Sorting sorting = Sorting.None;
-	public bool hideInactive = true;
-	public Vector2 padding = Vector2.zero;
-	public OnReposition onReposition;
 	bool mReposition;
 
 	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
@@ -313,12 +285,10 @@ public class UITable : MonoBehaviour
 	void Start() { Reposition(); }
 	void LateUpdate() { if (mReposition) Reposition(); }
 
-	public List<Transform> GetChildList() { return NGUITools.ChildList(transform, hideInactive, sorting == Sorting.Alphabetic); }
-
 	public void Reposition()
 	{
 		mReposition = false;
-		List<Transform> list = GetChildList();
+		List<Transform> list = NGUITools.ChildList(transform);
 		int n = list.Count, cols = columns > 0 ? Mathf.Min(columns, n) : n, rows = cols > 0 ? (n + cols - 1) / cols : 0;
 		Bounds[] b = new Bounds[n];
 		float[] colMin = new float[cols], colMax = new float[cols], rowMin = new float[rows], rowMax = new float[rows];
@@ -336,13 +306,12 @@ public class UITable : MonoBehaviour
 		for (int i = 0; i < n; ++i)
 		{
 			int c = i % cols, r = i / cols;
-			if (c == 0 && i > 0) { xOff = 0f; yOff += rowMax[r - 1] - rowMin[r - 1] + padding.y * 2f; }
+			if (c == 0 && i > 0) { xOff = 0f; yOff += rowMax[r - 1] - rowMin[r - 1]; }
 			Vector3 pos = list[i].localPosition;
-			pos.x = xOff + padding.x - b[i].min.x;
-			pos.y = direction == Direction.Down ? -yOff - padding.y - b[i].max.y : yOff + padding.y - b[i].min.y;
+			pos.x = xOff - b[i].min.x;
+			pos.y = -yOff - b[i].max.y;
 			list[i].localPosition = pos;
-			xOff += colMax[c] - colMin[c] + padding.x * 2f;
+			xOff += colMax[c] - colMin[c];
 		}
-		if (onReposition != null) onReposition();
 	}
 }

@@ -111,15 +111,10 @@ public static class NGUITools
 		return null;
 	}
 
-	internal static List<Transform> ChildList(Transform t, bool activeOnly, bool byName)
+	internal static List<Transform> ChildList(Transform t)
 	{
 		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform c = t.GetChild(i);
-			if (!activeOnly || c.gameObject.activeSelf) list.Add(c);
-		}
-		if (byName) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		for (int i = 0; i < t.childCount; ++i) if (t.GetChild(i).gameObject.activeSelf) list.Add(t.GetChild(i));
 		return list;
 	}
 }

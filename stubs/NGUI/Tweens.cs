@@ -1,14 +1,6 @@
-// Stand-in for NGUI's tweens (Tasharen NGUI 3.x: UITweener, Tween*, UIPlayTween, AnimationOrTween): values move over game time, onFinished fires.
+// Stand-in for NGUI's tweens (Tasharen NGUI 3.x: UITweener, Tween*, UIPlayTween): values move over game time, onFinished fires.
 using System.Collections.Generic;
 using UnityEngine;
-
-namespace AnimationOrTween
-{
-	public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse, OnActivate, OnActivateTrue, OnActivateFalse, OnDoubleClick, OnSelect, OnSelectTrue, OnSelectFalse }
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-	public enum EnableCondition { DoNothing, EnableThenPlay, IgnoreDisabledState }
-	public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
-}
 
 public abstract class UITweener : MonoBehaviour
 {
@@ -28,7 +20,7 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted;
 	float mStartTime, mFactor, mDir = 1f;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
+	public float tweenFactor { get { return mFactor; } }
 	float amountPerDelta { get { return (duration > 0f ? 1f / duration : 1000f) * mDir; } }
 
 	protected virtual void Update()
@@ -96,7 +88,6 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 		Update();
 	}
-	public void Toggle() { mDir = mFactor > 0f ? -mDir : 1f; enabled = true; }
 
 	public void ResetToBeginning()
 	{
@@ -106,7 +97,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
@@ -256,60 +246,5 @@ public class TweenHeight : UITweener
 
 public class UIPlayTween : MonoBehaviour
 {
-	public static UIPlayTween current;
-	public GameObject tweenTarget;
-	public int tweenGroup = 0;
-	public AnimationOrTween.Trigger trigger = AnimationOrTween.Trigger.OnClick;
-	public AnimationOrTween.Direction playDirection = AnimationOrTween.Direction.Forward;
-	public bool resetOnPlay = false, resetIfDisabled = false, includeChildren = false;
-	public AnimationOrTween.EnableCondition ifDisabledOnPlay = AnimationOrTween.EnableCondition.DoNothing;
-	public AnimationOrTween.DisableCondition disableWhenFinished = AnimationOrTween.DisableCondition.DoNotDisable;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
-
-	UITweener[] mTweens;
-	int mActive;
-	bool mForward;
-
-	void OnClick() { if (enabled && trigger == AnimationOrTween.Trigger.OnClick) Play(true); }
-	void OnPress(bool isPressed)
-	{
-		if (!enabled) return;
-		if (trigger == AnimationOrTween.Trigger.OnPress || trigger == (isPressed ? AnimationOrTween.Trigger.OnPressTrue : AnimationOrTween.Trigger.OnPressFalse))
-			Play(isPressed);
-	}
-
-	public void Play(bool forward)
-	{
-		mActive = 0;
-		GameObject go = tweenTarget == null ? gameObject : tweenTarget;
-		if (!NGUITools.GetActive(go))
-		{
-			if (ifDisabledOnPlay != AnimationOrTween.EnableCondition.EnableThenPlay) return;
-			NGUITools.SetActive(go, true);
-		}
-		mTweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
-		if (playDirection == AnimationOrTween.Direction.Reverse) forward = !forward;
-		mForward = forward;
-		if (mTweens.Length == 0 && disableWhenFinished != AnimationOrTween.DisableCondition.DoNotDisable) NGUITools.SetActive(go, false);
-		foreach (UITweener tw in mTweens)
-		{
-			if (tw.tweenGroup != tweenGroup) continue;
-			++mActive;
-			EventDelegate.Add(tw.onFinished, OnFinished, true);
-			if (playDirection == AnimationOrTween.Direction.Toggle) { tw.Toggle(); continue; }
-			if (resetOnPlay || (resetIfDisabled && !tw.enabled)) { tw.Play(forward); tw.ResetToBeginning(); }
-			tw.Play(forward);
-		}
-	}
-
-	void OnFinished()
-	{
-		if (--mActive != 0 || current != null) return;
-		current = this;
-		EventDelegate.Execute(onFinished);
-		int dir = mForward ? 1 : -1;
-		if (disableWhenFinished != AnimationOrTween.DisableCondition.DoNotDisable && (int)disableWhenFinished == dir)
-			NGUITools.SetActive(tweenTarget == null ? gameObject : tweenTarget, false);
-		current = null;
-	}
+	public void Play(bool forward) { foreach (UITweener t in GetComponents<UITweener>()) t.Play(forward); }
 }

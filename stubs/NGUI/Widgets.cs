@@ -77,12 +77,10 @@ public class UIWidget : UIRect
 public class UIBasicSprite : UIWidget
 {
 	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 	public enum Flip { Nothing, Horizontally, Vertically, Both }
 
 	[SerializeField] protected float mFillAmount = 1f;
 	public Type type = Type.Simple;
-	public FillDirection fillDirection = FillDirection.Radial360;
 	public Flip flip = Flip.Nothing;
 	public bool invert = false;
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
@@ -121,7 +119,7 @@ public class UILabel : UIWidget
 	public Color gradientTop = Color.white, gradientBottom = new Color(0.7f, 0.7f, 0.7f);
 	public Crispness keepCrispWhenShrunk = Crispness.OnDesktop;
 	public Overflow overflowMethod = Overflow.ShrinkContent;
-	public int spacingX = 0, spacingY = 0;
+	public int spacingX = 0;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public void ProcessText() { }
@@ -185,24 +183,13 @@ public class UIPanel : UIRect
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
 	public static List<UIRoot> list = new List<UIRoot>();
 
-	public Scaling scalingStyle = Scaling.Flexible;
 	public int manualWidth = 1280, manualHeight = 720;
 	public int minimumHeight = 320, maximumHeight = 1536;
-	public bool fitWidth = false, fitHeight = true;
+	public bool fitWidth = false;
 
-	public int activeHeight
-	{
-		get
-		{
-			if (scalingStyle == Scaling.Flexible) return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight);
-			float aspect = (float)Screen.width / Mathf.Max(1, Screen.height);
-			if (fitWidth && (!fitHeight || aspect < (float)manualWidth / manualHeight)) return Mathf.RoundToInt(manualWidth / aspect);
-			return manualHeight;
-		}
-	}
+	public int activeHeight { get { return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight); } }
 	public float pixelSizeAdjustment { get { return (float)activeHeight / Mathf.Max(2, Screen.height); } }
 
 	void OnEnable() { list.RemoveAll(r => r == null); list.Add(this); }

@@ -24,41 +24,10 @@ public static class PlayerPrefsX
 		return false;
 	}
 
-	public static bool SetIntArray(string key, int[] intArray)
-	{
-		byte[] bytes = new byte[intArray.Length * 4];
-		for (int i = 0; i < intArray.Length; i++)
-			Buffer.BlockCopy(BitConverter.GetBytes(intArray[i]), 0, bytes, i * 4, 4);
-		PlayerPrefs.SetString(key, Convert.ToBase64String(bytes));
-		return true;
-	}
-
-	public static int[] GetIntArray(string key)
-	{
-		byte[] bytes = GetBytes(key);
-		int[] result = new int[bytes.Length / 4];
-		for (int i = 0; i < result.Length; i++)
-			result[i] = BitConverter.ToInt32(bytes, i * 4);
-		return result;
-	}
-
-	public static bool SetFloatArray(string key, float[] floatArray)
-	{
-		byte[] bytes = new byte[floatArray.Length * 4];
-		for (int i = 0; i < floatArray.Length; i++)
-			Buffer.BlockCopy(BitConverter.GetBytes(floatArray[i]), 0, bytes, i * 4, 4);
-		PlayerPrefs.SetString(key, Convert.ToBase64String(bytes));
-		return true;
-	}
-
-	public static float[] GetFloatArray(string key)
-	{
-		byte[] bytes = GetBytes(key);
-		float[] result = new float[bytes.Length / 4];
-		for (int i = 0; i < result.Length; i++)
-			result[i] = BitConverter.ToSingle(bytes, i * 4);
-		return result;
-	}
+	public static bool SetIntArray(string key, int[] intArray) { return SetBytes(key, intArray); }
+	public static int[] GetIntArray(string key) { return GetArray<int>(key); }
+	public static bool SetFloatArray(string key, float[] floatArray) { return SetBytes(key, floatArray); }
+	public static float[] GetFloatArray(string key) { return GetArray<float>(key); }
 
 	/// <summary>Each element is base64 of its UTF-8 bytes, joined by '|' ("~" marks a null element).</summary>
 	public static bool SetStringArray(string key, string[] stringArray)
@@ -84,9 +53,20 @@ public static class PlayerPrefsX
 		return result.ToArray();
 	}
 
-	static byte[] GetBytes(string key)
+	static bool SetBytes(string key, Array values)
+	{
+		byte[] bytes = new byte[Buffer.ByteLength(values)];
+		Buffer.BlockCopy(values, 0, bytes, 0, bytes.Length);
+		PlayerPrefs.SetString(key, Convert.ToBase64String(bytes));
+		return true;
+	}
+
+	static T[] GetArray<T>(string key) where T : struct
 	{
 		string stored = PlayerPrefs.GetString(key, "");
-		return stored.Length == 0 ? new byte[0] : Convert.FromBase64String(stored);
+		byte[] bytes = stored.Length == 0 ? new byte[0] : Convert.FromBase64String(stored);
+		T[] result = new T[bytes.Length / 4];
+		Buffer.BlockCopy(bytes, 0, result, 0, result.Length * 4);
+		return result;
 	}
 }

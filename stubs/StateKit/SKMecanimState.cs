@@ -7,13 +7,8 @@ namespace Prime31.StateKit
 	{
 		protected SKMecanimStateMachine<T> _machine;
 		protected T _context;
-		public readonly int mecanimStateHash;
 
-		// mecanimStateName is the full "Layer.State" name of the Mecanim state this state belongs to.
-		public SKMecanimState(string mecanimStateName)
-		{
-			mecanimStateHash = Animator.StringToHash(mecanimStateName);
-		}
+		public SKMecanimState(string mecanimStateName) {}
 
 		internal void setMachineAndContext(SKMecanimStateMachine<T> machine, T context)
 		{

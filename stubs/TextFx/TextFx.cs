@@ -35,7 +35,5 @@ public class LetterAction
 [System.Serializable]
 public class ActionColorProgression
 {
-	public Color m_from;
-
-	public ActionColorProgression(Color start_colour) { m_from = start_colour; }
+	public ActionColorProgression(Color start_colour) { }
 }

@@ -12,13 +12,7 @@ public enum PurchaseType { Consumable, NonConsumable, Subscription }
 
 public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
 
-public class ProductDefinition
-{
-	public string PlatformSpecificId;
-	public PurchaseType Type;
-
-	public ProductDefinition(string id, PurchaseType type) { PlatformSpecificId = id; Type = type; }
-}
+public class ProductDefinition { }
 
 public class PurchasableItem
 {
@@ -35,9 +29,8 @@ public class PurchasableItem
 public class PurchaseEvent
 {
 	public PurchasableItem PurchasedItem { get; private set; }
-	public string Receipt { get; private set; }
 
-	internal PurchaseEvent(PurchasableItem item, string receipt) { PurchasedItem = item; Receipt = receipt; }
+	internal PurchaseEvent(PurchasableItem item) { PurchasedItem = item; }
 }
 
 public static class Unibiller
@@ -56,11 +49,8 @@ public static class Unibiller
 	public static bool Initialised { get; private set; }
 	public static BillingPlatform BillingPlatform { get { return BillingPlatform.GooglePlay; } }
 
-	public static void Initialise(List<ProductDefinition> runtimeProducts = null)
+	public static void Initialise(List<ProductDefinition> runtimeProducts)
 	{
-		if (runtimeProducts != null)
-			foreach (ProductDefinition product in runtimeProducts)
-				Register(product.PlatformSpecificId, product.Type);
 		StandInDriver.Later(() =>
 		{
 			Initialised = true;
@@ -89,12 +79,7 @@ public static class Unibiller
 			return item;
 		string id = unibillPurchasableId;
 		bool consumable = id.Contains("gold.") || id.Contains("gems.") || id.EndsWith("starterpack");
-		return Register(id, consumable ? PurchaseType.Consumable : PurchaseType.NonConsumable);
-	}
-
-	static PurchasableItem Register(string id, PurchaseType type)
-	{
-		PurchasableItem item = new PurchasableItem(id, type);
+		item = new PurchasableItem(id, consumable ? PurchaseType.Consumable : PurchaseType.NonConsumable);
 		catalogue[id] = item;
 		return item;
 	}
@@ -152,6 +137,6 @@ public static class Unibiller
 		if (currencyIdentifier != null)
 			balances[currencyIdentifier] = GetCurrencyBalance(currencyIdentifier) + amount;
 		if (onPurchaseCompleteEvent != null)
-			onPurchaseCompleteEvent(new PurchaseEvent(item, "test"));
+			onPurchaseCompleteEvent(new PurchaseEvent(item));
 	}
 }

@@ -52,6 +52,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			if (QuitRequested) return;
 			inFrame = true;
 			frame++;
 			try
@@ -194,7 +195,7 @@ namespace UnityEngine
 				if (ps.Length == 0) none = none ?? m;
 				else if (!hasArg || (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) one = one ?? m;
 			}
-			return hasArg ? one ?? none : none ?? one;
+			return hasArg ? one ?? none : none;
 		}
 		internal static object[] Args(MethodInfo m, bool hasArg, object arg)
 		{
