@@ -12,6 +12,7 @@ public abstract class GameTest : IDisposable
 
 	protected void Boot(bool developmentBuild = false)
 	{
+		UnityEngine.Random.seed = 1; // the same dice every run
 		GameHost.Boot(dataPath, developmentBuild);
 		GameHost.Run("wait 10");
 	}
