@@ -1263,7 +1263,7 @@ public abstract class Character : MonoBehaviour
     }
 
     /// <summary>
-    /// Energy is applied first, then food. Each one that is non-zero sends its own change message.
+    /// Energy is applied first, then food, then XP. Each one that is non-zero sends its own change message.
     /// </summary>
     public void ProcessLateEnergyAndFood()
     {
@@ -1305,7 +1305,7 @@ public abstract class Character : MonoBehaviour
         xpToProcess = xp;
     }
 
-    public void ProcessXpFromMiniGame()
+    private void ProcessXpFromMiniGame()
     {
         if (xpToProcess != 0)
         {

@@ -22,17 +22,7 @@ public class CharacterDataManager : Singleton<CharacterDataManager>, SaveGameEnt
         ConfigFile characterDataFile = ConfigFileManager.Instance.GetConfigFile(ConfigFileType.CharacterDataConfig) as ConfigFile;
         // Start runs after Awake, so ConfigFileManager must already hold the character config by
         // then.
-        if (characterDataFile != null)
-            SetupData(characterDataFile);
-        else
-            MessageManager.RegisterListener(new Listener(MessageID.OnConfigFileLoaded, gameObject, "OnConfigFileLoaded"));
-    }
-
-    private void OnConfigFileLoaded(Message message)
-    {
-        ConfigFile file = message.Source.GetComponent<ConfigFile>();
-        if (file != null && file.ConfigType == ConfigFileType.CharacterDataConfig)
-            SetupData(file);
+        SetupData(characterDataFile);
     }
 
     public void SetupData(ConfigFile file)

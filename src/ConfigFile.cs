@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// One CSV config asset. Parses its TextAsset on Start and sends OnConfigFileLoaded with this GameObject as Source.
+/// One CSV config asset. Parses its TextAsset on Awake and sends OnConfigFileLoaded with this GameObject as Source.
 /// </summary>
 public class ConfigFile : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class ConfigFile : MonoBehaviour
 
 	public CSVData CsvData { get; private set; }
 
-	void Start()
+	void Awake()
 	{
 		if (csvFile == null)
 		{
