@@ -17,8 +17,9 @@ public abstract class UITweener : MonoBehaviour
 	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool mStarted;
-	float mStartTime, mFactor, mDir = 1f;
+	[System.NonSerialized] bool mStarted;
+	[System.NonSerialized] float mStartTime, mFactor;
+	float mDir = 1f;
 
 	public float tweenFactor { get { return mFactor; } }
 	float amountPerDelta { get { return (duration > 0f ? 1f / duration : 1000f) * mDir; } }

@@ -112,7 +112,7 @@ namespace UnityEngine
 			{
 				bool full = t.Assembly == engineAsm;
 				foreach (var f in t.GetFields(Fields))
-					if (full ? !f.IsLiteral : Serialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), full, map));
+					if (full ? !f.IsLiteral && !f.IsNotSerialized : Serialized(f)) f.SetValue(dst, CopyValue(f.GetValue(src), full, map));
 			}
 		}
 
