@@ -82,20 +82,6 @@ public class CharacterGame_Musicbox : BaseCharacterGame
 		liveNotes.Add(note);
 	}
 
-	void Update()
-	{
-		if (!IsRunning || !Input.GetMouseButtonUp(0))
-			return;
-
-		RaycastHit hit;
-		if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 1000))
-		{
-			NoteBehaviour note = hit.collider.GetComponent<NoteBehaviour>();
-			if (note != null && liveNotes.Contains(note))
-				note.Hit();
-		}
-	}
-
 	public void ProcessNote(NoteBehaviour note)
 	{
 		liveNotes.Remove(note);
