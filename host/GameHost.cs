@@ -64,7 +64,9 @@ public static class GameHost
 				Engine.Frame();
 				return "";
 			case "key":
-				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				KeyCode key;
+				if (!Enum.TryParse(arg, true, out key)) return "no key " + arg;
+				Input.PressKey(key);
 				Engine.RunFrames(2);
 				return "";
 			case "wait":

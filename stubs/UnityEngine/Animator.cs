@@ -9,7 +9,7 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public float length = 1f, frameRate = 30f;
+		public float length = 1f;
 	}
 
 	public struct AnimationInfo
@@ -21,10 +21,9 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal int fullHash, shortHash;
-		internal float time, len;
+		internal float time;
 		public int nameHash => fullHash;
 		public float normalizedTime => time;
-		public float length => len;
 		public bool IsName(string name) { int h = Animator.StringToHash(name); return h != 0 && (h == fullHash || h == shortHash); }
 	}
 
@@ -33,9 +32,8 @@ namespace UnityEngine
 		// One transition: enter State when Param takes Value ("trigger" = on SetTrigger), or, with Param "after",
 		// when the state named by Value has played once through.
 		class Rule { public string state, param, value; public int hash; public List<KeyValuePair<int, string>> also = new List<KeyValuePair<int, string>>(); }
-		class Layer { public string name, state; public float weight = 1f, start, norm; public AnimationClip clip; }
+		class Layer { public string name, state; public float start, norm; public AnimationClip clip; }
 
-		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 		static readonly uint[] crc = MakeCrc();
 		static uint[] MakeCrc() { var t = new uint[256]; for (uint i = 0; i < 256; i++) { uint c = i; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; t[i] = c; } return t; }
 
@@ -45,9 +43,7 @@ namespace UnityEngine
 			if (name == null) return 0;
 			uint c = 0xFFFFFFFFu;
 			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name)) c = crc[(c ^ b) & 0xFF] ^ (c >> 8);
-			int h = (int)~c;
-			lock (names) names[h] = name;
-			return h;
+			return (int)~c;
 		}
 
 		readonly Dictionary<int, object> prms = new Dictionary<int, object>();
@@ -190,10 +186,8 @@ namespace UnityEngine
 		public float GetFloat(int id) => Get<float>(id);
 		public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 		public void SetTrigger(int id) { prms[id] = true; Changed(id, "trigger", true); }
-		public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-		public void ResetTrigger(int id) => prms[id] = false;
 
-		public void SetLayerWeight(int layer, float weight) => L(layer).weight = weight;
+		public void SetLayerWeight(int layer, float weight) => L(layer);
 
 		public void Play(string stateName) => Play(stateName, -1, 0f);
 		public void Play(string stateName, int layer, float normalizedTime = 0f)
@@ -201,18 +195,15 @@ namespace UnityEngine
 			string full = Full(stateName, layer);
 			SetState(L(layer < 0 ? LayerOf(full) : layer), full, float.IsInfinity(normalizedTime) ? 0f : normalizedTime);
 		}
-		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) => Play(names.TryGetValue(stateNameHash, out var n) ? n : stateNameHash.ToString(), layer, normalizedTime);
-		public void CrossFade(string stateName, float transitionDuration) => Play(stateName, -1, 0f);
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime = 0f) => Play(stateName, layer, normalizedTime);
-		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = 0f) => Play(stateNameHash, layer, normalizedTime);
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			Advance();
 			var l = L(layer);
-			if (l.state == null) return new AnimatorStateInfo { len = 1f };
+			if (l.state == null) return new AnimatorStateInfo();
 			string full = l.state;
-			return new AnimatorStateInfo { fullHash = StringToHash(full), shortHash = StringToHash(full.Substring(full.LastIndexOf('.') + 1)), time = Norm(l), len = l.clip.length };
+			return new AnimatorStateInfo { fullHash = StringToHash(full), shortHash = StringToHash(full.Substring(full.LastIndexOf('.') + 1)), time = Norm(l) };
 		}
 		// Transitions are instant, so there is never a next state.
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => default(AnimatorStateInfo);

@@ -7,27 +7,18 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string loadedLevelName { get { return Engine.levelName; } }
-		public static int loadedLevel { get { return Engine.levelIndex; } }
-		public static int levelCount { get { return Engine.SceneCount; } }
 		public static bool isLoadingLevel { get { return Engine.loadingLevel; } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevel(int index) { Engine.RequestLoad(Engine.SceneName(index), false); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Engine.RequestLoad(levelName, true); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(Engine.SceneName(index), true); }
 		public static void OpenURL(string url) { Engine.Write("OpenURL", url); }
 		public static void Quit() { Engine.Write("Log", "Application.Quit"); Engine.RequestQuit(); }
 		public static void CancelQuit() { Engine.quitCancelled = true; }
 		public static NetworkReachability internetReachability { get { return Engine.InternetReachability; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(Engine.PersistentDataPath); return Engine.PersistentDataPath; } }
-		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static int targetFrameRate { get { return Engine.targetFrameRate; } set { Engine.targetFrameRate = value; } }
-		public static bool runInBackground;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (Unity 4.6): AudioSource/AudioClip/AudioListener keep their state; nothing is heard.
+// Stand-in for Unity's audio (Unity 4.6): AudioSource/AudioClip keep their state; nothing is heard.
 // A source stops playing after clip.length of game time unless it loops.
 using System;
 
@@ -6,28 +6,16 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		int sampleCount, freq = 44100;
-		public AudioClip() { sampleCount = freq; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			return new AudioClip { name = name, sampleCount = lengthSamples, freq = frequency };
-		}
-		public float length => freq > 0 ? (float)sampleCount / freq : 0f;
-		public int samples => sampleCount;
-		public int frequency => freq;
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
+		public float length => 1f;
+		public int samples => 44100;
+		public int frequency => 44100;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop;
 		bool playing, paused;
 		float startAt, offset;
 
@@ -54,10 +42,7 @@ namespace UnityEngine
 		}
 		public void Play() { Play(0UL); }
 		public void Play(ulong delay) { playing = true; paused = false; offset = 0f; startAt = Time.time + delay / 44100f; }
-		public void PlayDelayed(float delay) { playing = true; paused = false; offset = 0f; startAt = Time.time + delay; }
 		public void Stop() { playing = false; paused = false; offset = 0f; }
 		public void Pause() { if (playing && !paused) { offset = Elapsed; paused = true; } }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

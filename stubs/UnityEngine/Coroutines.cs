@@ -26,15 +26,12 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
-		public int priority;
-		public bool allowSceneActivation = true;
 	}
 
 	// Unity 5.3's shape; the stand-in WWW derives from it so a coroutine waits while keepWaiting is true.

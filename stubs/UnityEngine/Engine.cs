@@ -140,7 +140,7 @@ namespace UnityEngine
 				var tree = new List<GameObject>();
 				GameObject.Tree(g, tree);
 				foreach (var x in tree)
-					foreach (var c in x.components.ToArray()) if (c is MonoBehaviour mb && mb.running) { mb.running = false; Call(mb, "OnDisable"); }
+					foreach (var c in x.components.ToArray()) Disable(c);
 				foreach (var x in tree)
 				{
 					foreach (var c in x.components.ToArray()) Kill(c);
@@ -153,12 +153,13 @@ namespace UnityEngine
 			else if (o is Transform) Debug.LogError("Can't destroy Transform component of '" + o.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
 			else if (o is Component c)
 			{
-				if (c is MonoBehaviour mb && mb.running) { mb.running = false; Call(mb, "OnDisable"); }
+				Disable(c);
 				Kill(c);
 				c.go.components.Remove(c);
 			}
 			else o.destroyed = true;
 		}
+		static void Disable(Component c) { if (c is MonoBehaviour mb && mb.running) { mb.running = false; Call(mb, "OnDisable"); } }
 		static void Kill(Component c)
 		{
 			if (c is MonoBehaviour mb)
@@ -284,7 +285,6 @@ namespace UnityEngine
 
 		// ---- levels and quitting ----
 		internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
-		internal static int SceneCount { get { return sceneOrder.Count; } }
 		internal static AsyncOperation RequestLoad(string name, bool async)
 		{
 			var op = async ? new AsyncOperation() : null;

@@ -62,8 +62,7 @@ namespace UnityEngine
 				return null;
 			}
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			FillDefaults(c, 0);
 			Attach(c);
@@ -73,22 +72,11 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default(T); }
 		public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components)
-				for (var t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return Cast<T>(Collect(typeof(T), 0, true, false)); }
-		public Component[] GetComponents(Type type) { return Collect(type, 0, true, false).ToArray(); }
 		public T GetComponentInChildren<T>() { var l = Collect(typeof(T), 1, false, true); return l.Count > 0 ? (T)(object)l[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { var l = Collect(type, 1, false, true); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(Collect(typeof(T), 1, includeInactive, false)); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Collect(type, 1, includeInactive, false).ToArray(); }
-		public T GetComponentInParent<T>() { var l = Collect(typeof(T), -1, false, true); return l.Count > 0 ? (T)(object)l[0] : default(T); }
-		public Component GetComponentInParent(Type type) { var l = Collect(type, -1, false, true); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(Collect(typeof(T), -1, includeInactive, false)); }
 
@@ -113,12 +101,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Message(methodName, true, value, options, 0); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Message(methodName, false, null, options, 0); }
 		public void BroadcastMessage(string methodName) { Message(methodName, false, null, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, object parameter) { Message(methodName, true, parameter, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Message(methodName, true, parameter, options, 1); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Message(methodName, false, null, options, 1); }
-		public void SendMessageUpwards(string methodName) { Message(methodName, false, null, SendMessageOptions.RequireReceiver, -1); }
-		public void SendMessageUpwards(string methodName, object value) { Message(methodName, true, value, SendMessageOptions.RequireReceiver, -1); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Message(methodName, true, value, options, -1); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Message(methodName, false, null, options, -1); }
 
 		void Message(string name, bool hasArg, object arg, SendMessageOptions options, int dir)
@@ -151,9 +134,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.FindAll(g => g.activeInHierarchy && !g.destroyed && g.tag == tag).ToArray(); }
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }

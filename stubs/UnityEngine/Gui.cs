@@ -2,7 +2,7 @@
 // fields return what they were given; styles and fonts keep their settings.
 namespace UnityEngine
 {
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+	public enum FontStyle { Normal = 0, Bold = 1 }
 
 	public class Font : Object
 	{
@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public FontStyle fontStyle;
 		public int fontSize;
-		public Font font;
 	}
 
 	public class GUISkin : Object

@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { if (isEnabled == value) return; isEnabled = value; if (this is MonoBehaviour mb) mb.Refresh(); } }
-		public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
 		internal void SetEnabledQuiet(bool v) { isEnabled = v; }
 	}
 
@@ -20,7 +19,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, running;
 		internal List<Coroutine> routines = new List<Coroutine>();
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -51,10 +49,7 @@ namespace UnityEngine
 			if (Engine.Methods(GetType(), methodName).Length == 0) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
 			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Engine.time + Math.Max(0f, time), rate = rate });
 		}
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Exists(i => i.owner == this); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null, false); }
@@ -84,7 +79,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.method == methodName) Engine.Stop(c); }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.routine == routine) Engine.Stop(c); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) Engine.Stop(routine); }
 		public void StopAllCoroutines() { foreach (var c in routines.ToArray()) Engine.Stop(c); }
 	}
 }

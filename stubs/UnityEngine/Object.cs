@@ -26,14 +26,12 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var go = target as GameObject ?? (target is Component c ? c.gameObject : null);
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, null, default(Vector3), default(Quaternion)); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, default(Vector3), default(Quaternion)); }
 
@@ -55,17 +53,11 @@ namespace UnityEngine
 			return result;
 		}
 
-		// Instantiate: clones a GameObject hierarchy the way Unity's serializer does; other objects are copied member by member.
+		// Instantiate: clones a GameObject hierarchy the way Unity's serializer does (the code instantiates only GameObjects and components).
 		static Object Clone(Object original, bool? place, Vector3 pos, Quaternion rot)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			var srcGo = original as GameObject ?? (original is Component oc ? oc.gameObject : null);
-			if (srcGo == null)
-			{
-				var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.id = ++nextId; copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			var srcGo = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>(RefEq.Instance);
 			var pairs = new List<Component>();
 			Engine.hold++;

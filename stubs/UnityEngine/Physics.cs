@@ -2,30 +2,21 @@
 // Physics.Raycast finds nothing.
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
-		internal virtual Vector3 Size => Vector3.one;
-		internal virtual Vector3 Offset => Vector3.zero;
-		public Bounds bounds => new Bounds(transform.TransformPoint(Offset), Vector3.Scale(Size, transform.lossyScale));
+		public bool enabled = true;
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one, center;
-		internal override Vector3 Size => size;
-		internal override Vector3 Offset => center;
-	}
+	public class BoxCollider : Collider { }
 
-	public class Collider2D : Behaviour { public bool isTrigger; }
+	public class Collider2D : Behaviour { }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f;
 		public bool isKinematic, useGravity = true;
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -50,15 +41,12 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
-		public float distance;
+		public Vector3 point;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
 	}

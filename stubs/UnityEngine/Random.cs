@@ -9,7 +9,5 @@ namespace UnityEngine
 		public static float value { get { return (float)(rng.Next(0, 16777217) / 16777216.0); } }
 		public static int Range(int min, int max) { return min < max ? rng.Next(min, max) : min > max ? rng.Next(max + 1, min + 1) : min; }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
-		public static Vector2 insideUnitCircle { get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
-		public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
 	}
 }

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, ETC_RGB4 = 34 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1 }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public class Shader : Object
 	{
@@ -26,12 +26,10 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) { w = width; h = height; this.format = format; pixels = new Color[Math.Max(0, width * height)]; }
 		public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1); return pixels.Length == 0 ? Color.clear : pixels[y * w + x]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public void Compress(bool highQuality) { }
 		public bool Resize(int width, int height) { w = width; h = height; pixels = new Color[width * height]; return true; }
 		// PNG is not encoded: the bytes hold the size and the RGBA pixels, which LoadImage reads back.
@@ -74,7 +72,6 @@ namespace UnityEngine
 		public void SetColor(string n, Color c) { props[n] = c; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
 		public void SetFloat(string n, float v) { props[n] = v; }
-		public float GetFloat(string n) { return Get(n, 0f); }
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 	}
@@ -88,13 +85,12 @@ namespace UnityEngine
 	{
 		Mesh m;
 		public Mesh mesh { get => m ?? (m = new Mesh { name = "Mesh" }); set => m = value; }
-		public Mesh sharedMesh { get => mesh; set => m = value; }
 	}
 
 	public class Renderer : Component
 	{
 		Material mat;
-		public bool enabled = true, castShadows = true, receiveShadows = true;
+		public bool castShadows = true;
 		// Unity gives each renderer its own copy of the shared material on first use of .material.
 		public Material sharedMaterial { get; set; }
 		public Material material
@@ -146,7 +142,6 @@ namespace UnityEngine
 		}
 		public static Camera[] allCameras { get { var l = new List<Camera>(Live()); return l.ToArray(); } }
 		public static Camera main { get { foreach (var c in Live()) if (c.gameObject.CompareTag("MainCamera")) return c; return null; } }
-		public static Camera current => main;
 
 		// A fixed mapping: the camera looks along its forward axis; viewport (0..1, 0..1, distance) spans the frustum.
 		Vector3 Half(float d) { float hh = orthographic ? orthographicSize : d * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); return new Vector3(hh * aspect, hh, 0); }
@@ -179,11 +174,8 @@ namespace UnityEngine
 		public bool loop = true, playOnAwake = true;
 		public float duration = 5f, startLifetime = 5f, startSpeed = 5f, emissionRate = 10f;
 		public int maxParticles = 1000;
-		public Color startColor = Color.white;
 		public bool enableEmission { get => emitting; set => emitting = value; }
 		int particleCount;
-		public bool isPlaying => playing && (loop || Time.time - playedAt < duration);
-		public float time => playing ? Time.time - playedAt : 0f;
 
 		IEnumerable<ParticleSystem> Each(bool withChildren)
 		{
@@ -194,7 +186,6 @@ namespace UnityEngine
 		public void Play(bool withChildren) { foreach (var p in Each(withChildren)) { p.playing = true; p.playedAt = Time.time; p.stoppedAt = -1f; } }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { foreach (var p in Each(withChildren)) if (p.playing) { p.playing = false; p.stoppedAt = Time.time; } }
-		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { foreach (var p in Each(withChildren)) { p.particleCount = 0; p.stoppedAt = -1f; } }
 		public void Emit(int count) { particleCount = Math.Min(maxParticles, particleCount + Math.Max(0, count)); stoppedAt = Time.time; }
 		public bool IsAlive() { return IsAlive(true); }

@@ -5,9 +5,7 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)(Engine.inFixed ? Engine.fixedTime : Engine.time); } }
 		public static float deltaTime { get { return Engine.inFixed ? Engine.fixedDelta : Engine.FrameTime * Engine.timeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelTime); } }
 		public static float fixedTime { get { return (float)Engine.fixedTime; } }
