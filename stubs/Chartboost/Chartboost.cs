@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ChartboostSDK
 {
-	public enum CBImpressionError { Internal, InternetUnavailable, NoAdFound, SessionNotStarted }
+	public enum CBImpressionError { Internal }
 
 	public class CBLocation
 	{

@@ -1,4 +1,4 @@
-// Stand-in for the Parse .NET/Unity SDK (namespace Parse): objects and users kept in an in-memory store in this process; every task is returned already completed.
+// Stand-in for the Parse .NET/Unity SDK (namespace Parse): objects kept in an in-memory store in this process; no user signs in (the game never does), so CurrentUser stays null; every task is returned already completed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ namespace Parse
 {
 	public class ParseException : Exception
 	{
-		public enum ErrorCode { OtherCause = -1, InternalServerError = 1, ConnectionFailed = 100, ObjectNotFound = 101, UsernameMissing = 200, PasswordMissing = 201, UsernameTaken = 202 }
+		public enum ErrorCode { ObjectNotFound = 101 }
 
 		public ErrorCode Code { get; private set; }
 
@@ -82,32 +82,8 @@ namespace Parse
 
 	public class ParseUser : ParseObject
 	{
-		static readonly Dictionary<string, ParseUser> users = new Dictionary<string, ParseUser>();
-
 		public static ParseUser CurrentUser { get; private set; }
-		public string Username { get; set; }
-		public string Password { private get; set; }
 		public bool IsAuthenticated { get { return CurrentUser == this; } }
-
-		public Task SignUpAsync()
-		{
-			if (string.IsNullOrEmpty(Username))
-				return Task.FromException(new ParseException(ParseException.ErrorCode.UsernameMissing, "username is missing"));
-			if (users.ContainsKey(Username))
-				return Task.FromException(new ParseException(ParseException.ErrorCode.UsernameTaken, "username " + Username + " already taken"));
-			users[Username] = this;
-			CurrentUser = this;
-			return SaveAsync();
-		}
-
-		public static Task<ParseUser> LogInAsync(string username, string password)
-		{
-			ParseUser user;
-			if (username == null || !users.TryGetValue(username, out user) || user.Password != password)
-				return Task.FromException<ParseUser>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "invalid login parameters"));
-			CurrentUser = user;
-			return Task.FromResult(user);
-		}
 
 		public static void LogOut()
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Unibill (Outlinegames): a store with no payment service. The catalogue holds the product ids the game asks for; every purchase fails (unpaid) a frame later; restoring finds nothing.
+// Stand-in for Unibill (Outlinegames): a store with no payment service. The catalogue holds the product ids the game asks for; every purchase fails (unpaid) a frame later; a restore answers after a second with what a test's own call (CompletePurchaseForTest) paid.
 using System;
 using System.Collections.Generic;
 using Unibill.Impl;

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Engine.Write("OpenURL", url); }
 		public static void Quit() { Engine.Write("Log", "Application.Quit"); Engine.RequestQuit(); }
 		public static void CancelQuit() { Engine.quitCancelled = true; }
-		public static NetworkReachability internetReachability { get { return Engine.InternetReachability; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(Engine.PersistentDataPath); return Engine.PersistentDataPath; } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static bool DevelopmentBuild;
 		public static bool QuitRequested;
 		public static string PersistentDataPath = DefaultDataPath();
-		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static event Action<string, string> Logged;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -90,7 +89,6 @@ namespace UnityEngine
 			timeScale = 1f; fixedDelta = 0.02f;
 			inFrame = inFixed = inEndOfFrame = quitPending = quitCancelled = loadingLevel = QuitRequested = false;
 			levelName = ""; pendingLevel = null; pendingOp = null;
-			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.ClearCache();
 			WWW.ClearCache();
 		}

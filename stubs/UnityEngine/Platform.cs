@@ -3,7 +3,6 @@
 namespace UnityEngine
 {
 	public enum RuntimePlatform { Android = 11 }
-	public enum NetworkReachability { ReachableViaLocalAreaNetwork = 2 }
 	public enum SystemLanguage { English = 10, Russian = 30 }
 
 	public static class Screen
