@@ -176,8 +176,9 @@ public static partial class Scenes
 			file.csvFile = Resources.Load<TextAsset>("Config/" + type);
 		}
 		foreach (var config in new[] { typeof(PlayerConfig), typeof(StoryBookData), typeof(TutorialConfig), typeof(ScheduledTaskConfig),
-			typeof(TimedQuestActivityConfig), typeof(DailyRewardConfig), typeof(MagicMirrorLevelData) })
-			((ConfigMonoBehaviour)Make(config.Name, root, config).GetComponent(config)).configFileType = (ConfigFileType)Enum.Parse(typeof(ConfigFileType), config.Name == "DailyRewardConfig" ? "DailyRewards" : config.Name);
+			typeof(TimedQuestActivityConfig) })
+			((ConfigMonoBehaviour)Make(config.Name, root, config).GetComponent(config)).configFileType = (ConfigFileType)Enum.Parse(typeof(ConfigFileType), config.Name);
+		Make("DailyRewardConfig", root, typeof(DailyRewardConfig));
 
 		var ads = Make("AdManager", root, typeof(AdManager), typeof(ChartboostAPI), typeof(VungleAPI), typeof(FlurryAPI), typeof(AdManagerConfig)).GetComponent<AdManager>();
 		ads.adManagerConfig = ads.GetComponent<AdManagerConfig>();

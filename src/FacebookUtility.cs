@@ -1,17 +1,14 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using WelteTix;
 
 /// <summary>
 /// Wraps the Facebook SDK: sign-in, the player's first name and picture, invites, story posts and
-/// the page link. onSignedIn is the inspector hook run after each sign-in (e.g.
-/// SocialWidget.OnSignedInFacebook).
+/// the page link.
 /// </summary>
 public class FacebookUtility : Singleton<FacebookUtility>
 {
 	public FacebookFriends _Friends;
-	public List<EventDelegate> onSignedIn = new List<EventDelegate>();
 	const string Permissions = "public_profile,user_friends";
 
 	[HideInInspector]
@@ -80,7 +77,6 @@ public class FacebookUtility : Singleton<FacebookUtility>
 	{
 		FB.API("/me?fields=first_name", Facebook.HttpMethod.GET, UserDetailsCallback);
 		FB.API(GetPictureURL("me", 128, 128), Facebook.HttpMethod.GET, UserPictureCallback);
-		EventDelegate.Execute(onSignedIn);
 	}
 
 	void UserDetailsCallback(FBResult result)

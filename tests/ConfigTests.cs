@@ -33,7 +33,6 @@ public class ConfigTests : GameTest
 		Assert.Equal(Int("ScheduledTaskConfig", 0, 8), Config<ScheduledTaskConfig>().tasks[0].minLevel);
 		Assert.Equal(Csv("TimedQuestActivityConfig").Length, Config<TimedQuestActivityConfig>().timedQuestActivities.Count);
 		Assert.Equal(Int("DailyRewards", 0, 1), DailyRewardManager.Instance.dailyPrizes[0].prizes[0].num);
-		Assert.Equal(Int("MagicMirrorLevelData", 1, 10), Config<MagicMirrorLevelData>().GetStageData(1).RoundXP);
 		string[] donkey = Csv("CharacterDataConfig").First(r => r[0] == "Donkey");
 		Assert.Equal(int.Parse(donkey[1]), CharacterDataManager.Instance.GetCharacterData(CharacterType.Donkey).TimeToRestoreFood);
 	}
