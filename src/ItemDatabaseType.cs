@@ -1,7 +1,7 @@
 /// <summary>
 /// Item database ids.
 /// </summary>
-public enum ItemDatabaseType
+public static class ItemDatabaseType
 {
-	Local = 0
+	public const int Local = 0;
 }

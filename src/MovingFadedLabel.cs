@@ -41,8 +41,8 @@ public class MovingFadedLabel : Poolable
 		}
 
 		iTween.MoveAdd(gameObject, iTween.Hash("amount", moveBy, "time", 10));
-		// Scale doubles from the current scale over 3 s. Reset puts it back to one, so each pooled
-		// use grows 1 to 2 rather than compounding.
+		// Scale grows by Scaling (2 unless the caller sets it) from the current scale over 3 s. Reset
+		// puts it back to one, so each pooled use grows from 1 rather than compounding.
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", transform.localScale * Scaling, "time", 3f));
 		// Rewind before playing so a reused label fades again from its start alpha instead of
 		// staying at the end value.

@@ -264,7 +264,7 @@ public class Player : Singleton<Player>, SaveGameEntity
         // Away from the hub the XP is queued and true is returned, so true here means "accepted",
         // not "levelled up". The cap and tutorial checks above run again when the queued amount is
         // applied.
-        if (ScreenManager.Instance.ActiveScreen._ScreenType != ScreenType.CharacterScreen)
+        if (ScreenManager.Instance.ActiveScreen._ScreenType != ScreenTypes.Hub)
         {
             pendingXP.Add(new PendingXP(xp, timedQuestMultiplier));
 
@@ -909,7 +909,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             }
         }
 
-        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount((int)ItemDatabaseType.Local); ++id)
+        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount(ItemDatabaseType.Local); ++id)
         {
             if (!itemUsedCount.ContainsKey(id))
             {
@@ -1092,7 +1092,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             bookTutorialCompletedDict[(BookTutorialType)i] = hasCompleted;
         }
 
-        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount((int)ItemDatabaseType.Local); ++id)
+        for (int id = 0; id < GameItemDatabase.GetDatabaseItemCount(ItemDatabaseType.Local); ++id)
         {
             int count = 0;
             serialiser.GetInt(itemUsedCountPrefix + id, out count, 0);
@@ -1188,7 +1188,7 @@ public class Player : Singleton<Player>, SaveGameEntity
     {
         // Takes one queued entry per frame and applies it 0.8 seconds later. If the hub has been
         // left by then, AddXP queues that entry again.
-        if (pendingXP.Count > 0 && ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.CharacterScreen)
+        if (pendingXP.Count > 0 && ScreenManager.Instance.ActiveScreen._ScreenType == ScreenTypes.Hub)
         {
             PendingXP xp = pendingXP[0];
             pendingXP.RemoveAt(0);

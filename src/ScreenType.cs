@@ -1,5 +1,6 @@
 /// <summary>
-/// Screen slot of ScreenManager (below 16, one prefab each); the later names are other names for the same screens.
+/// Screen slot of ScreenManager (below 16, one prefab each); ReferralScreen has no slot (this version has no referral
+/// screen); the other later names are other names for the same screens.
 /// </summary>
 public enum ScreenType
 {
@@ -23,7 +24,7 @@ public enum ScreenType
 	CurrentCharacterScreen = CharacterScreen,
 	MenuScreen = CharacterScreen,
 	MatchingGameScreen = CharacterScreen,
-	ReferralScreen = CharacterScreen,
+	ReferralScreen = 16,
 	DailyReward = DailyRewardScreen,
 	DailyGoldScreen = DailyRewardScreen
 }
