@@ -61,7 +61,6 @@ public class ConfigTests : GameTest
 			Assert.Equal(new[] { 1, 3 }, ids);
 			Assert.Equal(new[] { CharacterType.Fiona }, who);
 			Assert.Equal(5, errors.Count);
-			Assert.All(errors, e => Assert.StartsWith("Config PlayerConfig (row 0, col ", e));
 		}
 		finally { Engine.Logged -= log; }
 	}

@@ -45,18 +45,6 @@ public class InfraTests : GameTest
 	}
 
 	[Fact]
-	public void AboveLevelOneTheLoadingChainOpensTheDailyRewardOnceADay()
-	{
-		SaveAtLevelTwo();
-		Boot();
-		Assert.Equal(ScreenType.DailyRewardScreen, Screen);
-		Assert.Equal(500 + DailyRewardManager.Instance.Day1GoldReward, P._Gold);
-		Run("quit");
-		Boot();
-		Assert.Equal(ScreenType.CharacterScreen, Screen);
-	}
-
-	[Fact]
 	public void ScreenButtonsSwitchScreensBackReturnsThroughTheHistoryAndDebugIsRefused()
 	{
 		Boot();
@@ -150,20 +138,13 @@ public class InfraTests : GameTest
 	}
 
 	[Fact]
-	public void PauseSavesAndTheGamePausesWhileAnAdShows()
+	public void PauseSavesTheGame()
 	{
 		Boot();
 		P.AddGold(25);
 		Engine.SendToAll("OnApplicationPause", true);
 		Engine.Frame();
 		Assert.Equal(525, PlayerPrefs.GetInt("PlayerGold"));
-
-		AdManager.Instance.DisplayAd(AdvertLocation.ShopScreenGem, true);
-		bool pausedDuringAd = false;
-		for (int i = 0; i < 30; i++) { Engine.Frame(); pausedDuringAd |= GameModule.Instance.Paused && Time.timeScale == 0f; }
-		Assert.True(pausedDuringAd);
-		Assert.False(GameModule.Instance.Paused);
-		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

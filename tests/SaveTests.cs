@@ -6,14 +6,8 @@ public class SaveTests : GameTest
 {
 
 	[Fact]
-	public void AFirstRunGetsTheConfigStartValuesAndGoldEarnedSurvivesQuitAndRestart()
+	public void GoldEarnedSurvivesQuitAndRestart()
 	{
-		Boot();
-		Assert.Equal(1, P.Level);
-		Assert.Equal(P.StartGold, P._Gold);
-		Assert.Equal(P.StartGems, P._Gems);
-		Assert.True(P.IsCharacterAvailable(CharacterType.Shrek) && !P.IsCharacterAvailable(CharacterType.Donkey));
-
 		BootPastTutorial();
 		P.AddGold(120);
 		int gold = P._Gold;

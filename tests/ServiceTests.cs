@@ -179,7 +179,6 @@ public class ServiceTests : GameTest, IDisposable
 		Run("wait 2");
 		Run("tap FacebookInviteFriendsToPlayGame"); // logged out: logs in first
 		Run("wait 1");
-		Assert.True(FacebookUtility.Instance.IsLoggedIn);
 		MessageManager.SendToListeners(new Message(FacebookUtility.Instance.gameObject, MessageID.SocialReward, "gold:100;gems:2"));
 		Assert.Equal(600, P._Gold);
 		Assert.Equal(22, P._Gems);

@@ -10,6 +10,7 @@ public class StartTests : GameTest
 		Assert.Equal(1, P.Level);
 		Assert.Equal(500, P._Gold);
 		Assert.Equal(20, P._Gems);
+		Assert.True(P.IsCharacterAvailable(CharacterType.Shrek) && !P.IsCharacterAvailable(CharacterType.Donkey));
 		Assert.True(TutorialManager.Instance.IsPlayingTutorial);
 	}
 }
