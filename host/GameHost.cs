@@ -40,15 +40,15 @@ public static class GameHost
 			case "tap":
 				GameObject go = FindActive(arg);
 				if (go == null) return "no active object " + arg;
-				bool tapped = UICamera.Tap(go);
-				Engine.Frame();
+				bool tapped = false;
+				Touch(() => tapped = UICamera.Tap(go));
 				return tapped ? "" : "cannot tap " + arg;
 			case "drag":
 				string[] two = arg.Split(' ');
 				GameObject item = FindActive(two[0]), target = two.Length > 1 ? FindActive(two[1]) : null;
 				if (item == null || target == null) return "no active object " + (item == null ? two[0] : arg.Substring(two[0].Length).Trim());
-				bool dropped = UICamera.DragAndDrop(item, target);
-				Engine.Frame();
+				bool dropped = false;
+				Touch(() => dropped = UICamera.DragAndDrop(item, target));
 				return dropped ? "" : "cannot drag " + two[0];
 			case "rub":
 				string[] rub = arg.Split(' ');
@@ -60,8 +60,7 @@ public static class GameHost
 					Input.SetMousePosition(new Vector3(f % 2 == 0 ? 100 : 140, 100, 0));
 					Engine.Frame();
 				}
-				UICamera.Notify(skin, "OnPress", false);
-				Engine.Frame();
+				Touch(() => UICamera.Notify(skin, "OnPress", false));
 				return "";
 			case "key":
 				KeyCode key;
@@ -74,13 +73,27 @@ public static class GameHost
 				return "";
 			case "show":
 				return Show();
+			case "pause":
+				Engine.SendToAll("OnApplicationPause", true);
+				Engine.Frame();
+				Engine.SendToAll("OnApplicationPause", false);
+				Engine.Frame();
+				return "";
 			case "quit":
 				Application.Quit();
 				Engine.RunFrames(3);
 				return "";
 			default:
-				return "commands: tap <object>, drag <object> <target>, rub <object> <seconds>, key <KeyCode>, wait <seconds>, show, quit";
+				return "commands: tap <object>, drag <object> <target>, rub <object> <seconds>, key <KeyCode>, wait <seconds>, show, pause, quit";
 		}
+	}
+
+	/// A touch handled inside a frame, as UICamera handles it in its Update (what it destroys is gone at the frame's end),
+	/// then the next frame, whose scripts see it.
+	static void Touch(Action touch)
+	{
+		Engine.Frame(touch);
+		Engine.Frame();
 	}
 
 	/// The active object of that name or path (a/b/c), the screen's first; "name#N" is the Nth (from 0) of them.
@@ -97,7 +110,7 @@ public static class GameHost
 
 	static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
 
-	/// The stand-in's renderer: the active screen and the text of the visible labels.
+	/// The stand-in's renderer and speaker: the active screen, the music playing and the text of the visible labels.
 	public static string Show()
 	{
 		var text = new StringBuilder();
@@ -105,6 +118,8 @@ public static class GameHost
 		text.AppendLine("screen: " + (screen != null ? screen.GetType().Name : "none"));
 		if (Player.Instance != null)
 			text.AppendLine(string.Format("player: level {0}, xp {1:P0} of the level, gold {2}, gems {3}", Player.Instance.Level, Player.Instance._XPThisLevel, Player.Instance._Gold, Player.Instance._Gems));
+		string music = SoundManager.Instance == null ? "" : string.Join(", ", SoundManager.Instance.GetComponentsInChildren<SoundChannel>(true)[0].GetComponentsInChildren<AudioSource>(true).Where(s => s.isPlaying).Select(s => s.clip.name));
+		text.AppendLine("music: " + (music.Length > 0 ? music : "none"));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			if (label.enabled && !string.IsNullOrEmpty(label.text) && label.GetComponentsInParent<UIRect>().All(r => !r.enabled || r.alpha > 0f))
 				text.AppendLine("  " + Path(label.gameObject) + ": " + label.text.Replace("\n", " "));

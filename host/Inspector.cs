@@ -35,8 +35,8 @@ static partial class Inspector
 			}
 	}
 
-	/// References the code looks for as null (it makes its own when there is none).
-	static readonly HashSet<string> skip = new HashSet<string> { "ScreenBase.fadeIn", "ScreenBase.fadeOut", "GameItemDragDrop.mAnimationController",
+	/// References the code looks for as null (it makes its own when there is none), and runtime state (the active screen).
+	static readonly HashSet<string> skip = new HashSet<string> { "ScreenBase.fadeIn", "ScreenBase.fadeOut", "GameItemDragDrop.mAnimationController", "ScreenManager._ActiveScreen",
 		// a mini-game's parts reach its UI/game at run time (set when spawned), never through the prefab
 		"BaseCharacterGame.UI", "BaseCharacterGame.UIScript", "CharacterGame_GetFit.UIControl", "CharacterGame_FrogBalloon.UIControl", "CharacterGame_Musicbox.UIControl",
 		"GetFitButton.fitUI", "FrogBonusBalloon.UIController", "AngryTouchButton.controller", "ScratchableDefault.ui", "ScratchableBonus.ui", "NoteBehaviour.game",

@@ -18,10 +18,8 @@ static partial class Inspector
 		{ "CharacterScreen.boostXpInfo", new[] { typeof(XpBoostStatus), typeof(SoundShot) } },
 		{ "CharacterScreen.boostXPprefab", new[] { typeof(XpBoostOverlay), typeof(SoundShot) } },
 		{ "DailyPrizeScreen.prizeItemPrefab", new[] { typeof(DailyPrizeItem) } },
-		{ "DebugScreen.debugCheckBoxPrefab", new[] { typeof(DebugLogToggle), typeof(UIToggle), typeof(UILabel) } },
 		{ "Event_FionasFavor_Shrek.transitionPrefab", new[] { typeof(NewScaleTransition) } },
 		{ "FacebookFriends.friendPrefab", new[] { typeof(Friend) } },
-		{ "InAppPurchaseManager.inAppPurchaseFeedbackPrefab", new[] { typeof(InAppPurchaseFeedback) } },
 		{ "LevelMapScreen.characterPin", new[] { typeof(TweenScale) } },
 		{ "LevelMapScreen.levelMapIconPrefab", new[] { typeof(LevelMapIcon) } },
 		{ "LevelMapWidget.RejectXpEffectParticles", new[] { typeof(ParticleSystem) } }, // in children

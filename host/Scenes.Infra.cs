@@ -1,11 +1,11 @@
-// The screens' own buttons and popups as their prefabs hold them: the debug screen's button and cheats, back, the character
-// switch and its locked popup; each screen's music; and the Android build's first scene (the OBB check).
+// The screens' own buttons and popups as their prefabs hold them: the debug screen's button, a button for each of its
+// actions and its log checkboxes, back, the character switch and its locked popup; each screen's music; and the Android
+// build's first scene (the OBB check).
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly string[] debugButtons = { "OnAddXP", "AddOneLevels", "AddGoldAndGems", "UnlockDonkey", "UnlockPuss", "ResetCharacterGameTutorials", "LoadDonkey", "LoadShrek" };
-
 	static void InfraScreen(ScreenBase screen)
 	{
 		Transform t = screen.transform;
@@ -28,8 +28,14 @@ public static partial class Scenes
 		}
 		if (screen is SettingsScreen || screen is CustomizationScreen || screen is DebugScreen)
 			Clickable(Make("BackButton", t), Object.FindObjectOfType<ScreenManager>(), "SetPreviousScreen", true);
-		if (screen is DebugScreen)
-			foreach (string cheat in debugButtons) Clickable(Make(cheat, t), screen, cheat, true);
+		if (screen is DebugScreen debug)
+		{
+			foreach (MethodInfo action in typeof(DebugScreen).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+				if (action.GetParameters().Length == 0 && !action.IsVirtual) Clickable(Make(action.Name, t), screen, action.Name, true);
+			var log = Prefab("DebugCheckBox", typeof(UIToggle), typeof(DebugLogToggle), typeof(UILabel));
+			log.GetComponent<UIToggle>().onChange.Add(new EventDelegate(log.GetComponent<DebugLogToggle>(), "OnToggle"));
+			debug.debugCheckBoxPrefab = log;
+		}
 	}
 
 	/// The Android build's first scene: DownloadAndroidObb finds the expansion file, then loads "Start".

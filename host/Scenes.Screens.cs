@@ -32,7 +32,8 @@ public static partial class Scenes
 			Clickable(Make("NextBackgroundButton", custom.transform), custom, "OnNextBackground");
 			Clickable(Make("PrevBackgroundButton", custom.transform), custom, "OnPrevBackground");
 			Clickable(Make("PurchaseButton", custom.transform), custom, "OnPurchasePreviewBackground");
-			Clickable(Make("SetBackgroundButton", custom.transform), custom, "OnSetCurrentBackgroundActive");
+			custom.backgroundSelection = Make("backgroundSelection", custom.transform);
+			Clickable(Make("SetBackgroundButton", custom.backgroundSelection.transform), custom, "OnSetCurrentBackgroundActive");
 			Nav(Make("CloseButton", custom.transform), ScreenType.CharacterScreen);
 			custom.earlyPurchasePopUp = Child<EarlyPurchaseBackground>("EarlyPurchasePopUp", custom.transform, typeof(UIWidget), typeof(TweenAlpha));
 			Clickable(Make("EarlyBuyButton", custom.earlyPurchasePopUp.transform), custom.earlyPurchasePopUp, "Purchase");
@@ -77,6 +78,17 @@ public static partial class Scenes
 		Nav(Make("BookButton", root), ScreenType.BookScreen);
 		Nav(Make("SettingsButton", root), ScreenType.SettingsScreen);
 		Nav(Make("MapButton", root), ScreenType.CustomizationScreen);
+
+		// Shrek's anger meter (its slider, shown once he is poked, follows his anger) and the bubble that offers a reward video.
+		var anger = Child<SkrekAngerMeter>("AngerMeter", root, typeof(UIWidget), typeof(TweenPosition));
+		anger.meterTween = anger.GetComponent<TweenPosition>();
+		anger.meterTween.enabled = false;
+		anger.slider = Child<UISlider>("AngerSlider", anger.transform, typeof(UIWidget));
+		Bind(anger.slider.gameObject, anger.slider, "value");
+		anger.slider.gameObject.SetActive(false);
+		var ad = Child<AdBubbleButton>("AdBubbleButton", root);
+		ad.onOffToggleObject = Make("AdBubble", ad.transform);
+		ad.bubble = Clickable(Make("Bubble", ad.onOffToggleObject.transform), ad, "PopBubble").GetComponent<UISprite>();
 	}
 
 	/// The gauge's layout prefab: the fill bar bound to the gauge's value, the percentage label and the glow.
@@ -155,7 +167,8 @@ public static partial class Scenes
 		return widget.gameObject;
 	}
 
-	/// The store: the main menu's vendor buttons in a scroll view, and the vendor menu (a direct child) listing a vendor's items.
+	/// The store: the main menu's vendor buttons in a scroll view, and the vendor menu (a direct child) listing a vendor's items
+	/// (a reward video's price shows when it can be watched again).
 	static void StoreScreenParts(StoreScreen screen)
 	{
 		Transform root = screen.transform;
@@ -191,6 +204,10 @@ public static partial class Scenes
 		price.lockedWidget = Make("Locked", price.transform, typeof(UIWidget));
 		price.lockedLevelLabel = Child<UILabel>("LevelLabel", price.lockedWidget.transform);
 		price.buyButton = Clickable(Make("BuyButton", price.transform), item, "OnPurchase");
+		price.freeGems = Make("FreeGems", price.transform, typeof(UIWidget));
+		Child<WatchAdvertTimerLabel>("WatchLabel", price.freeGems.transform, typeof(UILabel)).adLocation = AdvertLocation.ShopScreenGem;
+		price.freeGold = Make("FreeGold", price.transform, typeof(UIWidget));
+		Child<WatchAdvertTimerLabel>("WatchLabel", price.freeGold.transform, typeof(UILabel)).adLocation = AdvertLocation.ShopScreenGold;
 		item.defaultFontColor = Color.black;
 		Inspector.Fill(item.gameObject);
 		menu.itemButtonPrefab = item.gameObject;
@@ -232,7 +249,8 @@ public static partial class Scenes
 		Nav(Make("CloseButton", screen.transform), ScreenType.CharacterScreen);
 	}
 
-	/// The result screen: its fade, the XP and gold counters (a rising curve, the bonus icons, the coin and shock-wave pools).
+	/// The result screen: its fade, the XP and gold counters (a rising curve, the bonus icons, the coin and shock-wave pools,
+	/// whose effects report back to the screen).
 	static void ResultScreenParts(ResultScreen screen)
 	{
 		screen.gameObject.AddComponent<TweenAlpha>();
@@ -250,6 +268,8 @@ public static partial class Scenes
 			Make("Label", counter.questBonusIcon.transform, typeof(UILabel));
 			counter.finishParticle = Prefab(name + "FinishParticle", typeof(ParticleSystem));
 			counter.pool = Child<SimplePool>(name + "Pool", screen.transform);
+			counter.pool.setListener = true;
+			counter.pool.listener = screen;
 			counter.pool.original = Prefab("Effect", typeof(UISprite), typeof(TweenAlpha), typeof(PoolableResultScreenEfect));
 		}
 		screen.xpAnimation.scaleEffectDuration = 0.7f;

@@ -1,18 +1,23 @@
 // The services' scene parts: the specials panel on the character screen, the settings screen's social buttons, the
-// Facebook story, and the download address pointed at the data folder (never the fixed address).
+// Facebook story, the purchase feedback panel, and the download address pointed at the data folder (never the fixed address).
 using System;
 using System.IO;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	/// Asset bundles (and story links) are fetched from the data folder's Downloads folder.
+	/// Asset bundles (and story links) are fetched from the data folder's Downloads folder; the purchase feedback panel with
+	/// its close button.
 	static void ServiceModules(SystemModule system)
 	{
 		string downloads = "file://" + Path.Combine(Application.persistentDataPath, "Downloads") + "/";
 		system.ReleaseDownloadURL = system.DevelopmentDownloadURL = downloads;
 		FacebookStorys.Instance.storys = new[] { new FacebookStoryData { linkNameStrID = "FACEBOOK_STORY_NAME", linkCaptionStrID = "FACEBOOK_STORY_CAPTION",
 			linkDescriptionStrID = "FACEBOOK_STORY_DESCRIPTION", pictureLink = "Story.png", goldReward = 100, storyType = StoryType.Example } };
+		var feedback = Prefab("InAppPurchaseFeedback", typeof(UIWidget), typeof(InAppPurchaseFeedback)).GetComponent<InAppPurchaseFeedback>();
+		Clickable(Make("CloseButton", feedback.transform), feedback, "OnClose");
+		Inspector.Fill(feedback.gameObject);
+		InAppPurchaseManager.Instance.inAppPurchaseFeedbackPrefab = feedback.gameObject;
 	}
 
 	static void ServiceScreenParts(ScreenBase screen)

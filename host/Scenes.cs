@@ -92,7 +92,8 @@ public static partial class Scenes
 		typeof(CustomizationScreen), typeof(DebugScreen), typeof(Match3Screen), typeof(LevelMapScreen), typeof(CoverScreen), typeof(DailyPrizeScreen)
 	};
 
-	/// "Start": the sound manager, the UI Root with the ScreenManager and its screens, the UI camera, the atlas manager.
+	/// "Start": the sound manager, the UI Root with the ScreenManager and its screens, the UI camera, the language manager
+	/// (it swaps the fonts), the atlas manager with one blank atlas (the loading screen combines and caches its texture).
 	static void Start()
 	{
 		Keep(Make("SoundManager", null, typeof(SoundManager))).GetComponent<SoundManager>().soundChannelPrefab = SoundChannelPrefab();
@@ -109,7 +110,10 @@ public static partial class Scenes
 		ScreenManagerParts(manager);
 		Inspector.Fill(manager.gameObject, true);
 
-		Make("AtlasManager", null, typeof(AtlasManager));
+		Inspector.Fill(Make("LanguageManager", null, typeof(LanguageManager)));
+		var atlas = Prefab("GameUI_HD", typeof(DynamicAtlas)).GetComponent<DynamicAtlas>();
+		atlas.atlasName = "GameUI"; // Resources/CompressedAtlasTextures/GameUI.rgb and .a
+		Keep(Make("AtlasManager", null, typeof(AtlasManager))).GetComponent<AtlasManager>().referenceAtlases.Add(new AtlasData { refAtlas = Prefab("GameUI", typeof(UIAtlas)).GetComponent<UIAtlas>(), dynamicAtlasHD = atlas });
 	}
 
 	/// Marks a scene root to live through scene loads, as its DontDestroyOnLoad component does.
@@ -119,7 +123,7 @@ public static partial class Scenes
 		return go;
 	}
 
-	/// A sound channel: two audio sources, each with the volume tween that cross-fades it.
+	/// A sound channel: two audio sources, each with the volume tween that cross-fades it and stops it once faded out.
 	static GameObject SoundChannelPrefab()
 	{
 		var channel = Prefab("SoundChannel", typeof(SoundChannel)).GetComponent<SoundChannel>();
@@ -127,6 +131,8 @@ public static partial class Scenes
 		channel.audioSource2 = Make("Source2", channel.transform, typeof(AudioSource), typeof(TweenVolume)).GetComponent<AudioSource>();
 		channel.tweenVolume1 = channel.audioSource1.GetComponent<TweenVolume>();
 		channel.tweenVolume2 = channel.audioSource2.GetComponent<TweenVolume>();
+		foreach (TweenVolume tween in new[] { channel.tweenVolume1, channel.tweenVolume2 })
+			tween.onFinished.Add(new EventDelegate(channel, "OnFadeOutFinished") { parameters = new[] { new EventDelegate.Parameter(tween.GetComponent<AudioSource>()) } });
 		return channel.gameObject;
 	}
 

@@ -217,7 +217,7 @@ public class CharacterTests : GameTest
 		var shrek = (Shrek)Pet;
 		Give(35);                                            // 6 uses: one to pick it up, 5 pokes of 20 anger
 		Assert.True(shrek.IsBeingPoked && Param("PokingBool"));
-		for (int i = 1; i <= 4; i++) { Run("tap Collision_head_Shrek"); Run("wait 1"); Assert.Equal(0.2f * i, shrek.Anger, 3); }
+		for (int i = 1; i <= 4; i++) { Run("tap Collision_head_Shrek"); Run("wait 1"); Assert.Equal(0.2f * i, GameHost.FindActive("AngerSlider").GetComponent<UISlider>().value, 3); }
 		Run("tap Collision_head_Shrek");
 		Run("wait 1");
 		Assert.True(shrek.isPlayingAngryGame && Param("AngryGameBool"));

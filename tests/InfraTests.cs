@@ -139,7 +139,7 @@ public class InfraTests : GameTest
 		SaveAtLevelTwo();
 		Boot();
 		AudioSource[] music = SoundManager.Instance.GetComponentsInChildren<SoundChannel>()[0].GetComponentsInChildren<AudioSource>();
-		Func<string> playing = () => string.Join(",", music.Where(s => s.isPlaying && s.volume > 0.5f).Select(s => s.clip.name));
+		Func<string> playing = () => string.Join(",", music.Where(s => s.isPlaying).Select(s => s.clip.name));
 		Assert.Equal("DailyRewardScreenMusic", playing());
 		ScreenManager.Instance.SetCharacterScreen();
 		Run("wait 3");
@@ -154,8 +154,7 @@ public class InfraTests : GameTest
 	{
 		Boot();
 		P.AddGold(25);
-		Engine.SendToAll("OnApplicationPause", true);
-		Engine.Frame();
+		Run("pause");
 		Assert.Equal(525, PlayerPrefs.GetInt("PlayerGold"));
 
 		AdManager.Instance.DisplayAd(AdvertLocation.ShopScreenGem, true);
@@ -183,14 +182,18 @@ public class InfraTests : GameTest
 		Assert.Equal(gems + 50, P._Gems);
 		Assert.True(P.IsCharacterAvailable(CharacterType.Donkey) && P.IsCharacterAvailable(CharacterType.Puss));
 		Assert.DoesNotContain(true, P.characterGameTutorialCompletedDict.Values);
+		Run("tap DebugCheckBox(Clone)#6");                  // the System log, ticked and saved, then off again
+		Assert.Equal(1, PlayerPrefs.GetInt("DebugLog_System"));
+		Run("tap DebugCheckBox(Clone)#6");
 		Run("tap BackButton");
 		Run("wait 3");
 		Assert.True(P._XPThisLevel > 0.9f);
 	}
 
 	[Fact]
-	public void AndroidObbBootFindsTheObbThenLoadsStart()
+	public void AndroidObbBootFetchesTheMissingObbThenLoadsStart()
 	{
+		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "obb", "main.obb")));
 		GameHost.Boot(dataPath);
 		Assert.Equal("Start", Application.loadedLevelName);
 	}

@@ -192,6 +192,7 @@ public class ScreenTests : GameTest
 
 		int gold = P._Gold;
 		BaseItem farFarAway = GameModule.Instance.GameItemDatabase.GetItem(39);
+		Assert.Equal("no active object SetBackgroundButton", Run("tap SetBackgroundButton"));
 		Run("tap PurchaseButton");
 		Run("tap EarlyBuyButton");
 		Assert.Equal(gold - farFarAway.purchaseEarlyCost, P._Gold);

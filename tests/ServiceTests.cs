@@ -30,13 +30,15 @@ public class ServiceTests : GameTest, IDisposable
 		BaseItem donkey = GameItemDatabase.FindByID(51);
 		Assert.True(InAppPurchaseManager.Instance.InitiatePurchase(donkey));
 		Run("wait 1");
-		Assert.Equal("IAP_PURCHASE_FAILED_TITLE", Label("inAppPurchaseFeedbackPrefab(Clone)/title"));
+		Assert.Equal("IAP_PURCHASE_FAILED_TITLE", Label("InAppPurchaseFeedback(Clone)/title"));
 		Assert.False(P.IsCharacterAvailable(CharacterType.Donkey));
 		Assert.False(P.NoAdsUnlocked);
+		Run("tap InAppPurchaseFeedback(Clone)/CloseButton");
+		Assert.Null(GameHost.FindActive("InAppPurchaseFeedback(Clone)"));
 
 		Unibiller.CompletePurchaseForTest(donkey.InAppPurchaseItem.Id);
 		Run("wait 1");
-		Assert.Equal("IAP_PURCHASE_COMPLETE_TITLE", Label("inAppPurchaseFeedbackPrefab(Clone)/title"));
+		Assert.Equal("IAP_PURCHASE_COMPLETE_TITLE", Label("InAppPurchaseFeedback(Clone)/title"));
 		Assert.True(P.IsCharacterAvailable(CharacterType.Donkey));
 		Assert.True(P.NoAdsUnlocked);
 		Assert.Equal(1, PlayerPrefs.GetInt("NoAdsUnlocked"));

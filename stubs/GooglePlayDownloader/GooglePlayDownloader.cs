@@ -1,4 +1,4 @@
-// Stand-in for the Google Play OBB Downloader plugin: a device whose expansion file is in place (kept under Application.persistentDataPath); fetching only writes it again.
+// Stand-in for the Google Play OBB Downloader plugin: a device whose expansion file (kept under Application.persistentDataPath) is missing until FetchOBB downloads it, at once.
 using System.IO;
 using UnityEngine;
 
@@ -13,10 +13,7 @@ public static class GooglePlayDownloader
 
 	public static string GetExpansionFilePath()
 	{
-		string path = Path.Combine(Application.persistentDataPath, "obb");
-		if (!File.Exists(Path.Combine(path, MainObbName)))
-			FetchOBB();
-		return path;
+		return Path.Combine(Application.persistentDataPath, "obb");
 	}
 
 	public static string GetMainOBBPath(string expansionFilePath)

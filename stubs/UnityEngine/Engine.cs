@@ -50,7 +50,8 @@ namespace UnityEngine
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
 		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds / FrameTime - 1e-4)); }
 
-		public static void Frame()
+		/// One frame; input (the player's touch) runs in it after the scripts' Update, as UICamera's Update handles touches.
+		public static void Frame(Action input = null)
 		{
 			if (QuitRequested) return;
 			inFrame = true;
@@ -63,6 +64,7 @@ namespace UnityEngine
 				for (int i = 0; i < 1000 && fixedTime + fixedDelta <= time + 1e-6; i++) { fixedTime += fixedDelta; Phase("FixedUpdate"); }
 				inFixed = false;
 				Phase("Update");
+				if (input != null) input();
 				RunCoroutines(false);
 				RunInvokes();
 				Phase("LateUpdate");
