@@ -254,6 +254,7 @@ public class Match3Screen : ScreenBase {
         ResultScreenData.highScore = historicHighScore;
         ResultScreenData.newHighScore = newHighScore;
         ResultScreenData.score = board.score;
+        ResultScreenData.miniGameItem = item;
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ public class Match3Tests : GameTest
 	}
 
 	[Fact]
-	public void Tier1ItemPlaysFromTheStartDialogToTheResultScreen()
+	public void Tier1ItemPlaysFromTheStartDialogToTheResultScreenAndPaysItsXpOnTheHub()
 	{
 		Enter();
 		Assert.Equal(ScreenType.Match3Screen, ScreenManager.Instance.ActiveScreen._ScreenType);
@@ -66,6 +66,15 @@ public class Match3Tests : GameTest
 		Assert.Equal(score, ResultScreenData.score);
 		Assert.Equal(score > 16000 ? 300 : score > 12000 ? 200 : score > 6000 ? 100 : 0, ResultScreenData.xp / 100 * 100);
 		Assert.Equal(score, P.GetMiniGameHighScore(Actions.EnterMiniGame_Match3Tier1));
+
+		int level = P.Level;
+		float xp = Xp;
+		Run("wait 25");
+		Run("tap ResultScreen(Clone)");
+		Run("wait 4");
+		Assert.Equal(ScreenType.CharacterScreen, ScreenManager.Instance.ActiveScreen._ScreenType);
+		Assert.Equal(level + 1, P.Level);
+		Assert.Equal(xp + ResultScreenData.xp - GameModule.Instance.LevelXPTable.GetXP(level), Xp, 3);
 	}
 
 	[Fact]
