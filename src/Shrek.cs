@@ -154,6 +154,7 @@ public class Shrek : Character
                     IsBeingPoked = false;
                     _Anger = 0;
                     isPlayingAngryGame = true;
+                    ScreenManager.Instance.SetScreen(ScreenType.CharacterMiniGameScreen, 16);
                 }
                 return true;
             }
@@ -244,6 +245,7 @@ public class Shrek : Character
 
                 case Actions.Potion_Angry:
                     isPlayingAngryGame = true;
+                    ScreenManager.Instance.SetScreen(ScreenType.CharacterMiniGameScreen, 16);
                     break;
 
                 // Minigame objects

@@ -211,7 +211,7 @@ public class CharacterTests : GameTest
 	}
 
 	[Fact]
-	public void ShreksPokeItemAngersHimIntoTheAngryGameAndDonkeyFeelsTheStick()
+	public void ShreksPokeItemAndAngryPotionLeadThroughTheAngryGameAndDonkeyFeelsTheStick()
 	{
 		BootPastTutorial();
 		var shrek = (Shrek)Pet;
@@ -222,6 +222,14 @@ public class CharacterTests : GameTest
 		Run("wait 1");
 		Assert.True(shrek.isPlayingAngryGame && Param("AngryGameBool"));
 		Assert.Equal(0, shrek.PokesLeft);
+		Assert.Equal(16, ScreenManager.Instance.ActiveScreen.setupData);  // the angry game opens
+		Run("tap TutorialNext");
+		for (int i = 0; i < 90 && Screen != ScreenType.ResultScreen; i++) Run("wait 1");
+		Run("wait 25");
+		Run("tap ResultScreen(Clone)");
+		Run("wait 4");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+		Assert.False(shrek.isPlayingAngryGame || Param("AngryGameBool"));
 
 		SwitchToDonkey();
 		var heard = Listen(MessageID.OnCharacterPoke);
@@ -232,5 +240,12 @@ public class CharacterTests : GameTest
 		Assert.Equal(3f, Xp - xp, 3);                        // each stick poke: the lower torso reward
 		Assert.Equal(3, heard.got.Count(g => g == "OnCharacterPoke:LowerTorso"));
 		Assert.Equal(2, Pet.GetComponent<Animator>().GetInteger("StickPokeReaction"));
+
+		Run("tap SelectCharacterButton");
+		Run("wait 12");
+		Give(19);                                            // back with Shrek, the angry potion opens the angry game too
+		Run("wait 1");
+		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
+		Assert.Equal(16, ScreenManager.Instance.ActiveScreen.setupData);
 	}
 }
