@@ -295,6 +295,7 @@ public static partial class Scenes
 		reveal.DeselectButton = Clickable(Make("DeselectButton", reveal.transform, typeof(UIWidget)), reveal, "OnDeselectButtonClick").GetComponent<UIWidget>();
 		manager.RevealTilePrefab = reveal.gameObject;
 		foreach (GameObject prefab in new[] { iap.gameObject, video.gameObject, awarded.gameObject, rate.gameObject, reveal.gameObject }) Inspector.Fill(prefab, true);
+		DealDialogs(manager);
 	}
 
 	/// A message box: the panel that fades in, its text and icon, and a MessageBoxButton a response ("OK", "Cancel" or custom).

@@ -1,5 +1,5 @@
-// The services' scene parts: the specials panel on the character screen, the settings screen's social buttons, the
-// Facebook story, and the download address pointed at the data folder (never the fixed address).
+// The services' scene parts: the specials panel on the character screen and its deal dialogs, the settings screen's social
+// buttons, the Facebook story, and the download address pointed at the data folder (never the fixed address).
 using System;
 using System.IO;
 using UnityEngine;
@@ -34,6 +34,54 @@ public static partial class Scenes
 			}
 		foreach (SpecialType type in Enum.GetValues(typeof(SpecialType)))
 			if (type != SpecialType.Invalid) specials.presentOrder.Add(type);
+	}
+
+	/// The deal dialogs that the ScreenManager shows for a deal: each fades in by its tween and shows the time left, the
+	/// price (a product's IAPButton or the cost label) with its buy button, and a close button.
+	static void DealDialogs(ScreenManager manager)
+	{
+		var super = DealDialog<SuperDealDialog>("SuperDealDialog");
+		super.tweenAlpha = super.GetComponent<TweenAlpha>();
+		super.timeLeftLabel = Child<UILabel>("TimeLeftLabel", super.transform);
+		super.costLabel = Child<UILabel>("CostLabel", super.transform);
+		super.timeRemaining = Child<UILabel>("TimeRemaining", super.transform);
+		Clickable(Make("BuyButton", super.transform), super, "OnClickPurchase");
+		manager.SuperDealDialogPrefab = super.gameObject;
+
+		var save = DealDialog<GemSaveDialog>("GemSaveDialog");
+		save.tweenAlpha = save.GetComponent<TweenAlpha>();
+		save.timeRemaining = Child<UILabel>("TimeRemaining", save.transform);
+		save.SpecialTitle = Child<UILabel>("SpecialTitle", save.transform);
+		save.SpecialDesc = Child<UILabel>("SpecialDesc", save.transform);
+		save.itemIcon = Child<UISprite>("ItemIcon", save.transform);
+		save.savePercent = Child<UILabel>("SavePercent", save.transform);
+		save.originalPriceLabel = Child<UILabel>("OriginalPriceLabel", save.transform);
+		save.purchaseButton = BuyButton(save.transform, "gems.150.save60"); // SetPromoItem sets the deal's product
+		manager.GemSaveDialogPrefab = save.gameObject;
+
+		var booster = DealDialog<BoosterPackSpecialDialog>("BoosterPackSpecialDialog");
+		booster.tweenAlpha = booster.GetComponent<TweenAlpha>();
+		booster.timeLeftLabel = Child<UILabel>("TimeLeftLabel", booster.transform);
+		BuyButton(booster.transform, "boosterpack");
+		manager.BoosterPackSpecialDialogPrefab = booster.gameObject;
+	}
+
+	static T DealDialog<T>(string name) where T : MonoBehaviour
+	{
+		var dialog = Prefab(name, typeof(UIWidget), typeof(T)).GetComponent<T>();
+		Fade(dialog.gameObject.AddComponent<TweenAlpha>(), 0f, 1f, 0.2f).enabled = true;
+		Clickable(Make("CloseButton", dialog.transform), dialog, "OnCloseDialog");
+		return dialog;
+	}
+
+	/// An IAPButton: it buys its product on click and shows the product's price (or a waiting image until the store has one).
+	static IAPButton BuyButton(Transform parent, string product)
+	{
+		var button = Clickable(Make("BuyButton", parent), null, null).AddComponent<IAPButton>();
+		button.inAppPurchaseID = product;
+		button.costLabel = Child<UILabel>("CostLabel", button.transform);
+		button.waitingImage = Child<UISprite>("WaitingImage", button.transform);
+		return button;
 	}
 
 	/// The settings screen's Facebook buttons.

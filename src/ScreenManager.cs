@@ -35,6 +35,9 @@ public class ScreenManager : Singleton<ScreenManager>
     public GameObject WatchVideoPromptPrefab;
     public GameObject CurrencyAwardedPrompt;
     public MessageBoxBase switchToCloudSaveDialogPrefab;
+    public GameObject SuperDealDialogPrefab;
+    public GameObject GemSaveDialogPrefab;
+    public GameObject BoosterPackSpecialDialogPrefab;
     private GameObject ActiveOverlay;
 
     [Header("Rate App Modal")]
@@ -160,6 +163,9 @@ public class ScreenManager : Singleton<ScreenManager>
         MessageManager.RegisterListener(new Listener(MessageID.DidReceiveGemAdReward, gameObject, "ProcessGemAwared"));
         MessageManager.RegisterListener(new Listener(MessageID.DidReceiveGoldAdReward, gameObject, "ProcessGoldAwared"));
         MessageManager.RegisterListener(new Listener(MessageID.OnPlayerReceivedSticker, gameObject, "ProcessStickerUnlock"));
+        MessageManager.RegisterListener(new Listener(MessageID.OnShowDonkeySuperDeal, gameObject, "ShowSuperDealDialog"));
+        MessageManager.RegisterListener(new Listener(MessageID.OnShowItemSaveSpecial, gameObject, "ShowGemSaveDialog"));
+        MessageManager.RegisterListener(new Listener(MessageID.OnShowBoosterPackSpecial, gameObject, "ShowBoosterPackSpecialDialog"));
 	}
 
     // set all screens to be inactive, used when a new screen has been selected
@@ -722,6 +728,22 @@ public class ScreenManager : Singleton<ScreenManager>
         MessageManager.SendToListeners(new Message(this.gameObject, MessageID.ShowUIOverlay));
     }
     
+    public void ShowSuperDealDialog()
+    {
+        ShowOverlay(SuperDealDialogPrefab);
+    }
+
+    public void ShowGemSaveDialog(Message m)
+    {
+        ShowOverlay(GemSaveDialogPrefab);
+        ActiveOverlay.GetComponent<GemSaveDialog>().SetPromoItem(m.intMessageValue);
+    }
+
+    public void ShowBoosterPackSpecialDialog()
+    {
+        ShowOverlay(BoosterPackSpecialDialogPrefab);
+    }
+
     public void ShowPromptSwitchToCloudSaveDialog()
     {
         ShowOverlay(switchToCloudSaveDialogPrefab.gameObject);

@@ -65,7 +65,7 @@ public class ServiceTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void DealAppearsOnItsTimerOnceUnlockedAndEndsWhenBought()
+	public void DealAppearsOnItsTimerOnceUnlockedOpensItsDialogAndEndsWhenBought()
 	{
 		FreshSpecialsClock();
 		BootPastTutorial();
@@ -81,11 +81,19 @@ public class ServiceTests : GameTest, IDisposable
 		Assert.StartsWith("00:", Label("Specials/timeLeftLabel")); // 30 s in a development build
 		Run("tap donkeySaveIcon");
 		Assert.Contains(log, l => l.StartsWith("Analytics: OnClickSpecial Value=DonkeySave"));
+		Run("wait 1");
+		Assert.Equal("ITEM_NAME_124", Label("GemSaveDialog(Clone)/SpecialTitle")); // the deal's dialog: Donkey's unlock at half price
+		Assert.Equal("-50%", Label("GemSaveDialog(Clone)/SavePercent"));
+		Run("tap GemSaveDialog(Clone)/BuyButton");
+		Run("wait 1");
+		Assert.Equal("IAP_PURCHASE_FAILED_TITLE", Label("inAppPurchaseFeedbackPrefab(Clone)/title"));
+		Assert.NotNull(GameHost.FindActive("GemSaveDialog(Clone)"));
 
 		Unibiller.CompletePurchaseForTest(GameItemDatabase.FindByID(101).InAppPurchaseItem.Id, "Gems", 150);
 		Run("wait 1");
 		Assert.Equal(0f, specials.tweenPanelPosition.tweenFactor);
 		Assert.Equal("00:00", Label("Specials/timeLeftLabel"));
+		Assert.Null(GameHost.FindActive("GemSaveDialog(Clone)"));
 	}
 
 	[Fact]
@@ -102,10 +110,13 @@ public class ServiceTests : GameTest, IDisposable
 		Run("wait 2");
 		var specials = UnityEngine.Object.FindObjectOfType<Specials>();
 		Assert.Equal(1f, specials.tweenPanelPosition.tweenFactor);
+		Run("tap donkeySaveIcon");
+		Assert.NotNull(GameHost.FindActive("GemSaveDialog(Clone)"));
 		DateTime end = DateTime.Now.AddSeconds(3);
 		while (DateTime.Now < end) Run("wait 0.5");
 		Run("wait 1");
 		Assert.Equal(0f, specials.tweenPanelPosition.tweenFactor);
+		Assert.Null(GameHost.FindActive("GemSaveDialog(Clone)"));
 	}
 
 	[Fact]
