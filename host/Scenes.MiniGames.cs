@@ -279,6 +279,7 @@ public static partial class Scenes
 	static GameObject AngryTouch(GameType type)
 	{
 		var ui = Prefab(type.ToString(), typeof(UIWidget), typeof(CharacterGameUI_AngryPokePrototype)).GetComponent<CharacterGameUI_AngryPokePrototype>();
+		Clickable(Make("QuitButton", ui.transform), ui, "CancelPlaying");
 		ui.CharacterGameType = type;
 		ui.intervalBetweenChanges = 2f;
 		ui.positive = AngryTouchButtonPrefab("Good", CharacterGameUI_AngryPokePrototype.ButtonType.GOOD);

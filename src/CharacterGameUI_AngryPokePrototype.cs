@@ -241,6 +241,16 @@ public class CharacterGameUI_AngryPokePrototype : BaseCharacterGameUI {
 		}
 	}
 	
+	/// <summary>
+	/// The game has no end of its own: leaving goes back to the character screen in its idle mood,
+	/// as the poke trigger's way back does.
+	/// </summary>
+	public void CancelPlaying()
+	{
+		ScreenManager.Instance.SetScreen(ScreenType.CharacterScreen);
+		GameModule.Instance.CurrentCharacter.GetComponent<ModelEventHandler>().ForceIdleState();
+	}
+	
 	public bool shouldEvaluate;
 	
 	void Update()

@@ -116,7 +116,7 @@ public class MiniGameTests : GameTest
 	}
 
 	[Fact]
-	public void AngryTouchThrowsAtTheTappedSpotAndShrekReacts()
+	public void AngryTouchThrowsAtTheTappedSpotShrekReactsAndItsQuitButtonLeadsBack()
 	{
 		BootPastTutorial();
 		Assert.True(Use(33));
@@ -125,6 +125,14 @@ public class MiniGameTests : GameTest
 		Assert.Equal("", Run("tap Bad(Clone)"));
 		Run("wait 1.5");
 		Assert.True(Pet.GetComponent<Animator>().GetBool("AngryTouch_Laugh"));
+
+		Run("tap QuitButton");
+		Run("wait 3");
+		Assert.Equal(ScreenType.CharacterScreen, Screen);
+		float xp = Xp;
+		Run("tap Collision_head_Shrek");
+		Run("wait 2");
+		Assert.Equal(xp + 1, Xp, 3);                         // a poke pays again: Shrek is back in his idle mood
 	}
 
 	[Fact]
