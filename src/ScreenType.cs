@@ -1,6 +1,5 @@
 /// <summary>
-/// Screen slot of ScreenManager (below 16, one prefab each); ReferralScreen has no slot (this version has no referral
-/// screen); the other later names are other names for the same screens.
+/// Screen slot of ScreenManager (below 16, one prefab each); the later names are other names for the same screens.
 /// </summary>
 public enum ScreenType
 {
@@ -24,7 +23,7 @@ public enum ScreenType
 	CurrentCharacterScreen = CharacterScreen,
 	MenuScreen = CharacterScreen,
 	MatchingGameScreen = CharacterScreen,
-	ReferralScreen = 16,
+	ReferralScreen = CharacterScreen,
 	DailyReward = DailyRewardScreen,
 	DailyGoldScreen = DailyRewardScreen
 }

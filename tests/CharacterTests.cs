@@ -232,6 +232,10 @@ public class CharacterTests : GameTest
 		Assert.False(shrek.isPlayingAngryGame || Param("AngryGameBool"));
 
 		SwitchToDonkey();
+		foreach (int angry in new[] { 16, 19 }) P.PurchaseItem(GameModule.Instance.GameItemDatabase.GetItem(angry), out _);
+		Run("tap ItemsGauge");                               // the angry game and its potion are Shrek's alone
+		Assert.DoesNotContain(Object.FindObjectsOfType<GameItemButton>(), b => b.gameItem.baseItem.id16 == 16 || b.gameItem.baseItem.id16 == 19);
+		Run("tap ItemsGauge");
 		var heard = Listen(MessageID.OnCharacterPoke);
 		Give(35);
 		Assert.True(Pet.IsPokingStickDonkey);

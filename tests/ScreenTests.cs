@@ -30,9 +30,9 @@ public class ScreenTests : GameTest
 		BootPastTutorial();
 		foreach (string gauge in new[] { "Food", "Energy", "Custom" })
 		{
-			float value = (float)new PropertyReference(Pet, gauge).Get();
-			Assert.Equal(value, Active<GaugeButton>(gauge + "Gauge").GaugeValue, 2);
-			Assert.Equal(Mathf.CeilToInt(value * 100) + "%", Label(gauge + "Gauge/GaugeLayout(Clone)/PercentageIcon/PercentageLabel"));
+			float shown = Active<GaugeButton>(gauge + "Gauge").GaugeValue;
+			Assert.Equal((float)new PropertyReference(Pet, gauge).Get(), shown, 0.01f);
+			Assert.Equal(Mathf.CeilToInt(shown * 100) + "%", Label(gauge + "Gauge/GaugeLayout(Clone)/PercentageIcon/PercentageLabel"));
 		}
 		Run("tap FoodGauge");
 		Assert.NotNull(GameHost.FindActive("ItemList"));
@@ -232,6 +232,15 @@ public class ScreenTests : GameTest
 		Run("wait 3");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
 		Assert.Equal(40f * (P.XPMultiplier + 1) / GameModule.Instance.LevelXPTable.GetXP(4), P._XPThisLevel, 3);
+
+		Run("tap RevealTile(Clone)/DeselectButton");        // the hub reveals the sticker: its two taps send it to the book
+		Run("wait 1");
+		Run("tap RevealTile(Clone)/DeselectButton");
+		Run("wait 3");
+		Assert.Null(GameHost.FindActive("RevealTile(Clone)"));
+		Assert.False(StoryBookDataManager.Instance.AreThereAnyUndisplayedTilesForRevealSequence());
+		Run("tap ItemsGauge");
+		Assert.NotNull(GameHost.FindActive("ItemList"));
 	}
 
 	[Fact]
