@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -43,7 +44,7 @@ public class AssetBundleDownloader : Singleton<AssetBundleDownloader>
 		MessageManager.RegisterListener( new Listener(MessageID.OnTestInternetConnectivitySuccess, gameObject, "TryBundleLoad"));
 		// The version string becomes the whole number used in the download path, e.g. "1.25" gives
 		// 125.
-		float newbundleVersion = float.Parse(CurrentBundleVersion.version);
+		float newbundleVersion = float.Parse(CurrentBundleVersion.version, CultureInfo.InvariantCulture);
 		currentBundleVersion = Mathf.RoundToInt(newbundleVersion*100);
 	}
 
@@ -229,7 +230,8 @@ public class AssetBundleDownloader : Singleton<AssetBundleDownloader>
 				WelteTix.DebugLog.Warning("Couldn't download asset bundle: " + BundleURL+" ("+www.error+")", WelteTix.DebugType.AssetBundles);
 				CleanCache();
 				yield break;
-			}				
+			}
+			downloadProgress[bundleName]	= 1.0f;
 		}
 	}
 
