@@ -37,10 +37,12 @@ public class AtlasManager : MonoBehaviour {
 
 	public IEnumerator SetRefAtlases(AppQualitySettings.Quality quality, bool forceCreate = false){
 				 isLoading = true;
-				// Only Auto changes currentQuality; any other argument leaves the field as it
-				// already was.
+				// Auto resolves currentQuality from the app settings; any other argument is
+				// stored as given.
 				if(quality == AppQualitySettings.Quality.Auto){
 					currentQuality = AppQualitySettings.Auto;
+				} else {
+					currentQuality = quality;
 				}
 				Clear ();
 
