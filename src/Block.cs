@@ -176,7 +176,7 @@ public class Block : MonoBehaviour {
         StartCoroutine(specialScaler.ScaleUp());
 
         // Move the special border up so that it is above the normal filling.
-        specialSprite.transform.localPosition = (Vector3) (Vector2) this.transform.position + 1 * Vector3.forward;
+        specialSprite.transform.localPosition = 1 * Vector3.forward;
 
         Utility.SetSpriteData(specialSprite.gameObject, board.GridStyle.GetBlockSpriteData(color, newBlockType));
 
@@ -184,7 +184,7 @@ public class Block : MonoBehaviour {
         overlapGemEffect.Play(blockType == BlockType.Overlap);
 
         transform.localScale = Vector3.one; 
-        transform.localPosition = transform.position;
+        transform.localPosition = transform.localPosition.z * Vector3.forward;
         // blockType is already set at this point, so a block that just became Max skips the
         // refresh.
         SetColor(color);
