@@ -35,7 +35,7 @@ public class BugSplatBase : MonoBehaviour
     public IEnumerator Play()
     {
         splatBase.alpha = startAlpha;
-        splatBase.transform.localScale = startAlpha * Vector3.one;
+        splatBase.transform.localScale = startScale * Vector3.one;
         // Random spin so repeated splats differ.
         splatBase.transform.localEulerAngles = new Vector3(0, 0, Random.Range(0f, 360f));
         TweenAlpha.Begin(gameObject, fadeInTime, 1f);
