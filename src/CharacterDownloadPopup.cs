@@ -45,6 +45,7 @@ public class CharacterDownloadPopup : MonoBehaviour
 
 		// Every failure schedules one retry after 1 second, and the loop ends only on a success
 		// message.
+		CancelInvoke( "TestInternetConnection" );
 		Invoke( "TestInternetConnection", 1.0f );
 	}
 

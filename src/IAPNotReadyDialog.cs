@@ -16,6 +16,7 @@ public class IAPNotReadyDialog : MonoBehaviour
 		WelteTix.DebugLog.Info ("IAPNotReady.OnNoInternetConnection", WelteTix.DebugType.IAP);
 		NGUITools.SetActive(checkInternetConnectionLabel.gameObject, true);
 		NGUITools.SetActive(contactingStore.gameObject, false);
+		CancelInvoke ("TestInternetConnection");
 		Invoke ("TestInternetConnection", 1f);
 	}
 	
