@@ -505,14 +505,12 @@ public class CharacterGameUI_AngryGame : BaseCharacterGameUI
 		int rand = Random.Range(1,100);
 		
 		currentHitPatternButtons = 0;
-		patternNumberOfButtons = 0;
+		// Counts one required hit per child of the layout, which IsPatternCompleted checks
+		// against.
+		patternNumberOfButtons = t.childCount;
 		
 		foreach(Transform child in t)
 		{
-			// Counts one required hit per child of the layout, which IsPatternCompleted checks
-			// against.
-			patternNumberOfButtons++;
-			
 			GameObject go = null;
 			// Returns null if the pattern chances don't cover the roll, and the next line would
 			// then fail.
