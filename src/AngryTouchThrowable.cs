@@ -7,12 +7,13 @@ using UnityEngine;
 public class AngryTouchThrowable : MonoBehaviour
 {
 	public GameObject controller;
+	public AngryTouchButton button;
 
 	// Called by iTween when the throw reaches its target.
 	void FinishObject()
 	{
 		CharacterGameUI_AngryPokePrototype ui = controller.GetComponent<CharacterGameUI_AngryPokePrototype>();
-		ui.HandleReaction(ui.lastatb);
+		ui.HandleReaction(button);
 		Destroy(gameObject);
 	}
 }

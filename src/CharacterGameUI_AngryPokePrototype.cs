@@ -144,6 +144,7 @@ public class CharacterGameUI_AngryPokePrototype : BaseCharacterGameUI {
 		throwable.transform.localPosition = new Vector3(t.localPosition.x,-1500,0);
 		
 		throwable.GetComponent<AngryTouchThrowable>().controller = this.gameObject;
+		throwable.GetComponent<AngryTouchThrowable>().button = lastatb;
 		
 		Animate(throwable,t);
 	}
@@ -173,11 +174,11 @@ public class CharacterGameUI_AngryPokePrototype : BaseCharacterGameUI {
 		
 		ClearAll();
 		
-		StartCoroutine("InternalHandleReaction");
+		StartCoroutine("InternalHandleReaction", atb);
 		
 		// A bad hit has a shorter pause (0.7s) than a good one (2s). The good poke animations get
 		// more time.
-		if(lastatb.btype == ButtonType.BAD)
+		if(atb.btype == ButtonType.BAD)
 		{
 			failureTime = 0.7f;
 		}
@@ -187,19 +188,19 @@ public class CharacterGameUI_AngryPokePrototype : BaseCharacterGameUI {
 		}
 	}
 	
-	IEnumerator InternalHandleReaction()
+	IEnumerator InternalHandleReaction(AngryTouchButton atb)
 	{
 		// The short delay lets the item land before the character reacts.
 		yield return new WaitForSeconds(0.6f);
 		
-		if(lastatb.btype == ButtonType.BAD)
+		if(atb.btype == ButtonType.BAD)
 		{
 			message = new Message(this.gameObject,MessageID.AnimEvent,Character.AnimEvent.ANGRYTOUCH_LAUGH.ToString());
         	MessageManager.SendToListeners(message);
 		}
 		else
 		{
-			switch(lastPlacement)
+			switch(atb.placement)
 			{
 			case ButtonPlacement.BELLY:
 			{
