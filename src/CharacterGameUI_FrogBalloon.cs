@@ -207,9 +207,9 @@ public class CharacterGameUI_FrogBalloon : BaseCharacterGameUI {
 			// and maxRandom. A balloon therefore always survives basePump taps.
 			balloonData.maxPump = basePump + Random.Range(1, maxRandom+1);
 			// Rerolls until the limit differs from the previous balloon, so two balloons in a row
-			// never burst at the same count. With maxRandom 1 only one value is possible and this
-			// loop never ends.
-			while(balloonData.maxPump == lastMaxPump){
+			// never burst at the same count. With maxRandom 1 or less only one value is possible,
+			// so the reroll is skipped.
+			while(maxRandom > 1 && balloonData.maxPump == lastMaxPump){
 				balloonData.maxPump = basePump + Random.Range(1, maxRandom+1);
 			}
 		}
