@@ -130,6 +130,7 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
     /// </summary>
     private bool[] lastRandLeft;
     private bool[] lastRandRight;
+    private static readonly System.Random shuffleRandom = new System.Random();
     public bool firstNegative = false;
     public bool firstPositive = false;
     #endregion
@@ -288,6 +289,10 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
                 // still reach numOfHitsPerSide.
                 if (currentToHide.type == GetFitButton.buttonType.RIGHT)
                 {
+                    if (currentHits + 1 >= currentWave.numOfHitsPerSide)
+                    {
+                        return;
+                    }
                     currentHits++;
                 }
                 currentToHide.Hide();
@@ -481,11 +486,13 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
         Shuffle(finalResult);
 
+        bool canDiffer = currentWave.numOfHitsPerSide > 0 && currentWave.numOfHitsPerSide < numberOfButtons;
+
         if (side == Sides.LEFT)
         {
             // Rerolls by recursion until the order differs. If every flag is the same (hits 0 or
-            // all), the same array keeps coming back and the recursion never ends.
-            if (ArraysEqual(finalResult, lastRandLeft))
+            // all), no other order exists, so no reroll is made.
+            if (canDiffer && ArraysEqual(finalResult, lastRandLeft))
                 finalResult = GetSideBoolShuffledArray(Sides.LEFT);
             else
                 lastRandLeft = finalResult;
@@ -493,7 +500,7 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
         if (side == Sides.RIGHT)
         {
-            if (ArraysEqual(finalResult, lastRandRight))
+            if (canDiffer && ArraysEqual(finalResult, lastRandRight))
                 finalResult = GetSideBoolShuffledArray(Sides.RIGHT);
             else
                 lastRandRight = finalResult;
@@ -504,12 +511,11 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
 
     /// <summary>
-    /// Fisher-Yates shuffle in place. Each call seeds a new System.Random from the clock, so calls
-    /// made close together can repeat their sequence.
+    /// Fisher-Yates shuffle in place, using one shared System.Random for all calls.
     /// </summary>
     public static void Shuffle<T>(T[] array)
     {
-        var random = new System.Random();
+        var random = shuffleRandom;
 
         for (int i = array.Length; i > 1; i--)
         {
