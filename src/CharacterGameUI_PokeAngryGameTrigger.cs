@@ -306,7 +306,7 @@ public class CharacterGameUI_PokeAngryGameTrigger : BaseCharacterGameUI
 		meterValue = (float)currentRage / (float)rageNeeded;
 
 		// Main lerp
-		meterSprite.clipOffset = Vector2.Lerp(meterSprite.clipOffset, new Vector2(meterSize * meterValue, 0), Time.deltaTime * 5);
+		meterSprite.clipOffset = Vector2.Lerp(meterSprite.clipOffset, new Vector2(meterSize * (meterValue - 1f), 0), Time.deltaTime * 5);
 		fillbar.color = Color.Lerp(fillbarOGColor, dangerZoneColor, meterValue);
 	}
 
