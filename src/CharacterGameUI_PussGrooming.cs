@@ -336,6 +336,7 @@ public class CharacterGameUI_PussGrooming : BaseCharacterGameUI {
 	}
 
 	private void EvaluateBrushUse() {
+		if (isHoldingObject == false) { return; }
 		RaycastHit hit = RaycastAgainstCharacter();
 		if (hit.collider != null) {
 			ToggleAnimation(currentSelected, true);
