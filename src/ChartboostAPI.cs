@@ -319,7 +319,7 @@ public class ChartboostAPI : AdvertBase
 
     void didDisplayRewardedVideo(ChartboostSDK.CBLocation location)
     {
-        MessageManager.SendToListeners(new Message(gameObject, MessageID.EndVideoAd));
+        MessageManager.SendToListeners(new Message(gameObject, MessageID.StartVideoAd));
         DebugLog.Info("didDisplayRewardedVideo: " + location.ToString(), DebugType.Advertising);
     }
 
