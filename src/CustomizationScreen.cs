@@ -49,6 +49,7 @@ public class CustomizationScreen : ScreenBase
 		if (SignPostManager.Instance.IsSignPostingMap())
 		{
 			SignPostManager.Instance.StopSignPostingMap();
+			currentBackground = GetItemIndex(CustomizationManager.Instance.CurrentBackgroundType);
 			previewBackground = backgroundUnlockItems.IndexOf(GetLastUnlockedBackground());
 			SetBackgroundItem(previewBackground);
 			return;
