@@ -92,7 +92,7 @@ public class DailyRewardManager : Singleton<DailyRewardManager>, SaveGameEntity
     public int GetDailyRewardStreak()
     {
         //if the daily reward streak is the same as the number of days in the streak
-        if (dailyRewardStreak == dayRewards.Count)
+        if (dailyRewardStreak == dayRewards.Count && !HasReceivedTodaysReward())
         {
             //resets the daily reward streak
             dailyRewardStreak = 0;
