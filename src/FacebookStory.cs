@@ -48,7 +48,7 @@ public class FacebookStory {
         get
         {
             // An empty string means no media; a null mediaSource is never prefixed with the URL.
-            if (storeyData.mediaSource != null)
+            if (!string.IsNullOrEmpty(storeyData.mediaSource))
             return SystemModule.Instance.GameDownloadURL + "/" + storeyData.mediaSource;
 
             return string.Empty;
