@@ -34,7 +34,8 @@ public class FontFXShadowGenerator : MonoBehaviour
         //if the shadow already exists
         if (shadow != null)
         {
-            //destroys the shadow and removes duplication
+            //detaches and destroys the shadow and removes duplication
+            shadow.transform.parent = null;
             Destroy(shadow);
         }
 
