@@ -9,6 +9,7 @@ public class Friend : MonoBehaviour
 	public string lastName;
 	public Texture profilePicture;
 	public bool profilePictureAvailable;
+	private bool pictureRetried;
 	
 	private Dictionary<Actions, int> miniGameHighScores = new Dictionary<Actions, int>();
 	
@@ -69,8 +70,12 @@ public class Friend : MonoBehaviour
 		if (result.Error != null) 
 		{
 			FbDebug.Error (result.Error);
-			// Each error issues another request at once, with no delay or retry limit.
-			RequestPicutre();
+			// The first error issues one more request at once; later errors are not retried.
+			if (!pictureRetried)
+			{
+				pictureRetried = true;
+				RequestPicutre();
+			}
 			// Let's just try again
 			return;
 		}
