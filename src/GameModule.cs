@@ -98,12 +98,13 @@ public class GameModule : Singleton<GameModule>
 		if (runs == -1)
 		{
 			MessageManager.SendToListeners (new Message (gameObject, MessageID.FirstRunOfGame));
+			runs = 0;
 		}
 
-		// The counter is raised twice before saving, once here and once inside SetInt, so each
-		// launch adds 2 to the stored value: a first run stores 1, the next stores 3.
+		// The counter is raised once before saving, so each launch adds 1 to the stored value:
+		// a first run stores 1, the next stores 2.
 		runs++;
-		PlayerPrefs.SetInt("Runs" , runs += 1);
+		PlayerPrefs.SetInt("Runs" , runs);
 		PlayerPrefs.Save();
 
 		// The string names the method that receives the energy message, so renaming
