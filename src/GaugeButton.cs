@@ -332,7 +332,7 @@ public class GaugeButton : MonoBehaviour
 				PercentageAlphaTween.delay = 0f;
 				PercentageAlphaTween.PlayForward();
 				PercentageAlphaTween.ResetToBeginning();
-				PercentageAlphaTween.PlayReverse();
+				PercentageAlphaTween.PlayForward();
 			}
 			isPercetageLabelVisible = true;
 		}else if(isPercetageLabelVisible && !isSelected){
