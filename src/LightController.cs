@@ -41,6 +41,7 @@ public class LightController : MonoBehaviour {
 
     private Light activeLight;
     private bool sceneChanged = false;
+    private Coroutine lerpRoutine;
 
     [Range(0, 1)]
     public float debugPosition;
@@ -59,11 +60,13 @@ public class LightController : MonoBehaviour {
     }
 
     public void TurnOffLights(float duration = 5f) {
-        StartCoroutine(LerpLight(dayLightProp, nightLightProp, duration));
+        if (lerpRoutine != null) StopCoroutine(lerpRoutine);
+        lerpRoutine = StartCoroutine(LerpLight(dayLightProp, nightLightProp, duration));
     }
 
     public void TurnOnLights(float duration = 2f) {
-        StartCoroutine(LerpLight(nightLightProp, dayLightProp, duration));
+        if (lerpRoutine != null) StopCoroutine(lerpRoutine);
+        lerpRoutine = StartCoroutine(LerpLight(nightLightProp, dayLightProp, duration));
     }
 
     private void UpdateActiveLight(LightProperties properties) {

@@ -79,6 +79,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.method == methodName) Engine.Stop(c); }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.routine == routine) Engine.Stop(c); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) Engine.Stop(routine); }
 		public void StopAllCoroutines() { foreach (var c in routines.ToArray()) Engine.Stop(c); }
 	}
 }
