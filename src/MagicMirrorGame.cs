@@ -309,6 +309,7 @@ public class MagicMirrorGame : Singleton<MagicMirrorGame>
 	{
 		if(playingIntroSequence)
 		{
+			StopCoroutine("FadeFaceSequence");
 			StartMinigame();
 		}
 		else
