@@ -247,6 +247,7 @@ namespace Match3
     {
       // The board must be filled and stable before input is accepted. isMoving stays set until the
       // reset coroutine finishes.
+      isMoving = true;
       yield return StartCoroutine( ResetBoard( true ) );
 
       isMoving = false;
