@@ -20,7 +20,7 @@ namespace Match3 {
             UISprite sprite = go.GetComponent<UISprite>();
             sprite.atlas = data.atlas;
             sprite.spriteName = data.spriteName;
-            UIWidget container = NGUITools.FindInParents<UIWidget>(go);
+            UIWidget container = NGUITools.FindInParents<UIWidget>(go.transform.parent.gameObject);
             sprite.depth = container.depth + data.depth;
         }
     }
