@@ -93,10 +93,17 @@ namespace Match3
 		
 		/// <summary>
 		/// SetMatched only acts on true, so this replays the matched animation only for spaces
-		/// matched by default.
+		/// matched by default; other spaces are returned to the unmatched state here.
 		/// </summary>
 		public void ResetMatched()
 		{
+			if (!defaultMatched)
+			{
+				StopAllCoroutines();
+				matchedSprite.StopAllCoroutines();
+				matched = false;
+				matchedSprite.transform.localScale = Vector3.zero;
+			}
 			SetMatched(defaultMatched, 0);
 		}
 		
