@@ -21,8 +21,8 @@ public class MiniGameScreen : ScreenBase
     {
         if (MinigameObject == null)
         {
-            // Created once per enable; the null check stops a second copy if enabled again before
-            // the destroy has taken effect.
+            // Created once per enable; the reference is cleared on disable, so a fresh copy is made
+            // even if enabled again before the destroy has taken effect.
             MinigameObject = NGUITools.AddChild(gameObject, MagicMirrorPrefab);
         }
     }
@@ -33,6 +33,7 @@ public class MiniGameScreen : ScreenBase
         {
             // Destroyed on disable so each opening starts a fresh minigame.
             GameObject.Destroy(MinigameObject);
+            MinigameObject = null;
         }
     }
 }
