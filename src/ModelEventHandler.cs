@@ -710,7 +710,7 @@ public class ModelEventHandler : MonoBehaviour {
 	{
 		MessageManager.SendToListeners(new Message(gameObject,MessageID.OnGenericTap));
 
-        DebugLog.Info("POKE " + bodyPart + " last overlay " + TutorialManager.Instance.LastTutorialOverlay, DebugType.Game);
+        DebugLog.Info("POKE " + bodyPart + " last overlay " + (TutorialManager.Instance != null ? TutorialManager.Instance.LastTutorialOverlay.ToString() : "none"), DebugType.Game);
 
 		// so, in a tutorial, too many bodypart pokes cause dupe rewards
         //if we are in tutorial we should not be able to tap the incorrect part of the body
