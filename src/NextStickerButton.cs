@@ -220,7 +220,7 @@ public class NextStickerButton : MonoBehaviour
         
 		// Move Into Position
 		float tweenToPositionTime = 0.3f;
-		TweenPosition.Begin(goldSprite.gameObject, tweenToPositionTime, bookScreen.footerGoldCoinObject.transform.localPosition);
+		TweenPosition.Begin(goldSprite.gameObject, tweenToPositionTime, Vector3.zero);
 		TweenWidth.Begin(goldSprite, tweenToPositionTime, targetGoldSprite.width - 10);
 		TweenHeight.Begin(goldSprite, tweenToPositionTime, targetGoldSprite.height - 10);
 		yield return new WaitForSeconds(tweenToPositionTime);
@@ -405,11 +405,11 @@ public class NextStickerButton : MonoBehaviour
 		
 		// Change parents over to the BookScreen page to position the sticker
 		float animateToPositionTime = 0.25f;
-		// Parented to the target page slot for the flight; the position tween is given the
-		// target's world position.
+		// Parented to the target page slot for the flight; the position tween moves it to the
+		// slot's local origin.
 		Reparent(stickerPicture, target);
 		stickerGlow.ParentHasChanged();
-		TweenPosition.Begin(stickerPicture.gameObject, animateToPositionTime, target.transform.position).method = UITweener.Method.EaseInOut;
+		TweenPosition.Begin(stickerPicture.gameObject, animateToPositionTime, Vector3.zero).method = UITweener.Method.EaseInOut;
 		
 		yield return new WaitForSeconds(animateToPositionTime);
 		
