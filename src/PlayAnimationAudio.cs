@@ -235,7 +235,7 @@ public class PlayAnimationAudio : MonoBehaviour {
     {
         foreach(var clip in clips)
         {
-            if(clip.name == searchName)
+            if(clip != null && clip.name == searchName)
             {
                 return clip;
             }
@@ -334,7 +334,7 @@ public class PlayAnimationAudio : MonoBehaviour {
     }
 
     /// <summary>
-    /// Picks one random SFX and one random VO from the listed names, each played through its own
+    /// Picks one random SFX and one random VO from the listed names, played together through one
     /// PlayAudioHash call.
     /// </summary>
     public void PlayAudioRandom(string audioClipNames)
@@ -368,11 +368,15 @@ public class PlayAnimationAudio : MonoBehaviour {
             }
         }
 
+        var picked = new List<int>();
         if (clipHashesSFX.Count > 0)
-            PlayAudioHash(clipHashesSFX[Random.Range(0, clipHashesSFX.Count)]);
+            picked.Add(clipHashesSFX[Random.Range(0, clipHashesSFX.Count)]);
 
         if (clipHashesVO.Count > 0)
-            PlayAudioHash(clipHashesVO[Random.Range(0, clipHashesVO.Count)]);
+            picked.Add(clipHashesVO[Random.Range(0, clipHashesVO.Count)]);
+
+        if (picked.Count > 0)
+            PlayAudioHash(picked);
 
         if (clipHashesVO.Count == 0 && clipHashesSFX.Count == 0)
             DebugLog.Info("None of the AudioClips set for this Event exists in the VO and SFX lists", DebugType.Audio);
