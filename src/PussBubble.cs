@@ -36,7 +36,7 @@ public class PussBubble : MonoBehaviour {
     }
 
     void OnDestroy() {
-        transform.parent.parent.GetComponent<BubbleCluster>().OnToggleCollider -= ToggleCollider;
+        transform.parent.GetComponent<BubbleCluster>().OnToggleCollider -= ToggleCollider;
     }
 
     public void ToggleCollider(bool toggle) {
