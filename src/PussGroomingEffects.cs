@@ -200,9 +200,9 @@ public class PussGroomingEffects : MonoBehaviour
             _isUsingBelow = false;
         }
 
-        // The check is for exactly zero, and the counter only falls while wet, so it stops there
+        // The check is for zero or below, and the counter only falls while wet, so it stops there
         // once IsWet is cleared.
-        if(_wetness == 0)
+        if(_wetness <= 0)
         {
             ToggleWetParticles(false, false);
             ToggleWaterPuddle(false);
