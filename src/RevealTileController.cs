@@ -109,10 +109,15 @@ public class RevealTileController : MonoBehaviour
 				{
 					StartCoroutine(FirstRevealTileSequence());
 				}
+				else
+				{
+					ScreenManager.Instance.HideOverlay(this.gameObject, 0);
+				}
 			}
 			else
 			{
 				UnityEngine.Debug.LogError("illegal currentTileIndex :" + currentSticker);
+				ScreenManager.Instance.HideOverlay(this.gameObject, 0);
 			}
 		}
 		else
