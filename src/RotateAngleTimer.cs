@@ -5,6 +5,7 @@ public class RotateAngleTimer : MonoBehaviour
 	public float IntervalTime = 3.8f;
 	public Vector3 RotationVector = new Vector3(0,0,360); // 1 full roation
 	private bool _rotating = false;
+	private float _spunAngle = 0f;
 	
 	void Start () 
 	{
@@ -14,9 +15,10 @@ public class RotateAngleTimer : MonoBehaviour
 	
 	void TriggerRotation()
 	{
-		// Each spin starts from zero rotation so the 359 check below ends it after about one full
+		// Each spin starts from zero rotation and the 359 check below ends it after about one full
 		// turn.
 		transform.localRotation = Quaternion.identity;
+		_spunAngle = 0f;
 		_rotating = true;
 	}
 
@@ -28,10 +30,11 @@ public class RotateAngleTimer : MonoBehaviour
 		}
 
 		transform.Rotate(RotationVector * Time.deltaTime);
+		_spunAngle += Mathf.Abs(RotationVector.z * Time.deltaTime);
 
-		// With 360 degrees per second, a spin lasts about one second; a slow frame can wrap past
-		// 359 to a small angle and keep it spinning another turn.
-		if(transform.localRotation.eulerAngles.z > 359)
+		// With 360 degrees per second, a spin lasts about one second; the turned angle is summed
+		// so a frame that wraps past 359 still ends the spin.
+		if(_spunAngle > 359)
 		{
 			_rotating = false;
 		}
