@@ -76,6 +76,11 @@ public class SignPostManager : Singleton<SignPostManager>
 
     public void OnNewDailyChallange()
     {
+        if (!enabledSigns.Contains(SignPostType.DailyChallenge))
+        {
+            enabledSigns.Add(SignPostType.DailyChallenge);
+            TogglePlayerPref(SignPostType.DailyChallenge, true);
+        }
         UpdateSigns();
     }
 
@@ -265,7 +270,7 @@ public class SignPostManager : Singleton<SignPostManager>
         }
         if (!hasShowDailyQuestSign)
         {
-            // Only broadcasts a change; it does not add DailyChallenge to enabledSigns.
+            // Adds DailyChallenge to enabledSigns and broadcasts a change.
             OnNewDailyChallange();
         }
     }
