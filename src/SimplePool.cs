@@ -11,6 +11,7 @@ public class SimplePool : MonoBehaviour
 
     public List<GameObject> available = new List<GameObject>();
 	public List<GameObject> currentActive = new List<GameObject>();
+    private bool usesSharedHolder = false;
 
 	void Start()
 	{
@@ -20,10 +21,12 @@ public class SimplePool : MonoBehaviour
         {        
             parent = new GameObject("_PoolHolder");
             parent.transform.position = Vector3.zero;
+            usesSharedHolder = true;
         }
         else if (parent == null)
         {
             parent = GameObject.Find("_PoolHolder");
+            usesSharedHolder = true;
         }
 
 		for( int index=0; index < preAlloc; ++index )
@@ -177,11 +180,18 @@ public class SimplePool : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the parent, which may be the shared holder with other pools' objects under it.
+    /// Destroys the parent, or only this pool's objects when the parent is the shared holder.
     /// </summary>
     void OnDestroy()
     {
-        if (parent)
+        if (usesSharedHolder)
+        {
+            foreach (GameObject obj in available)
+                if (obj) Destroy(obj);
+            foreach (GameObject obj in currentActive)
+                if (obj) Destroy(obj);
+        }
+        else if (parent)
             Destroy(parent);
     }
 
