@@ -24,10 +24,14 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 					}
 					
 					UnityEngine.Debug.LogError("You have more than one " + typeof(T).Name + " in the scene. You only need 1, it's a singleton!");
+					_mInstance = objs[0];
 					foreach(T singleton in objs)
 					{
-						Destroy(singleton.gameObject);
+						if (singleton.gameObject != _mInstance.gameObject)
+							Destroy(singleton.gameObject);
 					}
+					_mInstance.gameObject.name = typeof(T).Name;
+					return _mInstance;
 				}
 				
 				WelteTix.DebugLog.Info("Singleton does not exist, make sure there is an instance of your singleton in your scene", WelteTix.DebugType.Singleton);
