@@ -82,9 +82,9 @@ public class SoundManager : Singleton<SoundManager>
 
     public void PlaySFXLooped(AudioClip clip)
     {
-        // Plays on the one-shot effects channel, not sfxLoopedSoundChannel, so a looped effect is
-        // replaced by the next PlaySFX call.
-        sfxSoundChannel.Play(clip, true);
+        // Plays on sfxLoopedSoundChannel, so a looped effect is not replaced by the next PlaySFX
+        // call.
+        sfxLoopedSoundChannel.Play(clip, true);
     }
 
 
@@ -102,6 +102,11 @@ public class SoundManager : Singleton<SoundManager>
             sfxSoundChannel.Stop(fade);
         }
 
+        if (sfxLoopedSoundChannel != null)
+        {
+            sfxLoopedSoundChannel.Stop(fade);
+        }
+
     }
 
     public void StopVO(bool fade = true)
@@ -112,5 +117,6 @@ public class SoundManager : Singleton<SoundManager>
     public void StopSFX(bool fade = true)
     {
         sfxSoundChannel.Stop(fade);
+        sfxLoopedSoundChannel.Stop(fade);
     }
 }
