@@ -70,7 +70,9 @@ public class StickerPool {
         List<StickerData> rarityPool = allowDuplicates ? randomStickerPool : needStickerPool;
         if (rarity != Rarity.Any)
             rarityPool = rarityPool.Where(s => s.Rarity == rarity).ToList();
-        // Random.Range with ints excludes the upper bound, so the index is always inside the list.
+        if (rarityPool.Count == 0)
+            return default(StickerData);
+        // Random.Range with ints excludes the upper bound, so the index is always inside the non-empty list.
         int randomIndex = Random.Range(0, rarityPool.Count);
         StickerData sticker = rarityPool[randomIndex];
         if (rarity == Rarity.Any) {
