@@ -150,8 +150,8 @@ public class StoreScreen : ScreenBase
             NGUITools.SetActive(vendorMenu.gameObject, false);
 
             // The buttons are looked up again each time the main list is shown; SetTutorialState
-            // and CenterOnShopButton read this array, so it is null until the main list has been
-            // shown once.
+            // and CenterOnShopButton read this array, and SetTutorialState fills it if the main
+            // list has not been shown yet.
             ShopButtons = mainMenu.GetComponentsInChildren<VendorButton>();
 
             // this message needs to be sent after all the buttons have had their values updated, 
@@ -260,6 +260,11 @@ public class StoreScreen : ScreenBase
 
     public override void SetTutorialState(TutorialDisplayUI tutorialUI)
     {
+        if (ShopButtons == null)
+        {
+            ShopButtons = mainMenu.GetComponentsInChildren<VendorButton>(true);
+        }
+
         switch (tutorialUI)
         {
             case TutorialDisplayUI.SwampShop:
