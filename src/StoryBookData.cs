@@ -28,9 +28,8 @@ public class StoryBookLevelData {
         if (MysteryBoxItems.Count > 0) {
             int index = UnityEngine.Random.Range(0, MysteryBoxItems.Count);
             item = MysteryBoxItems[index];
-            // Relies on both lists sharing indices, which is kept only while no count is 0 or
-            // less, since those entries are left out of the items list but stay in the counts
-            // list.
+            // Relies on both lists sharing indices; entries with a count of 0 or less are left
+            // out of both lists.
             count = MysteryBoxItemCounts[index];
         } else {
             item = null;
@@ -66,11 +65,14 @@ public class StoryBookData : ConfigMonoBehaviour {
             }
             // Pairs IDs with counts only up to the shorter list, so any extra entries are dropped
             // after the error above.
+            List<int> keptCounts = new List<int>();
             for (int i = 0; i < itemIDs.Count && i < item.MysteryBoxItemCounts.Count; i++) {
                 if (item.MysteryBoxItemCounts[i] > 0) { // skip if the count is <= 0 
                     item.MysteryBoxItems.Add(GameModule.Instance.GameItemDatabase.GetItem(itemIDs[i]));
+                    keptCounts.Add(item.MysteryBoxItemCounts[i]);
                 }
             }
+            item.MysteryBoxItemCounts = keptCounts;
             // For a duplicate level the first row wins and later rows are only logged.
             if (!MapDataDict.ContainsKey(item.Level))
                 MapDataDict.Add(item.Level, item);
