@@ -159,7 +159,7 @@ public class SignPostManager : Singleton<SignPostManager>
         unonpenedBoxes = 0;
 
         // ignore first page for unopened boxes
-        for (int i = 1; i < StoryBookDataManager.Instance.GetHighestPageNumber(); i++)
+        for (int i = 1; i <= StoryBookDataManager.Instance.GetHighestPageNumber(); i++)
         {
             var existingProgress = StoryBookDataManager.Instance.GetPageProgress(i);
 

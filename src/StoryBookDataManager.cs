@@ -216,9 +216,9 @@ public class StoryBookDataManager : Singleton<StoryBookDataManager>, SaveGameEnt
 
         int highestPageNumber = GetHighestPageNumber();
 
-        // The loop covers pages 1 up to highestPageNumber - 1. Each page checked must exist in
+        // The loop covers pages 1 up to highestPageNumber. Each page checked must exist in
         // MapDataDict, or the indexer throws.
-        for (int i = 1; i < highestPageNumber; i++)
+        for (int i = 1; i <= highestPageNumber; i++)
         {
             if (IsPageCompleted(i) && storyBookData.MapDataDict[i].CanUseInMagicMirrorGame)
             {
@@ -372,8 +372,9 @@ public class StoryBookDataManager : Singleton<StoryBookDataManager>, SaveGameEnt
             DebugLog.Error("Array length mismatch", DebugType.Serialization);
         }
 
-        // This appends to the existing list without clearing it. On a length mismatch, only the
+        // This clears the existing list before reading. On a length mismatch, only the
         // pairs both arrays cover are read.
+        stickersForUnlockInTheBook.Clear();
         for (int i = 0, length = Mathf.Min(stickerPages.Length, stickerIndices.Length); i < length; i++)
         {
             stickersForUnlockInTheBook.Add(new StickerData(stickerPages[i], stickerIndices[i]));

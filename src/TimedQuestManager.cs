@@ -476,11 +476,12 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
         int[] tmp;
 
         serialiser.GetIntArray("RecentlyCompletedQuests", out tmp);
-        // Load appends to the lists without clearing them first, so loading twice duplicates the
-        // IDs.
+        // Load clears the lists first, so loading twice does not duplicate the IDs.
+        recentlyCompletedQuestIDs.Clear();
         recentlyCompletedQuestIDs.AddRange(tmp);
 
         serialiser.GetIntArray("CompletedStoryQuests", out tmp);
+        completedQuestIDs.Clear();
         completedQuestIDs.AddRange(tmp);
         
         int count = 0;
