@@ -135,6 +135,7 @@ public class SuggestedPotionButton : MonoBehaviour
 			if(itemUsed==null)
 			{
 				Debug.LogError("potion Is Owned but cannot find it!");
+				return;
 			}
 			
 			itemUsed.UseItem();
