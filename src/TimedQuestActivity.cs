@@ -211,6 +211,7 @@ public class TimedQuestActivity
         foreach ( int mgItemID in this.RequiredData1 )
         {
             BaseItem item = GameModule.Instance.GameItemDatabase.GetItem(mgItemID);
+            if ( item == null ) continue;
 
             // Entries that are not mini game objects are logged and skipped rather than failing
             // the whole check.
