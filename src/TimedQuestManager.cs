@@ -311,6 +311,7 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
 
         if (activity.ActionNeeded == TimedQuestActivityAction.None ||
                 activity.ActionNeeded == TimedQuestActivityAction.Feed ||
+                activity.ActionNeeded == TimedQuestActivityAction.UseItem ||
                 activity.ActionNeeded == TimedQuestActivityAction.PlayMiniGame ||
                 activity.ActionNeeded == TimedQuestActivityAction.Poke ||
                 activity.ActionNeeded == TimedQuestActivityAction.Fart ||
