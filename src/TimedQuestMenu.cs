@@ -191,7 +191,7 @@ public class TimedQuestMenu : MonoBehaviour {
 
         SetupButtons();
 
-        int dest = 0;
+        float dest = 0.0f;
 
         // A positive clip offset means the menu is open, so this closes it back to 0. Otherwise it
         // opens to the full view height.
@@ -212,13 +212,18 @@ public class TimedQuestMenu : MonoBehaviour {
                                                 "to", dest,
                                                 "time", 0.25f,
                                                 "onupdatetarget", gameObject,
-                                                "onupdate", "tweenOnUpdateCallBack",
+                                                "onupdate", "tweenOnUpdateFloat",
                                                 "easetype", iTween.EaseType.easeInOutSine));
     }
 
     /// <summary>
-    /// iTween passes the value as an int, so the offset moves in whole pixels.
+    /// The value is applied as an int, so the offset moves in whole pixels.
     /// </summary>
+    void tweenOnUpdateFloat(float newValue)
+    {
+        tweenOnUpdateCallBack((int)newValue);
+    }
+
     void tweenOnUpdateCallBack(int newValue)
     {
         clipOffsetValue.y = newValue;
