@@ -95,7 +95,7 @@ public class UISnapItemToTopIfNeeded : MonoBehaviour
 		// If nextPageThreshold is positive, it means we want to jump to the next item
 		// depending on how fast we are dragging the scroll view when the dragging stops.
 		if (nextPageThreshold > 0 && UICamera.currentTouch != null && mObjectOnTop != null &&
-		    mObjectOnTop.transform == trans.GetChild(0))
+		    mObjectOnTop.transform == closest)
 		{
 			Vector2 totalDelta = UICamera.currentTouch.totalDelta;
 			float swipeDelta = 0;
