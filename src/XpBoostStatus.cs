@@ -16,7 +16,7 @@ public class XpBoostStatus : MonoBehaviour {
 		if (Instance == null) {
 			Instance = this;
 		}
-		else {
+		else if (Instance != this) {
 			Destroy(Instance.gameObject);
 			Instance = this;
 		}
