@@ -86,7 +86,8 @@ public class LevelRewardScreen : ScreenBase {
                 ItemUnlockTableEntry tableEntry = GetUnusedTableEntry();
                 // Level unlocks show without a gift flag or count; gifts below pass true and their
                 // quantity.
-                tableEntry.SetItem(baseItem, false, 0);
+                if (tableEntry != null)
+                    tableEntry.SetItem(baseItem, false, 0);
             }
         }
 
@@ -94,7 +95,8 @@ public class LevelRewardScreen : ScreenBase {
         foreach (LevelUpData.RewardItem gift in gifts)
         {
             ItemUnlockTableEntry tableEntry = GetUnusedTableEntry();
-            tableEntry.SetItem(gift.baseItem, true, gift.numItems);
+            if (tableEntry != null)
+                tableEntry.SetItem(gift.baseItem, true, gift.numItems);
         }
 
         // Re-layout after rows are toggled so only active rows take space.
