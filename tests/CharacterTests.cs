@@ -137,6 +137,16 @@ public class CharacterTests : GameTest
 		Assert.True(Mood.IsInTheIdleState());
 		Assert.Equal(1f, Pet.Energy, 2);
 		Assert.Equal(1f, light.intensity, 2);
+
+		Run("rub Collision_upperTorso_Shrek 21");
+		Run("tap EnergyGauge");
+		Run("tap SleepButton");
+		Run("wait 1");                                       // woken while the night still falls
+		Run("tap EnergyGauge");
+		Run("tap EnergyGauge/PotionButton");
+		Run("wait 6");
+		Assert.False(Pet.IsSleeping);
+		Assert.Equal(1f, light.intensity, 2);
 	}
 
 	[Fact]

@@ -52,6 +52,13 @@ public class MiniGameTests : GameTest
 
 		Assert.True(Use(22, false));
 		Assert.Null(GameHost.FindActive("Tutorial(Clone)"));
+		Run("wait 5");
+		var ui = Object.FindObjectOfType<CharacterGameUI_GetFit>();
+		foreach (var wave in ui.waveList) { wave.chanceOfHiding = 100; wave.hideInerval = 0.2f; wave.chanceOfGold = 0; wave.chanceOfTimeButton = 0; }
+		Run("tap Positive(Clone)(Clone)");
+		Run("wait 3");                                       // the timed hide leaves the side's last right button
+		var side = ui.currentSide == CharacterGameUI_GetFit.Sides.LEFT ? ui.leftButtons : ui.rightButtons;
+		Assert.Contains(side, b => b.type == GetFitButton.buttonType.RIGHT && b.isEnabled);
 	}
 
 	[Fact]

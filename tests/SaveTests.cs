@@ -35,9 +35,17 @@ public class SaveTests : GameTest
 		BootPastTutorial();
 		P.AddGold(70);
 		P.UnlockCharacter(CharacterType.Puss);
+		StoryBookDataManager.Instance.AddStickerForUnlockInTheBookAndRevealSequence(2, 1);
 		int gold = P._Gold;
 		Run("tap SettingsButton");
 		Run("wait 1");
+		Run("tap BackButton");
+		Run("wait 1");
+		Run("tap DebugButton");
+		Run("wait 1");
+		Run("tap LoadGame");                                  // the debug screen reads the save again
+		StoryBookDataManager.Instance.PopRevealBookSticker(1, 2);
+		Assert.False(StoryBookDataManager.Instance.AreThereAnyUndisplayedStickersForTheBook()); // it was there once
 		Boot();
 		Assert.Equal(gold + DailyRewardManager.Instance.Day1GoldReward, P._Gold);
 		Assert.True(P.IsCharacterAvailable(CharacterType.Puss));

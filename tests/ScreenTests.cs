@@ -202,6 +202,17 @@ public class ScreenTests : GameTest
 		Run("wait 2");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
 		Assert.Equal((int)Backgrounds.FarFarAway, PlayerPrefs.GetInt("Background_Shrek"));
+
+		Run("quit");
+		Boot(true);                                          // a fresh screen, after the daily reward
+		Run("tap DailyRewardScreen(Clone)");
+		P.AddXP(100); Run("wait 3"); P.AddXP(110); Run("wait 8");
+		TapThroughLevelUp();                                 // level 3 unlocks a background and sign-posts the map
+		Run("tap MapButton");
+		Run("wait 2");
+		Run("tap CustomizationScreen(Clone)/CloseButton");
+		Run("wait 2");
+		Assert.Equal((int)Backgrounds.FarFarAway, PlayerPrefs.GetInt("Background_Shrek")); // the set one stays
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -181,7 +182,7 @@ public class ServiceTests : GameTest, IDisposable
 
 		GameHost.Boot(dataPath); // the next session goes on from the saved play time
 		Run("wait 3");
-		Assert.Contains(log, l => l.StartsWith("Analytics: ChangeScreen") && l.Contains("PlayTimeTotal=30, PlayTimeSession=0"));
+		Assert.Contains(log, l => l.StartsWith("Analytics: ChangeScreen") && l.Contains("PlayTimeTotal=30, PlayTimeSession=0, StaticSessionData=LaunchCount:2;"));
 	}
 
 	[Fact]
@@ -200,6 +201,8 @@ public class ServiceTests : GameTest, IDisposable
 	[Fact]
 	public void DonkeyBundleIsFetchedFromTheLocalFolderOnceDueAndRetriedAfterAFailure()
 	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device that writes decimals with a comma
 		BootPastTutorial(); // level 2: Donkey (level 3) is due, Puss is not
 		SystemModule.Instance.OnCheckInternetConnection(); // connectivity success tries the bundles
 		Run("wait 1");
@@ -215,6 +218,7 @@ public class ServiceTests : GameTest, IDisposable
 		SystemModule.Instance.OnCheckInternetConnection(); // the next pass finds it cached
 		Run("wait 1");
 		Assert.Equal(1f, AssetBundleDownloader.Instance.GetDownloadProgress(CharacterType.Donkey));
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]
