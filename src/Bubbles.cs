@@ -46,8 +46,8 @@ public class Bubbles : MonoBehaviour
             var item = root.GetChild(i);
             // Scale and world position are captured here, before Start hides the bubbles, so
             // ogScale keeps the authored size rather than zero.
-            var rb = new Bubble() { rigidbody = item.GetComponent<Rigidbody>(), ogScale = item.localScale, ogPosition = item.position };
-            bubblesList.Add(rb);
+            var bubble = new Bubble() { rigidbody = item.GetComponent<Rigidbody>(), ogScale = item.localScale, ogPosition = item.position };
+            bubblesList.Add(bubble);
         }
     }
 

@@ -416,17 +416,17 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
                     go = NGUITools.AddChild(this.gameObject, goldButton);
                     // The child sprite is flipped here and the root is flipped again below, so the
                     // icon ends up facing its original way while the button is mirrored.
-                    Vector3 goldSprite = go.transform.GetChild(0).transform.localScale;
-                    goldSprite.x *= -1;
-                    go.transform.GetChild(0).transform.localScale = goldSprite;
+                    Vector3 goldSpriteScale = go.transform.GetChild(0).transform.localScale;
+                    goldSpriteScale.x *= -1;
+                    go.transform.GetChild(0).transform.localScale = goldSpriteScale;
                     currentGoldCoins.Add(go);
                 }
                 else if (HasTimeButton())
                 {
                     go = NGUITools.AddChild(this.gameObject, timeButton);
-                    Vector3 timeSprite = go.transform.GetChild(0).localScale;
-                    timeSprite.x *= -1;
-                    go.transform.GetChild(0).localScale = timeSprite;
+                    Vector3 timeSpriteScale = go.transform.GetChild(0).localScale;
+                    timeSpriteScale.x *= -1;
+                    go.transform.GetChild(0).localScale = timeSpriteScale;
                     currentTimeButtons.Add(go);
                 }
                 else
@@ -444,9 +444,9 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
             }
 
             // Mirrors the whole right-side button horizontally.
-            Vector3 scaleCalc2 = go.transform.localScale;
-            scaleCalc2.x *= -1;
-            go.transform.localScale = scaleCalc2;
+            Vector3 mirroredScale = go.transform.localScale;
+            mirroredScale.x *= -1;
+            go.transform.localScale = mirroredScale;
 
             if (UnityEngine.Random.Range(0, 2) > 0)
             {

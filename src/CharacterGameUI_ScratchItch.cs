@@ -273,14 +273,14 @@ public class CharacterGameUI_ScratchItch : BaseCharacterGameUI
 		swarm.currentScratch++;
 		swarm.script.bugsParticle.maxParticles -= bugsReleaseOnHit;
 
-		GameObject gs = xpFadedLabel.CreateObjectWithOgRot();
+		GameObject xpLabel = xpFadedLabel.CreateObjectWithOgRot();
 		Vector3 r;
 		r = new Vector3(0, 0, Random.Range(10f, -10f));
-		gs.transform.rotation = Quaternion.Euler(r);
-		gs.transform.position = g.transform.position;
-		gs.GetComponent<MovingFadedLabel>().Reset();
-		gs.GetComponent<MovingFadedLabel>().Animate();
-		gs.GetComponent<MovingFadedLabel>().SetLabel("+" + game.XP_Success);
+		xpLabel.transform.rotation = Quaternion.Euler(r);
+		xpLabel.transform.position = g.transform.position;
+		xpLabel.GetComponent<MovingFadedLabel>().Reset();
+		xpLabel.GetComponent<MovingFadedLabel>().Animate();
+		xpLabel.GetComponent<MovingFadedLabel>().SetLabel("+" + game.XP_Success);
 
 		game.AddXP();
 		game.AddScoreXPMultiplier(game.XP_Success);

@@ -178,8 +178,8 @@ public class CharacterScreen : ScreenBase
             }
         }
 
-        var dsa = new Message(gameObject, MessageID.OnSignPostChange);
-        MessageManager.SendToListeners(dsa);
+        var signPostChange = new Message(gameObject, MessageID.OnSignPostChange);
+        MessageManager.SendToListeners(signPostChange);
         
 
         // Completion is timed on the shared tween duration set in Start. It does not add the tween
@@ -237,8 +237,8 @@ public class CharacterScreen : ScreenBase
             GaugeButton energyGauge = FindGaugeButton("Energy");
             energyGauge.ToggleEneryGauge(false);
         }
-        var dsa = new Message(gameObject, MessageID.OnSignPostChange);
-        MessageManager.SendToListeners(dsa);
+        var signPostChange = new Message(gameObject, MessageID.OnSignPostChange);
+        MessageManager.SendToListeners(signPostChange);
 
         ConsumeXpBonuses();
         EvaluateBoostRadial();

@@ -14,15 +14,15 @@ public class DailyRewardConfig : ConfigMonoBehaviour
     /// </summary>
     protected override void SetConfig(ConfigFile.CSVData data)
     {
-        List<DailyPrizes> drp = DailyRewardManager.Instance.dailyPrizes;
+        List<DailyPrizes> dailyPrizes = DailyRewardManager.Instance.dailyPrizes;
 
         // Cleared first so a reload replaces the list instead of appending to it.
-        drp.Clear();
+        dailyPrizes.Clear();
 
         for (int row = 0; row < data.numRows; row++)
         {
             DailyPrizes daily = new DailyPrizes();
-            drp.Add(daily);
+            dailyPrizes.Add(daily);
             for (int i = 0; i < 4; i++)
             {
 

@@ -128,15 +128,15 @@ public class DailyRewardScreen : ScreenBase
 
         // A completed day has already advanced the streak, so the labels step back one to show the
         // same today and tomorrow.
-        int finc = challengesStreak;
+        int shownStreak = challengesStreak;
 
         if (todayCompleted) 
         {
-            finc--;
+            shownStreak--;
         }
 
 
-        SetupLabel(finc);
+        SetupLabel(shownStreak);
     }
 
     void UpdateTimer()

@@ -397,9 +397,9 @@ public class Donkey : Character
                     // Derives the Match3 screen argument from the enum value, e.g. an action
                     // valued 4017 gives 2. This relies on the Match3 tier actions being numbered
                     // from 4015 upward.
-                    int from4015 = (int)(action) - 4015;
+                    int match3Tier = (int)action - (int)Actions.EnterMiniGame_Match3Tier1;
                     Match3Screen.item = item.baseItem;
-                    ScreenManager.Instance.SetScreen(ScreenType.Match3Screen, from4015);
+                    ScreenManager.Instance.SetScreen(ScreenType.Match3Screen, match3Tier);
                     break;
                 case Actions.EnterMiniGame_MagicMirrorMixUp:
                     int storyPage = StoryBookDataManager.Instance.GetRandomUnlockedMiniGameImagePage();

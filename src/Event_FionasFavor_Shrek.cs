@@ -47,8 +47,8 @@ public class Event_FionasFavor_Shrek : MiniGameBaseEvent {
 
         yield return new WaitForSeconds(5f);
 
-        GameObject gg = Instantiate(transitionPrefab, UIRoot.list[0].transform.position, Quaternion.identity) as GameObject;
-        scaleTransition = gg.GetComponent<NewScaleTransition>();
+        GameObject transition = Instantiate(transitionPrefab, UIRoot.list[0].transform.position, Quaternion.identity) as GameObject;
+        scaleTransition = transition.GetComponent<NewScaleTransition>();
         StartEvent();
     }
 

@@ -1053,12 +1053,12 @@ public class ModelEventHandler : MonoBehaviour {
 		if (character.GetCharacterType()==CharacterType.Shrek)
 		{			
 			Shrek shrekCharacter = character as Shrek;
-			FartTypes faty = shrekCharacter.DoFart();
-			animator.SetInteger("Farts",(int)faty);
+			FartTypes fartType = shrekCharacter.DoFart();
+			animator.SetInteger("Farts",(int)fartType);
 			// The outcome is 10 unless a fart type below 4 comes up with no overlay queued and no
 			// transition running. Then there is a 30% chance of picking sound 0, 1 or 2.
 			int fartIntOut = 10;	//if outcome is 10, fart doesn't play. Otherwise, there are 3 different sound effects for the fart
-			if((int)faty < 4)
+			if((int)fartType < 4)
 			{
 				if (!ScreenManager.Instance.HasQueuedUpOverlay())
 				{
@@ -1075,7 +1075,7 @@ public class ModelEventHandler : MonoBehaviour {
 				// time.
 				if(TutorialManager.Instance != null && TutorialManager.Instance.IsPlayingTutorial)
 				{
-					if((int)faty == 0)
+					if((int)fartType == 0)
 					{
 						fartIntOut =2;
 					}
@@ -1323,12 +1323,12 @@ public class ModelEventHandler : MonoBehaviour {
 		{
 			
 			Shrek shrekCharacter = character as Shrek;
-			BelchTypes beat =  shrekCharacter.DoBelch();
-			animator.SetInteger("Belches",(int)beat);
+			BelchTypes belchType =  shrekCharacter.DoBelch();
+			animator.SetInteger("Belches",(int)belchType);
 			bool burps = false;
             // A belch is heard only for a type below 4 with no overlay queued and no transition
             // pending, and then with a 20% chance. A tutorial always forces it on.
-            if ((int)beat < 4 && !ScreenManager.Instance.HasQueuedUpOverlay())
+            if ((int)belchType < 4 && !ScreenManager.Instance.HasQueuedUpOverlay())
             {
 				if (animator.GetNextAnimatorStateInfo(0).nameHash == 0)
                 {

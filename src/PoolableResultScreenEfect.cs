@@ -4,14 +4,14 @@ using UnityEngine;
 /// Coin effect on the result screen that reports completion, then returns to the pool.
 /// </summary>
 public class PoolableResultScreenEfect : Poolable {
-	ResultScreen nrsc;
+	ResultScreen resultScreen;
 
 	void Start () {
-		nrsc = listener.GetComponent<ResultScreen>();
+		resultScreen = listener.GetComponent<ResultScreen>();
 	}
 
 	public void FinishedMovement () {
-		nrsc.AnimateCoinComplete();
+		resultScreen.AnimateCoinComplete();
 		pooler.PoolMe(gameObject);
 	}
 	

@@ -56,8 +56,7 @@ public class VendorMenu : MonoBehaviour {
 
         ShopName = vendor.VendorName;
         ShopNameLabel.text = vendor.VendorName;
-        var tshort = true;
-		titleImage.mainTexture = LoadTextureUtility.Instance.GetBestTexture(currentVendor.image, tshort);
+		titleImage.mainTexture = LoadTextureUtility.Instance.GetBestTexture(currentVendor.image, true);
         
 		PopulateTable();
 	}

@@ -211,12 +211,12 @@ namespace Match3
 
 			//Get overrides
 			List<SpaceOverride> overrideList = new List<SpaceOverride>();
-			foreach (HexOverride horride in overrides)
+			foreach (HexOverride hexOverride in overrides)
 			{
 				SpaceOverride space = new SpaceOverride();
-				space.blockType = horride.blockType;
-				space.color = horride.color;
-				space.spaceInfo = infoGrid[horride.x][horride.y];
+				space.blockType = hexOverride.blockType;
+				space.color = hexOverride.color;
+				space.spaceInfo = infoGrid[hexOverride.x][hexOverride.y];
 				overrideList.Add(space);
 			}
 
