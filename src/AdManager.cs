@@ -70,13 +70,13 @@ public class AdManager : Singleton<AdManager> {
 			adAPIs[ (int)adComponent.GetAdSource() ] = adComponent;
 		}
 		
-		for ( int locationIndex = 0; locationIndex < 7; locationIndex++ )
+		for ( int locationIndex = 0; locationIndex < (int)AdvertLocation.Num; locationIndex++ )
 		{
 			PrepareAdvert( (AdvertLocation)locationIndex );
 		}
 
 		// load any record of time when an ad can be displayed
-		for(int i = 0; i < 7; ++i)
+		for(int i = 0; i < (int)AdvertLocation.Num; ++i)
 		{
 			string nextAdTimeRecord = PlayerPrefs.GetString( GetPlayerPrefsKey( (AdvertLocation)i ), string.Empty );
 			DateTime nextAdTime = DateTime.Now; // direct access to DateTime variable without call to TryParse serves no purpose, just here to mute a warning
@@ -337,7 +337,7 @@ public class AdManager : Singleton<AdManager> {
 	//=======================================
 	private void CheckForMoreAds()
 	{
-		for ( int locationIndex = 0; locationIndex < 7; locationIndex++ )
+		for ( int locationIndex = 0; locationIndex < (int)AdvertLocation.Num; locationIndex++ )
 		{
 			AdvertLocation location = (AdvertLocation)locationIndex;
 			if( !GetIsCached( location ) )

@@ -40,7 +40,7 @@ public class DailyRewardScreen : ScreenBase
 
         acessFromSettings = false;
         // setupData 5 marks entry from settings, which hides today's reward lines.
-        if (setupData == 5)
+        if (setupData == (int)ScreenEntryType.Settings)
         {
             acessFromSettings = true;
             if(SignPostManager.Instance)

@@ -292,7 +292,7 @@ public class DebugScreen : ScreenBase
 	{
 		base.Awake ();
 		// Add the required number of toggle checkboxes for debug log settings.
-		for( int i = 0; i < 14; ++i )
+		for( int i = 0; i < (int)DebugType.Num; ++i )
 		{
 			GameObject checkbox = NGUITools.AddChild(debugButtons, debugCheckBoxPrefab);
 			checkbox.GetComponent<DebugLogToggle>().SetDebugType( (WelteTix.DebugType)i );

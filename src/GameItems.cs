@@ -22,7 +22,7 @@ public class GameItems : MonoBehaviour, SaveGameEntity
     {
         // One list per BaseItem.ItemType, created in enum order so that GetItemList can index by
         // the cast type value. Nine must cover every type value, or GetItemList will throw.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)BaseItem.ItemType.NumTypes; i++)
         {
             var newChild = NGUITools.AddChild(gameObject);
             var newGameList = newChild.AddComponent<GameItemList>();

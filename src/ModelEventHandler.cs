@@ -1058,7 +1058,7 @@ public class ModelEventHandler : MonoBehaviour {
 			// The outcome is 10 unless a fart type below 4 comes up with no overlay queued and no
 			// transition running. Then there is a 30% chance of picking sound 0, 1 or 2.
 			int fartIntOut = 10;	//if outcome is 10, fart doesn't play. Otherwise, there are 3 different sound effects for the fart
-			if((int)fartType < 4)
+			if(fartType < FartTypes.FartRunOut)
 			{
 				if (!ScreenManager.Instance.HasQueuedUpOverlay())
 				{
@@ -1075,7 +1075,7 @@ public class ModelEventHandler : MonoBehaviour {
 				// time.
 				if(TutorialManager.Instance != null && TutorialManager.Instance.IsPlayingTutorial)
 				{
-					if((int)fartType == 0)
+					if(fartType == FartTypes.FartVeryLarge)
 					{
 						fartIntOut =2;
 					}
@@ -1328,7 +1328,7 @@ public class ModelEventHandler : MonoBehaviour {
 			bool burps = false;
             // A belch is heard only for a type below 4 with no overlay queued and no transition
             // pending, and then with a 20% chance. A tutorial always forces it on.
-            if ((int)belchType < 4 && !ScreenManager.Instance.HasQueuedUpOverlay())
+            if (belchType < BelchTypes.BelchesRunOut && !ScreenManager.Instance.HasQueuedUpOverlay())
             {
 				if (animator.GetNextAnimatorStateInfo(0).nameHash == 0)
                 {

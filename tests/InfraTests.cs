@@ -154,7 +154,7 @@ public class InfraTests : GameTest
 		Run("tap DebugButton");
 		Run("wait 2");
 		Assert.Equal(ScreenType.DebugScreen, Screen);
-		P.characterGameTutorialCompletedDict[(CharacterMiniGameScreen.CharacterGameType)0] = true;
+		P.characterGameTutorialCompletedDict[CharacterMiniGameScreen.CharacterGameType.FrogBalloon_Tier1] = true;
 		int gold = P._Gold, gems = P._Gems;
 		foreach (string cheat in new[] { "AddOneLevels", "AddGoldAndGems", "UnlockDonkey", "UnlockPuss", "ResetCharacterGameTutorials", "OnAddXP" })
 			Assert.Equal("", Run("tap " + cheat));

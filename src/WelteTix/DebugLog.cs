@@ -8,11 +8,11 @@ namespace WelteTix
 
         static void Init()
         {
-            enabledTypes = new bool[14];
+            enabledTypes = new bool[(int)DebugType.Num];
 
             if(GameModule.DebugBuild)
             {
-                for ( int i = 0; i < 14; ++i )
+                for ( int i = 0; i < (int)DebugType.Num; ++i )
                 {
                     DebugType current = (DebugType)i;
                     enabledTypes[i] = PlayerPrefs.GetInt( GetPlayerPrefString( current ), 0 ) == 0 ? false : true;   // defaults to false
