@@ -19,7 +19,7 @@ public class CharacterDataManager : Singleton<CharacterDataManager>, SaveGameEnt
 
     private void Start () {
         //Retrieves the character config file
-        ConfigFile characterDataFile = ConfigFileManager.Instance.GetConfigFile(ConfigFileType.CharacterDataConfig) as ConfigFile;
+        ConfigFile characterDataFile = ConfigFileManager.Instance.GetConfigFile(ConfigFileType.CharacterDataConfig);
         // Start runs after Awake, so ConfigFileManager must already hold the character config by
         // then.
         SetupData(characterDataFile);

@@ -168,7 +168,7 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
         // The controller must be a CharacterGame_GetFit; any other type throws here and the game
         // never starts.
-        game = (CharacterGame_GetFit)((BaseCharacterGame)this.gameController);
+        game = (CharacterGame_GetFit)this.gameController;
 
         game.UIControl = this;
         // Each prefab field is swapped for a parked instance at y = -300. Later AddChild calls

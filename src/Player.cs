@@ -274,7 +274,7 @@ public class Player : Singleton<Player>, SaveGameEntity
         // Prevent from reducing the final XP amount
         timedQuestMultiplier = Mathf.Max(1, timedQuestMultiplier);
 
-        float fXP = (float)xp;
+        float fXP = xp;
         // The timed quest multiplier adds its extra on top of the other boosts rather than
         // multiplying them. Example: a 25% boost with the purchased boost gives 2.25; a timed
         // multiplier of 3 makes it 4.25, so 10 XP becomes 42.5.
@@ -287,7 +287,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             + ", Timed Quest Multiplier XP: " + ((timedQuestMultiplier - 1) * xp)
             + ")", DebugType.Game);
 
-        float fPercentage = (float)fXP / (float)LevelXP;
+        float fPercentage = fXP / LevelXP;
 
         _XPThisLevel += fPercentage;
 
@@ -307,7 +307,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             // sent.
             _Level += (int)Math.Floor(_XPThisLevel);
 
-            _XPThisLevel = leftOver * (levelXP / (float)LevelXP);
+            _XPThisLevel = leftOver * (levelXP / LevelXP);
 
             BuildRandomStickerPool();
 
@@ -926,7 +926,7 @@ public class Player : Singleton<Player>, SaveGameEntity
         {
             if (!miniGameHighScores.ContainsKey(action))
             {
-                miniGameHighScores.Add(action, (int)0);
+                miniGameHighScores.Add(action, 0);
             }
         }
         MessageManager.SendToListeners(new Message(this.gameObject, MessageID.OnGameRestart));

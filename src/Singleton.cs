@@ -41,7 +41,7 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 		}
 		set
 		{
-			_mInstance = value as T;
+			_mInstance = value;
 		}
 	}
 }

@@ -76,9 +76,8 @@ public class Specials : MonoBehaviour
 		tweenPanelPosition.ResetToBeginning();
 		tweenPanelPosition.enabled = false;
 
-		int x = -1;
 		// -1 marks a first run with no saved deal.
-		specialCount = PlayerPrefs.GetInt( "SpecialsDealCount", x );
+		specialCount = PlayerPrefs.GetInt( "SpecialsDealCount", -1 );
 
 		if( specialCount == -1 )
 		{
@@ -119,7 +118,7 @@ public class Specials : MonoBehaviour
 		{
 			// Example: a deal ending at 12:00 with the 8-hour period makes the next one due at
 			// 20:00. In debug builds the gap is 60 seconds.
-			return ( expireTime.AddSeconds( (double)newDealPeriod ) );
+			return ( expireTime.AddSeconds( newDealPeriod ) );
 		}
 	}
 

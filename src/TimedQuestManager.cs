@@ -205,7 +205,7 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
     }
 
     void OnCharacterTickle(Message message) {
-        int ticks = (int)message.intMessageValue;
+        int ticks = message.intMessageValue;
         CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.Tickle, ticks);
     }
 
@@ -223,9 +223,9 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
             if (gameItem.baseItem.itemType == BaseItem.ItemType.Food) {
 
                 //feeding quest
-                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.Feed, (int)gameItem.baseItem.id16);
+                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.Feed, gameItem.baseItem.id16);
             } else {
-                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.UseItem, (int)gameItem.baseItem.id16);
+                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.UseItem, gameItem.baseItem.id16);
             }
         } else {
             Debug.LogError("Couldn't cast game object to GameItem object");
@@ -320,7 +320,7 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
 
             // For these actions, RequiredData1 lists the accepted IDs and RequiredData2 is how
             // many matches are needed.
-            if (activity.RequiredData1.Contains((int)data1)) {
+            if (activity.RequiredData1.Contains(data1)) {
                 quest.currentActivityCounter++;
             }
 

@@ -30,7 +30,7 @@ using System.Collections.Generic;
 		while (Localization.Exists("TUTORIAL_" + characterGameType.ToString().ToUpper() + "_PANEL_" + (NumberOfTutorialPanels + 1)) == true) {
 
 	                if (NumberOfTutorialPanels > 0) {
-	                    GameObject p = (GameObject)NGUITools.AddChild(gameObject, panel);
+	                    GameObject p = NGUITools.AddChild(gameObject, panel);
 	                    tutorialPanels.Add(p);
 	                }
 
