@@ -130,6 +130,7 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
     /// </summary>
     private bool[] lastRandLeft;
     private bool[] lastRandRight;
+    private static readonly System.Random shuffleRandom = new System.Random();
     public bool firstNegative = false;
     public bool firstPositive = false;
     #endregion
@@ -167,7 +168,7 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
         // The controller must be a CharacterGame_GetFit; any other type throws here and the game
         // never starts.
-        game = (CharacterGame_GetFit)((BaseCharacterGame)this.gameController);
+        game = (CharacterGame_GetFit)this.gameController;
 
         game.UIControl = this;
         // Each prefab field is swapped for a parked instance at y = -300. Later AddChild calls
@@ -288,6 +289,10 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
                 // still reach numOfHitsPerSide.
                 if (currentToHide.type == GetFitButton.buttonType.RIGHT)
                 {
+                    if (currentHits + 1 >= currentWave.numOfHitsPerSide)
+                    {
+                        return;
+                    }
                     currentHits++;
                 }
                 currentToHide.Hide();
@@ -411,17 +416,17 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
                     go = NGUITools.AddChild(this.gameObject, goldButton);
                     // The child sprite is flipped here and the root is flipped again below, so the
                     // icon ends up facing its original way while the button is mirrored.
-                    Vector3 goldSprite = go.transform.GetChild(0).transform.localScale;
-                    goldSprite.x *= -1;
-                    go.transform.GetChild(0).transform.localScale = goldSprite;
+                    Vector3 goldSpriteScale = go.transform.GetChild(0).transform.localScale;
+                    goldSpriteScale.x *= -1;
+                    go.transform.GetChild(0).transform.localScale = goldSpriteScale;
                     currentGoldCoins.Add(go);
                 }
                 else if (HasTimeButton())
                 {
                     go = NGUITools.AddChild(this.gameObject, timeButton);
-                    Vector3 timeSprite = go.transform.GetChild(0).localScale;
-                    timeSprite.x *= -1;
-                    go.transform.GetChild(0).localScale = timeSprite;
+                    Vector3 timeSpriteScale = go.transform.GetChild(0).localScale;
+                    timeSpriteScale.x *= -1;
+                    go.transform.GetChild(0).localScale = timeSpriteScale;
                     currentTimeButtons.Add(go);
                 }
                 else
@@ -439,9 +444,9 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
             }
 
             // Mirrors the whole right-side button horizontally.
-            Vector3 scaleCalc2 = go.transform.localScale;
-            scaleCalc2.x *= -1;
-            go.transform.localScale = scaleCalc2;
+            Vector3 mirroredScale = go.transform.localScale;
+            mirroredScale.x *= -1;
+            go.transform.localScale = mirroredScale;
 
             if (UnityEngine.Random.Range(0, 2) > 0)
             {
@@ -481,11 +486,13 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
         Shuffle(finalResult);
 
+        bool canDiffer = currentWave.numOfHitsPerSide > 0 && currentWave.numOfHitsPerSide < numberOfButtons;
+
         if (side == Sides.LEFT)
         {
             // Rerolls by recursion until the order differs. If every flag is the same (hits 0 or
-            // all), the same array keeps coming back and the recursion never ends.
-            if (ArraysEqual(finalResult, lastRandLeft))
+            // all), no other order exists, so no reroll is made.
+            if (canDiffer && ArraysEqual(finalResult, lastRandLeft))
                 finalResult = GetSideBoolShuffledArray(Sides.LEFT);
             else
                 lastRandLeft = finalResult;
@@ -493,7 +500,7 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
         if (side == Sides.RIGHT)
         {
-            if (ArraysEqual(finalResult, lastRandRight))
+            if (canDiffer && ArraysEqual(finalResult, lastRandRight))
                 finalResult = GetSideBoolShuffledArray(Sides.RIGHT);
             else
                 lastRandRight = finalResult;
@@ -504,12 +511,11 @@ public class CharacterGameUI_GetFit : BaseCharacterGameUI
 
 
     /// <summary>
-    /// Fisher-Yates shuffle in place. Each call seeds a new System.Random from the clock, so calls
-    /// made close together can repeat their sequence.
+    /// Fisher-Yates shuffle in place, using one shared System.Random for all calls.
     /// </summary>
     public static void Shuffle<T>(T[] array)
     {
-        var random = new System.Random();
+        var random = shuffleRandom;
 
         for (int i = array.Length; i > 1; i--)
         {

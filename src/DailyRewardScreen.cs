@@ -40,7 +40,7 @@ public class DailyRewardScreen : ScreenBase
 
         acessFromSettings = false;
         // setupData 5 marks entry from settings, which hides today's reward lines.
-        if (setupData == 5)
+        if (setupData == (int)ScreenEntryType.Settings)
         {
             acessFromSettings = true;
             if(SignPostManager.Instance)
@@ -128,15 +128,15 @@ public class DailyRewardScreen : ScreenBase
 
         // A completed day has already advanced the streak, so the labels step back one to show the
         // same today and tomorrow.
-        int finc = challengesStreak;
+        int shownStreak = challengesStreak;
 
         if (todayCompleted) 
         {
-            finc--;
+            shownStreak--;
         }
 
 
-        SetupLabel(finc);
+        SetupLabel(shownStreak);
     }
 
     void UpdateTimer()

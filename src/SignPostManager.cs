@@ -76,6 +76,11 @@ public class SignPostManager : Singleton<SignPostManager>
 
     public void OnNewDailyChallange()
     {
+        if (!enabledSigns.Contains(SignPostType.DailyChallenge))
+        {
+            enabledSigns.Add(SignPostType.DailyChallenge);
+            TogglePlayerPref(SignPostType.DailyChallenge, true);
+        }
         UpdateSigns();
     }
 
@@ -154,7 +159,7 @@ public class SignPostManager : Singleton<SignPostManager>
         unonpenedBoxes = 0;
 
         // ignore first page for unopened boxes
-        for (int i = 1; i < StoryBookDataManager.Instance.GetHighestPageNumber(); i++)
+        for (int i = 1; i <= StoryBookDataManager.Instance.GetHighestPageNumber(); i++)
         {
             var existingProgress = StoryBookDataManager.Instance.GetPageProgress(i);
 
@@ -265,7 +270,7 @@ public class SignPostManager : Singleton<SignPostManager>
         }
         if (!hasShowDailyQuestSign)
         {
-            // Only broadcasts a change; it does not add DailyChallenge to enabledSigns.
+            // Adds DailyChallenge to enabledSigns and broadcasts a change.
             OnNewDailyChallange();
         }
     }

@@ -205,7 +205,7 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
     }
 
     void OnCharacterTickle(Message message) {
-        int ticks = (int)message.intMessageValue;
+        int ticks = message.intMessageValue;
         CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.Tickle, ticks);
     }
 
@@ -223,9 +223,9 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
             if (gameItem.baseItem.itemType == BaseItem.ItemType.Food) {
 
                 //feeding quest
-                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.Feed, (int)gameItem.baseItem.id16);
+                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.Feed, gameItem.baseItem.id16);
             } else {
-                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.UseItem, (int)gameItem.baseItem.id16);
+                CheckIfTimedQuestActivityIsComplete(TimedQuestActivityAction.UseItem, gameItem.baseItem.id16);
             }
         } else {
             Debug.LogError("Couldn't cast game object to GameItem object");
@@ -311,6 +311,7 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
 
         if (activity.ActionNeeded == TimedQuestActivityAction.None ||
                 activity.ActionNeeded == TimedQuestActivityAction.Feed ||
+                activity.ActionNeeded == TimedQuestActivityAction.UseItem ||
                 activity.ActionNeeded == TimedQuestActivityAction.PlayMiniGame ||
                 activity.ActionNeeded == TimedQuestActivityAction.Poke ||
                 activity.ActionNeeded == TimedQuestActivityAction.Fart ||
@@ -319,7 +320,7 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
 
             // For these actions, RequiredData1 lists the accepted IDs and RequiredData2 is how
             // many matches are needed.
-            if (activity.RequiredData1.Contains((int)data1)) {
+            if (activity.RequiredData1.Contains(data1)) {
                 quest.currentActivityCounter++;
             }
 
@@ -476,11 +477,12 @@ public class TimedQuestManager : Singleton<TimedQuestManager>, SaveGameEntity {
         int[] tmp;
 
         serialiser.GetIntArray("RecentlyCompletedQuests", out tmp);
-        // Load appends to the lists without clearing them first, so loading twice duplicates the
-        // IDs.
+        // Load clears the lists first, so loading twice does not duplicate the IDs.
+        recentlyCompletedQuestIDs.Clear();
         recentlyCompletedQuestIDs.AddRange(tmp);
 
         serialiser.GetIntArray("CompletedStoryQuests", out tmp);
+        completedQuestIDs.Clear();
         completedQuestIDs.AddRange(tmp);
         
         int count = 0;
