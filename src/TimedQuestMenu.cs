@@ -212,21 +212,16 @@ public class TimedQuestMenu : MonoBehaviour {
                                                 "to", dest,
                                                 "time", 0.25f,
                                                 "onupdatetarget", gameObject,
-                                                "onupdate", "tweenOnUpdateFloat",
+                                                "onupdate", "tweenOnUpdateCallBack",
                                                 "easetype", iTween.EaseType.easeInOutSine));
     }
 
     /// <summary>
     /// The value is applied as an int, so the offset moves in whole pixels.
     /// </summary>
-    void tweenOnUpdateFloat(float newValue)
+    void tweenOnUpdateCallBack(float newValue)
     {
-        tweenOnUpdateCallBack((int)newValue);
-    }
-
-    void tweenOnUpdateCallBack(int newValue)
-    {
-        clipOffsetValue.y = newValue;
+        clipOffsetValue.y = (int)newValue;
         scrollview.clipOffset = clipOffsetValue;
     }
 
