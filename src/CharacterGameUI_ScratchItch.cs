@@ -218,9 +218,9 @@ public class CharacterGameUI_ScratchItch : BaseCharacterGameUI
 		{
 			if (!canSpawnMore)
 				break;
-			// Matches by path index; several swarms could share it only if a path were claimed
-			// twice.
-			if (bug.currentPath == path)
+			// Matches by path index; a dead swarm still holds the index of the path it was freed
+			// from, so only a living swarm is sent on.
+			if (bug.currentPath == path && !bug.isDead)
 			{
 				currentlyUsedPaths[path] = false;
 				StartMoving(bug);

@@ -8,6 +8,7 @@ public class CharacterGame_AngryPokePrototype : BaseCharacterGame
 	// Use this for initialization
 	void Start()
 	{
+		base.Start();
 	}
 
 	// Update is called once per frame

@@ -104,8 +104,8 @@ public class ParralaxCameraEffect : MonoBehaviour
 	public void OverrideCameraPosition(Vector3 position, Vector3 lookAt)
 	{
 		restorePosition = transform.localPosition;
-		transform.LookAt(lookAt);
 		transform.localPosition = position;
+		transform.LookAt(lookAt);
 		cameraOverride = true;
 	}
 	

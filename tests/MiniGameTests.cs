@@ -159,6 +159,21 @@ public class MiniGameTests : GameTest
 	}
 
 	[Fact]
+	public void AKilledSwarmClaimsNoPathWhileAnotherSwarmRunsTheOneItLeft()
+	{
+		BootPastTutorial();
+		Assert.True(Use(20));
+		Run("tap TutorialNext");
+		Run("wait 5");
+		var ui = Object.FindObjectOfType<CharacterGameUI_ScratchItch>();
+		ui.respawnDelay = 30;                                // the dead swarm waits while the other runs its paths
+		Run("wait 5");
+		for (int i = 0; i < 3; i++) Run("drag ScratchPad Swarm(Clone)");
+		Assert.Single(ui.bugList, b => b.isDead);
+		for (int t = 0; t < 40; t++) { Run("wait 0.5"); Assert.Equal(1, ui.currentlyUsedPaths.Count(used => used)); }
+	}
+
+	[Fact]
 	public void DonkeysItchIsAnEventThatGivesXpAndTheDeferredEnergy()
 	{
 		BootPastTutorial();
@@ -235,7 +250,10 @@ public class MiniGameTests : GameTest
 		float xp = Xp, energy = Pet.Energy;
 		Assert.True(Use(36));
 		Assert.Equal(ScreenType.CharacterMiniGameScreen, Screen);
-		Run("wait 30");
+		Run("wait 10");                                      // the camera has moved in for the kisses
+		Transform cam = Object.FindObjectOfType<Event_FionasFavor_Shrek>().mainCam.transform;
+		Assert.Equal((new Vector3(0f, 0f, 200f) - cam.position).normalized.y, cam.forward.y, 4);
+		Run("wait 20");
 		Assert.Equal(ScreenType.CharacterScreen, Screen);
 		Assert.Equal(xp + 30, Xp, 3);
 		Assert.InRange(Pet.Energy, energy - 0.21f, energy - 0.19f);
